@@ -1,0 +1,18 @@
+using System.Reflection;
+
+namespace Sellaza.Epayment.Common.Module
+{
+    public static class Assemblies
+    {
+        /// <summary>
+        /// A null assembly means this library's own assembly. Returns the text before the first
+        /// comma, so "Foo, Culture=neutral" gives "Foo".
+        /// </summary>
+        public static string GetNameUnrestricted(this Assembly assembly)
+        {
+            var fullAssemblyName = (assembly ?? Assembly.GetExecutingAssembly()).FullName;
+            var asmName = fullAssemblyName.Substring(0, fullAssemblyName.IndexOf(','));
+            return asmName;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Sellaza.Epayment.Common.UI.PresentationModels
+{
+    public enum ExceptionModelSelection
+    {
+        Undefined,
+        Continue,
+        End
+    }
+}

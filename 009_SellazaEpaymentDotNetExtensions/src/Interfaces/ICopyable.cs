@@ -1,0 +1,16 @@
+using System.Runtime.InteropServices;
+
+namespace Sellaza.Epayment.DotNetExtensions.Interfaces
+{
+    /// <summary>
+    /// Interface for object which implement Copy<br/>
+    /// </summary>
+    [ComVisible(true)]
+    public interface ICopyable
+    {
+        /// <summary>
+        /// Duplicates the object.
+        /// </summary>
+        object Copy();
+    }
+}
