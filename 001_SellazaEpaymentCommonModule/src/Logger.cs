@@ -291,9 +291,9 @@ namespace Sellaza.Epayment.Common.Module
                 InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit, PropagationFlags.InheritOnly,
                 AccessControlType.Allow);
 
-            DirectorySecurity directorySeurity = Directory.GetAccessControl(path);
+            DirectorySecurity directorySeurity = new DirectoryInfo(path).GetAccessControl();
             directorySeurity.AddAccessRule(fileSystemAccessRule);
-            Directory.SetAccessControl(path, directorySeurity);
+            new DirectoryInfo(path).SetAccessControl(directorySeurity);
         }
     }
 }

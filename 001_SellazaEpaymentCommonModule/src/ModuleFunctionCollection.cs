@@ -110,7 +110,7 @@ namespace Sellaza.Epayment.Common.Module
             return this.items.FirstOrDefault(i => i.Command.Equals(command));
         }
 
-        public ModuleFunctionItem Item(Action action)
+        public ModuleFunctionItem Item(Action<ModuleFunctionItem> action)
         {
             return this.items.FirstOrDefault(i => i.Action != null && i.Action.Equals(action));
         }

@@ -10,6 +10,11 @@ using System.Windows.Input;
 namespace Sellaza.Epayment.Common.Module
 {
     /// <summary>
+    /// Where a function item is shown: the hub drop-down, a region's bottom bar, a place the module chooses, or bottom right.
+    /// </summary>
+    public enum ModuleFunctionItemPlacementEnum { HubDropDown, RegionBottomBar, ModuleDependent, RightDown }
+
+    /// <summary>
     /// Aktion oder Funktion, die vom Anwender ausgeführt werden kann. Zu sehen im Bottom-/HubDropDown-Bar.
     /// </summary>
     public class ModuleFunctionItem : Notifier
@@ -146,7 +151,8 @@ namespace Sellaza.Epayment.Common.Module
                     HasRightInfo hasRight = HasRightEnabled();
                     string message = hasRight.Message;
 
-                    if (!string.IsNullOrEmpty(message))                    
+                    if (hasRight.HasRight) return description;
+                    if (string.IsNullOrEmpty(message))
                         message = "You do not have the required rights";
 
                     return string.IsNullOrEmpty(description) ? message : description + System.Environment.NewLine + message;

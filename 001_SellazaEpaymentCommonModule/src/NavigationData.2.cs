@@ -10,7 +10,7 @@ namespace Sellaza.Epayment.Common.Module
     /// <summary>
     /// Outcome of a navigation step.
     /// </summary>
-    public enum NavigationState { Success, Cancel, Fail }
+    public enum NavigationState { Success, Cancel, Fail, Terminating }
 
     public enum DialogButton { None, Ok, Cancel, Continue, OkCancel, OkCancelContinue, ContinueCancel, Yes, No, YesNo, YesNoCancel }
 }

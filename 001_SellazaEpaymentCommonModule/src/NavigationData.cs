@@ -1,4 +1,3 @@
-using Sellaza.Epayment.Common.Interface;
 using System;
 using System.Threading.Tasks;
 using System.Windows;

@@ -9,5 +9,12 @@ namespace Sellaza.Epayment.Common.Module
         Edit,
         Delete,
         View,
+        ViewReadOnly,
+        ViewEditable,
+        Initial,
+        Search,
+        New,
+        Soft,
+        Busy,
     }
 }

@@ -93,6 +93,7 @@ namespace Sellaza.Epayment.Common.PresentationModel
 
         public void Clear()
         {
+            eventHandlers = null;
             if (eventItemList != null)
             {
                 eventItemList.Clear();

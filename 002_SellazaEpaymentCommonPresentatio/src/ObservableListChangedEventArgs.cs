@@ -162,12 +162,11 @@ namespace Sellaza.Epayment.Common.PresentationModel
         #region Properties
 
         /// <summary>
-        /// Every read builds a new instance with the None action, which the no-item constructor
-        /// rejects, so reading this property throws.
+        /// Every read builds a new instance with the None action and no items.
         /// </summary>
         public ObservableListChangedEventArgs Empty
         {
-            get { return new ObservableListChangedEventArgs(ObservableListChangedAction.None); }
+            get { return new ObservableListChangedEventArgs(ObservableListChangedAction.None, null, null, -1, -1); }
         }
 
         public ObservableListChangedAction Action

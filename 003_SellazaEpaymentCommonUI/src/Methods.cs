@@ -197,6 +197,11 @@ namespace Sellaza.Epayment.Common.UI
             }
         }
 
+        public static void SetBinding(this FrameworkElement source, UIElement control, DependencyProperty dependencyProperty, string propertyPath, BindingMode bindingMode = BindingMode.Default)
+        {
+            SetBinding<FrameworkElement>(source, control, dependencyProperty, propertyPath, bindingMode);
+        }
+
         public static void SetBinding<T>(object source, UIElement control, DependencyProperty dependencyProperty, string propertyPath, BindingMode bindingMode, object fallbackSource = null)
             where T : class
         {
@@ -463,6 +468,8 @@ namespace Sellaza.Epayment.Common.UI
                 };
         }
 
+        private static readonly System.Collections.Generic.Dictionary<Popup, Action<Window>> popupHandlerRemovers = new System.Collections.Generic.Dictionary<Popup, Action<Window>>();
+
         public static Window PopupOpen(Popup popup, Action openAction /* e. g. selection of item in list for automatic positioning */)
         {
             if (popup.GetValue(FrameworkElement.TagProperty) != null)
@@ -492,33 +499,29 @@ namespace Sellaza.Epayment.Common.UI
                 Point windowLocation = window.PointToScreen(new Point());
                 // LocationChanged gets two handlers: one may close the popup, the other
                 // repositions it if it is still open.
-                window.LocationChanged += (sender, e) =>
+                EventHandler closeWhenLeft = (sender, e) => ClosePopupWhenLeft(sender, popup);
+                System.Windows.Input.MouseWheelEventHandler wheelCloseWhenLeft = (sender, e) => ClosePopupWhenLeft(sender, popup);
+                RoutedEventHandler focusCloseWhenLeft = (sender, e) => ClosePopupWhenLeft(sender, popup);
+                System.Windows.Input.MouseButtonEventHandler mouseDownCloseWhenLeft = (sender, e) => ClosePopupWhenLeft(sender, popup);
+                EventHandler updatePosition = (sender, e) => UpdatePopupPosition(sender, popup);
+                SizeChangedEventHandler sizeUpdatePosition = (sender, e) => UpdatePopupPosition(sender, popup);
+                window.LocationChanged += closeWhenLeft;
+                window.PreviewMouseWheel += wheelCloseWhenLeft;
+                window.GotFocus += focusCloseWhenLeft;
+                window.Deactivated += closeWhenLeft;
+                window.PreviewMouseDown += mouseDownCloseWhenLeft;
+                window.LocationChanged += updatePosition;
+                window.SizeChanged += sizeUpdatePosition;
+                // PopupClose detaches exactly these handlers again.
+                popupHandlerRemovers[popup] = w =>
                 {
-                    ClosePopupWhenLeft(sender, popup);
-                };
-                window.PreviewMouseWheel += (sender, e) =>
-                {
-                    ClosePopupWhenLeft(sender, popup);
-                };
-                window.GotFocus += (sender, e) =>
-                {
-                    ClosePopupWhenLeft(sender, popup);
-                };
-                window.Deactivated += (sender, e) =>
-                {
-                    ClosePopupWhenLeft(sender, popup);
-                };
-                window.PreviewMouseDown += (sender, e) =>
-                {
-                    ClosePopupWhenLeft(sender, popup);
-                };
-                window.LocationChanged += (sender, e) =>
-                {
-                    UpdatePopupPosition(sender, popup);
-                };
-                window.SizeChanged += (sender, e) =>
-                {
-                    UpdatePopupPosition(sender, popup);
+                    w.LocationChanged -= closeWhenLeft;
+                    w.PreviewMouseWheel -= wheelCloseWhenLeft;
+                    w.GotFocus -= focusCloseWhenLeft;
+                    w.Deactivated -= closeWhenLeft;
+                    w.PreviewMouseDown -= mouseDownCloseWhenLeft;
+                    w.LocationChanged -= updatePosition;
+                    w.SizeChanged -= sizeUpdatePosition;
                 };
             }
 
@@ -528,38 +531,11 @@ namespace Sellaza.Epayment.Common.UI
         public static void PopupClose(Popup popup, Window handledWindow)
         {
             // close popup
-            if (handledWindow != null)
+            Action<Window> removeHandlers;
+            if (handledWindow != null && popupHandlerRemovers.TryGetValue(popup, out removeHandlers))
             {
-                // Each lambda here is a new delegate instance, not one of those added in
-                // PopupOpen.
-                handledWindow.LocationChanged -= (sender, e) =>
-                {
-                    ClosePopupWhenLeft(sender, popup);
-                };
-                handledWindow.PreviewMouseWheel -= (sender, e) =>
-                {
-                    ClosePopupWhenLeft(sender, popup);
-                };
-                handledWindow.GotFocus -= (sender, e) =>
-                {
-                    ClosePopupWhenLeft(sender, popup);
-                };
-                handledWindow.Deactivated -= (sender, e) =>
-                {
-                    ClosePopupWhenLeft(sender, popup);
-                };
-                handledWindow.PreviewMouseDown -= (sender, e) =>
-                {
-                    ClosePopupWhenLeft(sender, popup);
-                };
-                handledWindow.LocationChanged -= (sender, e) =>
-                {
-                    UpdatePopupPosition(sender, popup);
-                };
-                handledWindow.SizeChanged -= (sender, e) =>
-                {
-                    UpdatePopupPosition(sender, popup);
-                };
+                popupHandlerRemovers.Remove(popup);
+                removeHandlers(handledWindow);
             }
 
             popup.IsOpen = false;

@@ -17,7 +17,7 @@ namespace Sellaza.Epayment.DotNetExtensions
             }
             else if (str.StartsWith("\"") || str.Contains(";"))
             {
-                return Strings.Quote(str.Replace("\"", "\"\""));
+                return "\"" + str.Replace("\"", "\"\"") + "\"";
             }
             else
             {

@@ -11,7 +11,7 @@ namespace Sellaza.Epayment.DotNetExtensions
 		/// <summary>
 		/// Parse decimals from a UI control, by using an international number format.
 		/// </summary>
-		public static bool TryParse(string text, ref decimal value)
+		public static bool TryParse(this string text, ref decimal value)
 		{
 			decimal result;
 			if (decimal.TryParse(text, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowCurrencySymbol, NumberFormatInfo.CurrentInfo, out result))
@@ -68,6 +68,11 @@ namespace Sellaza.Epayment.DotNetExtensions
 			if (!value.HasValue)
 				return string.Empty;
 			return string.Format("{0:N" + digits + "}", value);
+		}
+
+		public static string FormatAsNumber(this decimal value, int digits)
+		{
+			return FormatAsNumber((decimal?)value, digits);
 		}
 
 		/// <summary>

@@ -329,7 +329,7 @@ namespace Sellaza.Epayment.DotNetExtensions
         /// <summary>
         /// Throws an exception of the binding expression is not valid, e.g. if some property doesn't exist
         /// </summary>
-        public static void CheckBindingExpression( Type type, string expression )
+        public static void CheckBindingExpression( this Type type, string expression )
         {
             Assertions.CheckObject( "type", type );
             // Each dot segment is checked against the type of the previous one. The first missing

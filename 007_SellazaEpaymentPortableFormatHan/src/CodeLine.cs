@@ -876,10 +876,8 @@ namespace Sellaza.Epayment.Portable.FormatHandler
             if (amount > 0)
             {
                 // The format "#.00#" shows a third decimal if there is one, and that is rejected.
-                // Culture can change the decimal separator; with a comma, IndexOf returns -1 and
-                // valid amounts are refused. For example, 12.5 becomes "12.50" and then
-                // "0000001250".
-                temp3 = amount.ToString("#.00#");
+                // For example, 12.5 becomes "12.50" and then "0000001250".
+                temp3 = amount.ToString("#.00#", System.Globalization.CultureInfo.InvariantCulture);
                 if (((temp3.Length - 1) - temp3.IndexOf('.')) > 2)
                 {
                     errorMessage = StringResources.FormatAmount;
@@ -954,7 +952,7 @@ namespace Sellaza.Epayment.Portable.FormatHandler
 
             if (amount > 0)
             {
-                temp3 = amount.ToString("#.00#");
+                temp3 = amount.ToString("#.00#", System.Globalization.CultureInfo.InvariantCulture);
                 if (((temp3.Length - 1) - temp3.IndexOf('.')) > 2)
                 {
                     errorMessage = StringResources.FormatAmount;

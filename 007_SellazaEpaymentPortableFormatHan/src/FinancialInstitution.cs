@@ -17,9 +17,7 @@ namespace Sellaza.Epayment.Portable.FormatHandler
         public static bool IsBICValid(string value)
         {
             const string VALID_BIC_PATTERN_SHORT = "[A-Z]{6,6}[A-Z2-9][A-NP-Z0-9]";    // (BIC @ 8 chars)
-            // The alternation is not grouped, so the 11-character pattern also matches any string
-            // containing "XXX". Neither pattern is anchored.
-            const string VALID_BIC_PATTERN_LONG = "[A-Z]{6,6}[A-Z2-9][A-NP-Z0-9]([A-WYZ0-9][A-Z0-9]{2,2})|([X]{3,3})";     // (BIC @ 11 chars)
+            const string VALID_BIC_PATTERN_LONG = "[A-Z]{6,6}[A-Z2-9][A-NP-Z0-9]([A-WYZ0-9][A-Z0-9]{2,2}|[X]{3,3})";     // (BIC @ 11 chars)
 
             // null check
             if (value == null)

@@ -10,6 +10,10 @@ namespace Sellaza.Epayment.Common.Constants
         Person,
         Organization,
         OrganizationUnit,
-        FinancialInstitution
+        FinancialInstitution,
+        Company,
+        Dispatcher,
+        BankInConnectionWithPayment,
+        OtherPartyInConnectionWithPayment
     }
 }

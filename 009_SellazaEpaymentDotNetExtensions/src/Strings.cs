@@ -241,8 +241,8 @@ namespace Sellaza.Epayment.DotNetExtensions
             // Both ends are clamped to [0, Length] before Substring, so out-of-range or negative
             // arguments give a shorter or empty result instead of throwing. For "abcdef".Mid(4,
             // 10), start is 4, end is clamped to 6, and the result is "ef".
-            int start = Ints.MinMax(index, 0, str.Length);
-            int end = Ints.MinMax(index + length, 0, str.Length);
+            int start = MathEx.MinMax(index, 0, str.Length);
+            int end = MathEx.MinMax(index + length, 0, str.Length);
             // Math.Max guards against a negative length, for example when the length argument is
             // negative.
             return str.Substring(start, Math.Max(end - start, 0));
@@ -565,9 +565,8 @@ namespace Sellaza.Epayment.DotNetExtensions
             if (value == null)
                 return null;
 
-            // Keeps ASCII letters, digits and the plain space only; accented letters are removed
-            // too.
-            return Regex.Replace(value, @"[^a-zA-Z0-9 ]", "");
+            // Keeps ASCII letters and digits only; accented letters are removed too.
+            return Regex.Replace(value, @"[^a-zA-Z0-9]", "");
         }
 
         /// <summary>

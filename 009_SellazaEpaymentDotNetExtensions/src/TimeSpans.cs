@@ -33,8 +33,8 @@ namespace Sellaza.Epayment.DotNetExtensions
 
         /// <summary>
         /// Reads "[days.]time[.fraction]", where time is s, m:s or h:m:s. "1.02:03:04.5" gives 1 d
-        /// 2 h 3 m 4 s 500 ms. With one dot, the second part is the fraction. On failure timeSpan
-        /// is left unchanged.
+        /// 2 h 3 m 4 s 500 ms. With one dot, the second part is the fraction unless it holds a
+        /// colon. On failure timeSpan is left unchanged.
         /// </summary>
         public static bool TryParse(string str, ref TimeSpan timeSpan) {
             Int32 days = 0;
@@ -49,6 +49,10 @@ namespace Sellaza.Epayment.DotNetExtensions
             switch (hs.Length) {
                 case 1:
                     hoTimeSpan = hs[0];
+                    break;
+                case 2 when hs[1].Contains(':'):
+                    hoDays = hs[0];
+                    hoTimeSpan = hs[1];
                     break;
                 case 2:
                     hoTimeSpan = hs[0];

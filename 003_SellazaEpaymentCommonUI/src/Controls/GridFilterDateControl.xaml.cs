@@ -38,7 +38,7 @@ namespace Sellaza.Epayment.Common.UI.Controls
         [TypeConverter(typeof (DateTimeTypeConverter))]
         public DateTime? FromDate
         {
-            get { return _fromDate; }
+            get { return fromDatePicker.SelectedDate; }
             set
             {
                 // First assignment should be safe
@@ -46,6 +46,7 @@ namespace Sellaza.Epayment.Common.UI.Controls
                 {
                     _fromDateDefault = value;
                 }
+                fromDatePicker.SelectedDate = value;
                 SetProperty(ref _fromDate,
                             value,
                             "FromDate");

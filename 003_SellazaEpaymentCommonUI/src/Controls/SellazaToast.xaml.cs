@@ -31,14 +31,14 @@ namespace Sellaza.Epayment.Common.UI.Controls
 				if(target.ControlModel.Commands != null && target.ControlModel.Commands.Count > 0)
 				{
 					if(target.ControlModel.IsOpen)
-						target.ShowToastAndStayStoryboardManager.Execute(StoryboardAction.Start);
+						target.ShowToastAndStayStoryboardManager.Execute(StoryboardAction.Begin);
 					else
 						target.ShowToastAndStayStoryboardManager.Execute(StoryboardAction.Stop);
 				}
 				else
 				{
 					if(target.ControlModel.IsOpen)
-						target.ShowToastStoryboardManager.Execute(StoryboardAction.Start);
+						target.ShowToastStoryboardManager.Execute(StoryboardAction.Begin);
 					else
 						target.ShowToastStoryboardManager.Execute(StoryboardAction.Stop);
 				}

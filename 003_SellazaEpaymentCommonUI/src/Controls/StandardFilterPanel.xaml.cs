@@ -157,12 +157,14 @@ namespace Sellaza.Epayment.Common.UI.Controls
             delegate(DependencyObject target, DependencyPropertyChangedEventArgs e)
             {
                 var ctrl = target as StandardFilterPanel;
+                // The replaced filter no longer drives this panel.
+                if (e.OldValue != null) ((FilterBaseDTO)e.OldValue).PropertyChanged -= ctrl.filterBaseChanged;
                 if (ctrl.FilterBase != null)
                 {
                     // Each time FilterBase is replaced, a handler is attached to the new filter.
                     // Any property change on it can trigger a refresh and re-evaluate the advanced
                     // search entry.
-                    ctrl.FilterBase.PropertyChanged += delegate(object s, System.ComponentModel.PropertyChangedEventArgs a)
+                    ctrl.FilterBase.PropertyChanged += ctrl.filterBaseChanged = delegate(object s, System.ComponentModel.PropertyChangedEventArgs a)
                     {
                         // An empty FullTextSearch is not null, so clearing the search still enters
                         // this block. The refresh then depends on the text box content instead.
@@ -250,6 +252,7 @@ namespace Sellaza.Epayment.Common.UI.Controls
 
         #region Private fields
         private string fullTextSearchString;
+        private System.ComponentModel.PropertyChangedEventHandler filterBaseChanged;
         #endregion
 
         #region Public properties

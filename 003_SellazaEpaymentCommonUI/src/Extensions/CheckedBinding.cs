@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Markup;
+using Sellaza.Epayment.Common.Module;
 using Sellaza.Epayment.DotNetExtensions;
 
 namespace Sellaza.Epayment.Common.UI.Extensions
@@ -10,7 +11,7 @@ namespace Sellaza.Epayment.Common.UI.Extensions
     {
         private static readonly StringList projectAssemblies = new StringList(ApplicationHelper.Name, "DotNetExtensions.Silverlight", "DotNetExtensions.WPF", "DotNetExtensions.NoUI", "Sellaza.Epayment.Hub.UI.PresentationModels");
 
-        private static object contextInstance;
+        private object contextInstance;
 
         private string contextType;
         private readonly Binding binding;

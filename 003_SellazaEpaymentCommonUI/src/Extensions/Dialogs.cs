@@ -246,16 +246,15 @@ namespace Sellaza.Epayment.Common.UI.Extensions
                         }
                         else
                         {
-                            // Proves the location is writable by deleting, creating and deleting
-                            // the file again. Any existing file at this path is lost here, even
-                            // when the caller does not write to it.
+                            // Proves the location is writable by opening the file for writing; an
+                            // existing file is kept as it is, a new one is removed again.
                             try
                             {
-                                File.Delete(pathName);
-                                using (File.Create(pathName))
+                                bool existed = File.Exists(pathName);
+                                using (new FileStream(pathName, FileMode.OpenOrCreate, FileAccess.Write))
                                 {
                                 }
-                                File.Delete(pathName);
+                                if (!existed) File.Delete(pathName);
                             }
                             catch (Exception ex)
                             {

@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Data;
 using System.Windows.Markup;
 using System.Windows.Media;
+using Sellaza.Epayment.Common.Module;
 using Sellaza.Epayment.Common.UI.Controls;
 using Sellaza.Epayment.DotNetExtensions;
 using Sellaza.Epayment.DotNetExtensions.Exceptions;

@@ -8,7 +8,6 @@ using Sellaza.Epayment.Common.Module;
 using Sellaza.Epayment.Common.UI.Resources;
 using Sellaza.Epayment.DotNetExtensions;
 using Sellaza.Epayment.DotNetExtensions.Exceptions;
-using Sellaza.Epayment.DotNetExtensions.WPF.Commands.DelegateCommand;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 

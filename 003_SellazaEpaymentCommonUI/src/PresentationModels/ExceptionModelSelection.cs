@@ -4,6 +4,9 @@ namespace Sellaza.Epayment.Common.UI.PresentationModels
     {
         Undefined,
         Continue,
-        End
+        End,
+        ApplicationContinue,
+        ApplicationShutdown,
+        OnlyDetails
     }
 }

@@ -725,7 +725,7 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
                 Task = PaymentSoftwareHelp,
                 IsEnabled = HasPayablesSoftwareSelectedItemHelp()
             };
-
+            NotifyPropertyChanged("ModuleFunctionPaymentSoftwareHelp");
         }
 
         /// <summary>

@@ -109,6 +109,7 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
             // InitModel twice registers the handler twice.
             ReaderApplicationSettings.Instance.PayablesSoftwareChanged += PayablesSoftwareChanged;
 
+            NotifyPropertyChanged("ModuleFunctionPaymentSoftwareHelp");
             NotifyPropertyChanged("Title");
         }
 

@@ -98,10 +98,14 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
         }
 
         /// <summary>
-        /// Has no body, so the calls in Yes, Later and Never currently do nothing.
+        /// After the first steps the main window, hidden while they ran, is shown again.
         /// </summary>
         private static void ShowMainWindowAfterFirstSteps()
         {
+            if (ReaderApplicationSettings.Instance.ShowMainWindowAfterFirstSteps && System.Windows.Application.Current.MainWindow != null)
+            {
+                System.Windows.Application.Current.MainWindow.Show();
+            }
         }
 
         private async Task Never(ModuleFunctionItem moduleFunctionItem)

@@ -17,9 +17,9 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
     {
       get
       {
-        // Giro400 gets its own splash image; every other reader key falls back to the PayPen
+        // Giromat gets its own splash image; every other reader key falls back to the PayPen
         // image.
-        if (ReaderApplicationSettings.Instance.ActiveReaderKey == ActiveReaderTypes.Giro400.ToString())
+        if (ReaderApplicationSettings.Instance.ActiveReaderKey == ActiveReaderTypes.Giromat.ToString())
         {
           return Helper.ImageToByteArray(IconResources.Giro400_splash_all_languages, ImageFormat.Png);
         }

@@ -806,12 +806,7 @@ namespace Sellaza.Epayment.Reader.UI.Views {
     /// <summary>
     /// AccuratelyCodeLineView
     /// </summary>
-    public class AccuratelyCodeLineView : System.Windows.Window, System.Windows.Markup.IComponentConnector {
-        
-        /// <summary>
-        /// This is set before the XAML loads, so InitializeComponent never loads the content twice.
-        /// </summary>
-        private bool _contentLoaded;
+    public partial class AccuratelyCodeLineView : System.Windows.Window, System.Windows.Markup.IComponentConnector {
         
         /// <summary>
         /// AccuratelyCodeLineView Constructor
@@ -844,34 +839,6 @@ namespace Sellaza.Epayment.Reader.UI.Views {
         private void CloseWindow() {
             this.Close();
         }
-        
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent() {
-            if (_contentLoaded) {
-                return;
-            }
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Sellaza.Epayment.Reader;component/views/accuratelycodelineview.xaml", System.UriKind.Relative);
-            
-            #line 1 "..\..\..\Views\AccuratelyCodeLineView.xaml"
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-            
-            #line default
-            #line hidden
-        }
-        
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            // This view has no named elements to wire, so every call only marks the content as
-            // loaded.
-            this._contentLoaded = true;
-        }
     }
 }
 namespace Sellaza.Epayment.Reader.UI.Views.Controls {
@@ -880,9 +847,7 @@ namespace Sellaza.Epayment.Reader.UI.Views.Controls {
     /// <summary>
     /// SettingsGiromat
     /// </summary>
-    public class SettingsGiromat : System.Windows.Controls.UserControl, System.Windows.Markup.IComponentConnector {
-        
-        private bool _contentLoaded;
+    public partial class SettingsGiromat : System.Windows.Controls.UserControl, System.Windows.Markup.IComponentConnector {
         
         /// <summary>
         /// SettingsGiromat Constructor
@@ -892,32 +857,6 @@ namespace Sellaza.Epayment.Reader.UI.Views.Controls {
             // from the element that hosts it.
             this.InitializeComponent();
         }
-        
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent() {
-            if (_contentLoaded) {
-                return;
-            }
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Sellaza.Epayment.Reader;component/views/controls/settingsgiromat.xaml", System.UriKind.Relative);
-            
-            #line 1 "..\..\..\..\Views\Controls\SettingsGiromat.xaml"
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-            
-            #line default
-            #line hidden
-        }
-        
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            this._contentLoaded = true;
-        }
     }
 }
 namespace Sellaza.Epayment.Reader.UI.Views {
@@ -926,9 +865,7 @@ namespace Sellaza.Epayment.Reader.UI.Views {
     /// <summary>
     /// NoKreditorSelectedView
     /// </summary>
-    public class NoKreditorSelectedView : System.Windows.Window, System.Windows.Markup.IComponentConnector {
-        
-        private bool _contentLoaded;
+    public partial class NoKreditorSelectedView : System.Windows.Window, System.Windows.Markup.IComponentConnector {
         
         /// <summary>
         /// NoKreditorSelectedView Constructor
@@ -950,40 +887,12 @@ namespace Sellaza.Epayment.Reader.UI.Views {
         private void CloseWindow() {
             this.Close();
         }
-        
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent() {
-            if (_contentLoaded) {
-                return;
-            }
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Sellaza.Epayment.Reader;component/views/nokreditorselectedview.xaml", System.UriKind.Relative);
-            
-            #line 1 "..\..\..\Views\NoKreditorSelectedView.xaml"
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-            
-            #line default
-            #line hidden
-        }
-        
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            this._contentLoaded = true;
-        }
     }
     
     /// <summary>
     /// ChangeToBankingModeView
     /// </summary>
-    public class ChangeToBankingModeView : System.Windows.Window, System.Windows.Markup.IComponentConnector {
-        
-        private bool _contentLoaded;
+    public partial class ChangeToBankingModeView : System.Windows.Window, System.Windows.Markup.IComponentConnector {
         
         /// <summary>
         /// ChangeToBankingModeView Constructor
@@ -1007,50 +916,12 @@ namespace Sellaza.Epayment.Reader.UI.Views {
             // This is called by the model's CloseWindow event and closes only this window.
             this.Close();
         }
-        
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent() {
-            if (_contentLoaded) {
-                return;
-            }
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Sellaza.Epayment.Reader;component/views/changetobankingmodeview.xaml", System.UriKind.Relative);
-            
-            #line 1 "..\..\..\Views\ChangeToBankingModeView.xaml"
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-            
-            #line default
-            #line hidden
-        }
-        
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            this._contentLoaded = true;
-        }
     }
     
     /// <summary>
     /// ConfigurationView
     /// </summary>
-    public class ConfigurationView : System.Windows.Window, System.Windows.Markup.IComponentConnector {
-        
-        #line 24 "..\..\..\Views\ConfigurationView.xaml"
-        /// <summary>
-        /// Connect assigns this field for connection id 1 while the XAML loads. It stays null until
-        /// InitializeComponent has run.
-        /// </summary>
-        internal Sellaza.Epayment.Common.UI.Controls.StandardControl ShowingErrorTextControl;
-        
-        #line default
-        #line hidden
-        
-        private bool _contentLoaded;
+    public partial class ConfigurationView : System.Windows.Window, System.Windows.Markup.IComponentConnector {
         
         /// <summary>
         /// ConfigurationView Constructor
@@ -1100,25 +971,6 @@ namespace Sellaza.Epayment.Reader.UI.Views {
         }
         
         /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent() {
-            if (_contentLoaded) {
-                return;
-            }
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Sellaza.Epayment.Reader;component/views/configurationview.xaml", System.UriKind.Relative);
-            
-            #line 1 "..\..\..\Views\ConfigurationView.xaml"
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-            
-            #line default
-            #line hidden
-        }
-        
-        /// <summary>
         /// _CreateDelegate
         /// </summary>
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -1129,21 +981,6 @@ namespace Sellaza.Epayment.Reader.UI.Views {
             // CreateDelegate throws ArgumentException.
             return System.Delegate.CreateDelegate(delegateType, this, handler);
         }
-        
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            // Id 1 is the only element wired here. It returns early, which is harmless because
-            // InitializeComponent has already set _contentLoaded before it loads the XAML. Any
-            // other id only marks the content as loaded.
-            if (connectionId == 1) {
-                this.ShowingErrorTextControl = ((Sellaza.Epayment.Common.UI.Controls.StandardControl)(target));
-                return;
-            }
-            // For any id other than 1, this only records that the content has been loaded.
-            this._contentLoaded = true;
-        }
     }
 }
 namespace Sellaza.Epayment.Reader.UI.Views.Controls {
@@ -1152,9 +989,7 @@ namespace Sellaza.Epayment.Reader.UI.Views.Controls {
     /// <summary>
     /// SettingsPayPen
     /// </summary>
-    public class SettingsPayPen : System.Windows.Controls.UserControl, System.Windows.Markup.IComponentConnector {
-        
-        private bool _contentLoaded;
+    public partial class SettingsPayPen : System.Windows.Controls.UserControl, System.Windows.Markup.IComponentConnector {
         
         /// <summary>
         /// SettingsPayPen Constructor
@@ -1164,32 +999,6 @@ namespace Sellaza.Epayment.Reader.UI.Views.Controls {
             // inherited from its host.
             this.InitializeComponent();
         }
-        
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent() {
-            if (_contentLoaded) {
-                return;
-            }
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Sellaza.Epayment.Reader;component/views/controls/settingspaypen.xaml", System.UriKind.Relative);
-            
-            #line 1 "..\..\..\..\Views\Controls\SettingsPayPen.xaml"
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-            
-            #line default
-            #line hidden
-        }
-        
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            this._contentLoaded = true;
-        }
     }
 }
 namespace Sellaza.Epayment.Reader.UI.Views {
@@ -1198,9 +1007,7 @@ namespace Sellaza.Epayment.Reader.UI.Views {
     /// <summary>
     /// FirstStepSoftwareView
     /// </summary>
-    public class FirstStepSoftwareView : System.Windows.Window, System.Windows.Markup.IComponentConnector {
-        
-        private bool _contentLoaded;
+    public partial class FirstStepSoftwareView : System.Windows.Window, System.Windows.Markup.IComponentConnector {
         
         /// <summary>
         /// The flag starts as true. So any close that does not come through CloseWindow(false) also
@@ -1248,34 +1055,6 @@ namespace Sellaza.Epayment.Reader.UI.Views {
             this.closeApplication = application;
             // Close runs OnClosing synchronously, so the flag set above is the value it sees.
             this.Close();
-        }
-        
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent() {
-            if (_contentLoaded) {
-                return;
-            }
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Sellaza.Epayment.Reader;component/views/firststepsoftwareview.xaml", System.UriKind.Relative);
-            
-            #line 1 "..\..\..\Views\FirstStepSoftwareView.xaml"
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-            
-            #line default
-            #line hidden
-        }
-        
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            // This view has no named elements to wire, so every call only marks the content as
-            // loaded.
-            this._contentLoaded = true;
         }
     }
 }

@@ -43,8 +43,8 @@ namespace Sellaza.Epayment.Reader.UI.Views
             else
             {
                 // A link containing "@" is treated as mail and gets the reader model appended as
-                // subject; the "&" assumes the link already has a query part.
-                Helper.ShowInBrowser(e.Uri.ToString() + "&subject=" + ConfigurationManager.AppSettings.Get("ReaderModel"));
+                // subject, with "&" after an existing query part and "?" otherwise.
+                Helper.ShowInBrowser(e.Uri.ToString() + (e.Uri.ToString().Contains("?") ? "&" : "?") + "subject=" + ConfigurationManager.AppSettings.Get("ReaderModel"));
             }
 
             // Marks navigation as handled so the window itself does not try to navigate.

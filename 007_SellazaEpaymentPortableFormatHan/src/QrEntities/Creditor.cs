@@ -143,9 +143,7 @@ namespace Sellaza.Epayment.Portable.FormatHandler.QrEntities
             {
                 // The creditor group is mandatory, so it is not marked optional.
                 singletonGroupRule = new GroupRule(GetType().Name, false);
-                // Without grouping, the anchors split across the alternation: this accepts any
-                // text starting with S or ending with K.
-                singletonGroupRule.AddPropertyRule(ADDRESSTYPE, @"^S|K$", false);
+                singletonGroupRule.AddPropertyRule(ADDRESSTYPE, @"^(S|K)$", false);
                 singletonGroupRule.AddPropertyRule(NAME,
                     RegexPatterns.GetLatin(1, 70, true), false);
                 // Street and house number may be empty; their length limits differ by address type

@@ -24,7 +24,7 @@ namespace Sellaza.Epayment.Portable.FormatHandler.QrEntities
                 return false;
             }
 
-            if (!Sellaza.Epayment.DotNetExtensions.Utility.IsNumericString(strMod10))
+            if (!Utility.IsNumericString(strMod10))
             {
                 return false;
             }
@@ -195,7 +195,7 @@ namespace Sellaza.Epayment.Portable.FormatHandler.QrEntities
 
             // Rejects lengths outside 4 to 9, a leading zero or a non-numeric value, and leaves
             // strKonto as it was.
-            if (strCode.Length < 4 || strCode.Length > 9 || strCode.Substring(0, 1) == "0" || !Sellaza.Epayment.DotNetExtensions.Utility.IsNumeric(strCode))
+            if (strCode.Length < 4 || strCode.Length > 9 || strCode.Substring(0, 1) == "0" || !Utility.IsNumeric(strCode))
             {
                 return false;
             }

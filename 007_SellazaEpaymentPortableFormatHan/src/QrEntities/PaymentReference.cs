@@ -126,10 +126,7 @@ namespace Sellaza.Epayment.Portable.FormatHandler.QrEntities
             if (singletonGroupRule == null)
             {
                 singletonGroupRule = new GroupRule(this.GetType().Name, false);
-                // The anchors bind only to the outer alternatives, so any value that starts with
-                // QRR, contains SCOR or ends with NON passes this pattern; the exact checks in
-                // GetBrokenRules compare the whole string.
-                singletonGroupRule.AddPropertyRule(REFERENCE_TYPE, @"^QRR|SCOR|NON$");
+                singletonGroupRule.AddPropertyRule(REFERENCE_TYPE, @"^(QRR|SCOR|NON)$");
                 // Accepts either exactly 27 digits or 0 to 25 alphanumeric characters; which one
                 // is allowed depends on the reference type, checked in GetBrokenRules.
                 singletonGroupRule.AddPropertyRule(REFERENCE, string.Format("^({0}|{1})$",

@@ -20,11 +20,7 @@ namespace Sellaza.Epayment.Portable.FormatHandler.QrEntities
         public const string COUNTRY_CODE = @"^[A-Z]{2}$";
         public const string DATE = @"^\d{4}-(0\d|11|12)-([0-2]\d|30|31)$";
         public const string CURRENCY_CODE = @"^[A-Z]{3}$";
-        /// <summary>
-        /// Same alternation as the pattern in PaymentReference: the ^ and $ bind only to the first
-        /// and last choice.
-        /// </summary>
-        public const string REFERENCE_TYPE = @"^QRR|SCOR|NON$";
+        public const string REFERENCE_TYPE = @"^(QRR|SCOR|NON)$";
         public const string ALTERNATIV_PAYMENT_METHOD = @"^[a-zA-Z0-9]{2}[^\r\n]{1,98}$";
 
         internal static string GetCRLF(int numberOfCLLFs)

@@ -9,7 +9,7 @@ namespace Sellaza.Epayment.DotNetExtensions.Exceptions
 	
 	public static class ExceptionDetails
 	{
-		public static string ToXml(this ExceptionDetail exception, ICryptoGrapher crypt)
+		public static string ToXml(this ExceptionDetail exception, ICryptographer crypt)
 		{
 			if (exception == null)
 				return string.Empty;
@@ -56,7 +56,7 @@ namespace Sellaza.Epayment.DotNetExtensions.Exceptions
 			}
 
 			messages.AppendLine("Type" + ": " + exception.GetType().Name);
-			var list = Objects.DumpObject(exception, excludedProperties);
+			var list = Reflections.DumpObject(exception, excludedProperties);
 			messages.AppendLine(list.ChangeIndentation(2, 4));
 
 			if (showStackTrace)

@@ -183,7 +183,7 @@ namespace Sellaza.Epayment.DotNetExtensions.Exceptions
                 XAttribute attr = (from a in messageElement.Attributes(TestName) select a).FirstOrDefault();
                 if (attr != null)
                 {
-                    if (attr.Value == true.ToString())
+                    if ((bool)attr)
                     {
                         string content = messageElement.Value;
                         string decryptedContent = crypt.Decrypt(content);

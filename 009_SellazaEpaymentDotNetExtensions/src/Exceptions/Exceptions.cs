@@ -12,7 +12,7 @@ using Sellaza.Epayment.DotNetExtensions;
 
 namespace Sellaza.Epayment.DotNetExtensions.Exceptions
 {
-    public static class Exceptions
+    public static partial class Exceptions
     {
         /// <summary>
         /// Stores the value without overwriting an existing key. The suffix counts up until a free
@@ -102,8 +102,8 @@ namespace Sellaza.Epayment.DotNetExtensions.Exceptions
                 messages.AppendLine("-------------------------------------------------------------------------------------------------------------------------");
             }
             messages.AppendLine($"Type: {exception.GetType().Name}");
-            string exd = Objects.DumpObject(exception, excludedProperties);
-            messages.AppendLine(exd.ChangeIndentation(indentCount:2, indentSize:4));
+            string exd = Reflections.DumpObject(exception, excludedProperties);
+            messages.AppendLine(exd.ChangeIndentation(2, 4));
             if (showData)
             {
                 if (exception.Data.Count > 0)
@@ -139,8 +139,8 @@ namespace Sellaza.Epayment.DotNetExtensions.Exceptions
                     WebResponse wr = webException.Response;
                     // Headers are left out of the object dump and listed one per line below
                     // instead.
-                    string response = Objects.DumpObject(wr, new StringList("Headers"));
-                    messages.AppendLine(response.ChangeIndentation(indentCount: 2, indentSize: 4));
+                    string response = Reflections.DumpObject(wr, new StringList("Headers"));
+                    messages.AppendLine(response.ChangeIndentation(2, 4));
                     try
                     {
                         // Header access can fail on some response types. Any exception is caught
@@ -225,7 +225,7 @@ namespace Sellaza.Epayment.DotNetExtensions.Exceptions
                                 if (content != null)
                                 {
                                     messages.AppendLine("  Content = ");
-                                    messages.AppendLine(content.ChangeIndentation(indentCount: 4, indentSize: 4));
+                                    messages.AppendLine(content.ChangeIndentation(4, 4));
                                 }
                             }
                         }
@@ -244,12 +244,12 @@ namespace Sellaza.Epayment.DotNetExtensions.Exceptions
                     PropertyInfo detailInfo = fe.GetType().GetTypeInfo().GetDeclaredProperty("Detail");
                     if (detailInfo != null)
                     {
-                        string content = Objects.DumpObject(detailInfo.GetValue(fe, null), excludedProperties);
+                        string content = Reflections.DumpObject(detailInfo.GetValue(fe, null), excludedProperties);
                         if (content.IsVisible())
                         {
                             messages.AppendLine();
                             messages.AppendLine("FaultException Data:");
-                            messages.AppendLine(content.ChangeIndentation(indentCount: 2, indentSize: 4));
+                            messages.AppendLine(content.ChangeIndentation(2, 4));
                         }
                     }
                 }

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.ComponentModel;
 using System.Linq.Expressions;
 using System.Reflection;
+using Microsoft.Practices.Prism.ViewModel;
 
 namespace Sellaza.Epayment.DotNetExtensions.Mvvm
 {

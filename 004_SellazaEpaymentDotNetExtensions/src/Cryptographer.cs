@@ -1,14 +1,15 @@
-namespace Sellaza.Epayment.Reader.Library.Readers.Helper
+namespace Sellaza.Epayment.DotNetExtensions
 {
     using System;
     using System.IO;
     using System.Security.Cryptography;
     using System.Text;
+    using Sellaza.Epayment.DotNetExtensions.Interfaces;
 
     /// <summary>
     /// AES-256 encryption routine
     /// </summary>
-    public class Cryptographer
+    public class Cryptographer : ICryptographer
     {
         /// <summary>
         /// The default pass phrase
@@ -155,6 +156,50 @@ namespace Sellaza.Epayment.Reader.Library.Readers.Helper
 
             byte[] bytes = this.Decrypt(Convert.FromBase64String(dataToDecrypt));
             return Encoding.UTF8.GetString(bytes, 0, bytes.Length);
+        }
+
+        /// <summary>
+        /// Decrypts the given data if it is encrypted
+        /// </summary>
+        /// <param name="dataToDecrypt">The data that may be encrypted</param>
+        /// <returns>The decrypted data, or the given data unchanged if it isn't encrypted</returns>
+        public string TryDecrypt(string dataToDecrypt)
+        {
+            return this.IsDataEncrypted(dataToDecrypt) ? this.Decrypt(dataToDecrypt) : dataToDecrypt;
+        }
+
+        /// <summary>
+        /// Checks whether the given data can be decrypted with this cryptographer's key
+        /// </summary>
+        /// <param name="dataToDecrypt">The data to check</param>
+        /// <returns>True if the data decrypts</returns>
+        public bool IsDataEncrypted(byte[] dataToDecrypt)
+        {
+            try
+            {
+                return this.Decrypt(dataToDecrypt) != null;
+            }
+            catch (CryptographicException)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Checks whether the given Base64-encoded string can be decrypted with this cryptographer's key
+        /// </summary>
+        /// <param name="dataToDecrypt">The data to check</param>
+        /// <returns>True if the data is Base64 and decrypts</returns>
+        public bool IsDataEncrypted(string dataToDecrypt)
+        {
+            try
+            {
+                return !string.IsNullOrEmpty(dataToDecrypt) && this.IsDataEncrypted(Convert.FromBase64String(dataToDecrypt));
+            }
+            catch (FormatException)
+            {
+                return false;
+            }
         }
 
         /// <summary>

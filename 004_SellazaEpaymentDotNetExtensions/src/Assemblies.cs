@@ -1,6 +1,6 @@
 using System.Reflection;
 
-namespace Sellaza.Epayment.Common.Module
+namespace Sellaza.Epayment.DotNetExtensions
 {
     public static class Assemblies
     {
