@@ -6,6 +6,7 @@ using Sellaza.Epayment.Common.PresentationModel;
 using Sellaza.Epayment.DotNetExtensions;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Data;
+using GridViewColumn = Telerik.Windows.Controls.GridViewColumn;
 
 
 namespace Sellaza.Epayment.Common.UI.Controls

@@ -4,7 +4,6 @@ namespace Sellaza.Epayment.Common.UI.Controls
 {
     using System.Windows;
     using System.Windows.Controls;
-    using Sellaza.Utilities;
 
     public partial class SideHandleButton : Button
     {

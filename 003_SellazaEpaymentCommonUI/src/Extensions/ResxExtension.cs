@@ -7,6 +7,7 @@ using System.Windows.Data;
 using System.Windows.Markup;
 using System.Windows.Media;
 using Sellaza.Epayment.Common.Module;
+using Sellaza.Epayment.Common.PresentationModel;
 using Sellaza.Epayment.Common.UI.Controls;
 using Sellaza.Epayment.DotNetExtensions;
 using Sellaza.Epayment.DotNetExtensions.Exceptions;
@@ -135,7 +136,7 @@ namespace Sellaza.Epayment.Common.UI.Extensions
 
                     if (ApplicationHelper.IsRunning)
                     {
-						Log.Exception(e);
+						Logger.Instance.Exception(e);
                     }
                     else
                     {

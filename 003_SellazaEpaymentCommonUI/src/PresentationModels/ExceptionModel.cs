@@ -154,7 +154,7 @@ namespace Sellaza.Epayment.Common.UI.PresentationModels
         {
             String uri = "http://www.vendor.example/kundendienst/kontakt/supportformular/";
 
-            Process.Start(new ProcessStartInfo(uri));
+            Process.Start(new ProcessStartInfo(uri) { UseShellExecute = true });
         }
 
         private async Task CopyToClipboard(ModuleFunctionItem moduleFunctionItem)

@@ -24,8 +24,6 @@ namespace Microsoft.Practices.Prism.Regions
         void Add(IRegion region);
 
         bool Remove(string regionName);
-
-        bool ContainsRegionWithName(string regionName);
     }
 
     /// <summary>
@@ -44,7 +42,7 @@ namespace Microsoft.Practices.Prism.Regions
 
         IViewsCollection ActiveViews { get; }
 
-        IRegionManager Add(object view, string viewName);
+        IRegionManager Add(object view);
 
         void Remove(object view);
 

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
-using System.Linq;
 
 namespace Microsoft.Practices.Prism.Regions
 {
@@ -16,7 +15,6 @@ namespace Microsoft.Practices.Prism.Regions
     {
         private readonly ViewsCollection views = new ViewsCollection();
         private readonly ViewsCollection activeViews = new ViewsCollection();
-        private readonly Dictionary<string, object> namedViews = new Dictionary<string, object>();
 
         public Region(string name)
         {
@@ -38,18 +36,8 @@ namespace Microsoft.Practices.Prism.Regions
 
         public IRegionManager Add(object view)
         {
-            return Add(view, null);
-        }
-
-        public IRegionManager Add(object view, string viewName)
-        {
             if (view == null) throw new ArgumentNullException("view");
             if (views.Contains(view)) throw new InvalidOperationException("The view is already in region " + Name + ".");
-            if (viewName != null)
-            {
-                if (namedViews.ContainsKey(viewName)) throw new InvalidOperationException("Region " + Name + " already holds a view named " + viewName + ".");
-                namedViews.Add(viewName, view);
-            }
             views.Items.Add(view);
             return RegionManager;
         }
@@ -59,10 +47,6 @@ namespace Microsoft.Practices.Prism.Regions
             if (!views.Contains(view)) throw new ArgumentException("The view is not in region " + Name + ".", "view");
             activeViews.Items.Remove(view);
             views.Items.Remove(view);
-            foreach (string key in namedViews.Where(p => p.Value == view).Select(p => p.Key).ToList())
-            {
-                namedViews.Remove(key);
-            }
         }
 
         /// <summary>
@@ -74,17 +58,6 @@ namespace Microsoft.Practices.Prism.Regions
             if (activeViews.Contains(view)) return;
             activeViews.Items.Clear();
             activeViews.Items.Add(view);
-        }
-
-        public void Deactivate(object view)
-        {
-            activeViews.Items.Remove(view);
-        }
-
-        public object GetView(string viewName)
-        {
-            object view;
-            return namedViews.TryGetValue(viewName, out view) ? view : null;
         }
 
         public void RequestNavigate(Uri target, Action<NavigationResult> navigationCallback)

@@ -103,11 +103,6 @@ namespace Microsoft.Practices.Prism.Regions
                 return regions.Remove(regionName);
             }
 
-            public bool ContainsRegionWithName(string regionName)
-            {
-                return regions.ContainsKey(regionName);
-            }
-
             public IEnumerator<IRegion> GetEnumerator()
             {
                 return regions.Values.ToList().GetEnumerator();

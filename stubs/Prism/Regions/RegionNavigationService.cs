@@ -52,7 +52,7 @@ namespace Microsoft.Practices.Prism.Regions
             if (view == null)
             {
                 view = ServiceLocator.Current.GetInstance<object>(viewName);
-                Region.Add(view, null);
+                Region.Add(view);
             }
             Region.Activate(view);
 
