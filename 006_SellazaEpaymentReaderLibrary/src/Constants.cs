@@ -19,7 +19,7 @@ namespace Sellaza.Epayment.Reader.Library
             {
                 string readerModel = ConfigurationManager.AppSettings.Get("ReaderModel");
                 return Path.Combine(
-                    Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
+                    Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify),
                     "Melbetra",
                     string.IsNullOrEmpty(readerModel) ? "SELLAZA.G400" : readerModel);
             }

@@ -31,7 +31,7 @@ namespace Sellaza.Epayment.Reader.Library
         /// <summary>
         ///     Gets the type of the active reader.
         /// </summary>
-        protected override ActiveReaderTypes ActiveReaderType => ActiveReaderTypes.Giromat400;
+        protected override ActiveReaderTypes ActiveReaderType => ActiveReaderTypes.Giromat;
 
         /// <summary>
         ///     Initializes the specific reader.
@@ -54,7 +54,7 @@ namespace Sellaza.Epayment.Reader.Library
             var operationsModeArray = new List<PicklistItem>
                                           {
                                               new PicklistItem(
-                                                  PayPenOperationMode.Banking.ToString(),
+                                                  PayPenOperationMode.BANK.ToString(),
                                                   Resources.StringResources.OperationModeBanking)
                                           };
               this.OperationModeList =

@@ -160,7 +160,7 @@ namespace Sellaza.Epayment.Reader.Library
                 return null;
             }
 
-            if (replyCode != ReplyCode.LS_OKAY || (sensorStatus & FeederSensor) == 0)
+            if (replyCode != ReplyCode.LS_OKAY || (sensorStatus & FeederSensor) == 0 || !this.IsCodeLineReadHandled)
             {
                 return null;
             }

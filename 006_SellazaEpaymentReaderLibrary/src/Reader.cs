@@ -89,6 +89,15 @@ namespace Sellaza.Epayment.Reader.Library
         protected abstract ActiveReaderTypes ActiveReaderType { get; }
 
         /// <summary>
+        /// Gets a value indicating whether the program listens for code lines; until it does, a
+        /// reader leaves the slips in the feeder.
+        /// </summary>
+        protected bool IsCodeLineReadHandled
+        {
+            get { return this.CodeLineRead != null; }
+        }
+
+        /// <summary>
         /// The settings a deserialized reader works with.
         /// </summary>
         internal ReaderApplicationSettings Settings

@@ -154,6 +154,22 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
             CheckForUpdate();
         }
 
+        /// <summary>
+        /// Called when the main window closes with the program: the tray icon is removed, the reader
+        /// is let go and disconnected.
+        /// </summary>
+        public void Closed()
+        {
+            ExtendedNotifyIcon.Dispose();
+            ReaderApplicationSettings.Instance.ActiveReaderChanged -= JoinReader;
+            Library.Reader closingReader = reader;
+            JoinReader(null);
+            if (closingReader != null)
+            {
+                closingReader.Shutdown();
+            }
+        }
+
         #region Reader
         /// <summary>
         /// Joins a reader to the screens; a reader replaced in the settings is let go.

@@ -969,18 +969,6 @@ namespace Sellaza.Epayment.Reader.UI.Views {
             // itself requested the close.
             this.Close();
         }
-        
-        /// <summary>
-        /// _CreateDelegate
-        /// </summary>
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        internal System.Delegate _CreateDelegate(System.Type delegateType, string handler) {
-            // This binds a XAML event handler by its method name on this window. The name must be
-            // an instance method here whose signature matches delegateType. Otherwise
-            // CreateDelegate throws ArgumentException.
-            return System.Delegate.CreateDelegate(delegateType, this, handler);
-        }
     }
 }
 namespace Sellaza.Epayment.Reader.UI.Views.Controls {

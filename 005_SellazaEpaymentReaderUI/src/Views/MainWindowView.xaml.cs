@@ -40,5 +40,17 @@ namespace Sellaza.Epayment.Reader.UI.Views
 
             base.OnClosing(e);
         }
+
+
+        protected override void OnClosed(System.EventArgs e)
+        {
+            var model = this.DataContext as MainWindowModel;
+            if (model != null)
+            {
+                model.Closed();
+            }
+
+            base.OnClosed(e);
+        }
     }
 }

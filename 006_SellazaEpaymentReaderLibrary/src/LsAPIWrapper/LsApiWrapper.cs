@@ -129,7 +129,7 @@ namespace Sellaza.Epayment.Reader.Library.LsAPIWrapper
             if (ip.Length > 0)
             {
                 var ipAddress = new char[15];
-                ipAddress = ip.ToCharArray();
+                ipAddress = (ip + "\0").ToCharArray();
 
                 replyCode = (ReplyCode)LSConnectWithIPAddress(this.handle, 0, (short)peripheral, ipAddress, 4000, ref this.hConnect);
             }
@@ -165,6 +165,7 @@ namespace Sellaza.Epayment.Reader.Library.LsAPIWrapper
         public ReplyCode DisconnectFromReader()
         {
             var replyCode = (ReplyCode)LSDisconnect(this.hConnect, this.handle);
+            this.hConnect = 0;
 
             if (this.frontImage != (IntPtr)0)
             {
@@ -331,6 +332,10 @@ namespace Sellaza.Epayment.Reader.Library.LsAPIWrapper
                    ref readOption,     // Read option (see ReadOption description)
                    readFront,           // Codeline return buffer
                    ref length);       // Length return buffer.
+                if ((int)replyCode == 0 && readFront.Length > 1)
+                {
+                    readFrontCodeLine = readFront.ToString(1, readFront.Length - 1);
+                }
             }
             else if (useCityCouponGeometry)
             {
@@ -346,6 +351,10 @@ namespace Sellaza.Epayment.Reader.Library.LsAPIWrapper
                    ref readOption,     // Read option (see ReadOption description)
                    readFront,           // Codeline return buffer
                    ref length);       // Length return buffer.
+                if ((int)replyCode == 0 && readFront.Length > 1)
+                {
+                    readFrontCodeLine = readFront.ToString(1, readFront.Length - 1);
+                }
             }
             else
             {
@@ -475,7 +484,7 @@ namespace Sellaza.Epayment.Reader.Library.LsAPIWrapper
 
             var pLsCfg = new byte[bufferLength];
 
-            var lsModel = new StringBuilder();
+            var lsModel = new StringBuilder(20);
             var fwVersion = new StringBuilder();
             var fwDate = new StringBuilder();
             var peripheralId = new StringBuilder();

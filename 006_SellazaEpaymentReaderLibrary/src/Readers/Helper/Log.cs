@@ -21,6 +21,7 @@ namespace Sellaza.Epayment.Reader.Library.Readers.Helper
     using NLog;
     using NLog.Common;
     using NLog.Config;
+    using Logger = NLog.Logger;
 
     using System.Xml;
     using System.Security.Principal;
