@@ -69,6 +69,15 @@ namespace Sellaza.Epayment.Reader.Library
         }
 
         /// <summary>
+        /// Determines whether the device is connected.
+        /// </summary>
+        /// <returns><c>true</c> if connected.</returns>
+        public override bool IsReaderConnected()
+        {
+            return this.lsApiWrapper != null && this.lsApiWrapper.IsReaderConnected();
+        }
+
+        /// <summary>
         /// Stops waiting for slips and disconnects the device.
         /// </summary>
         public override void Shutdown()
@@ -83,7 +92,7 @@ namespace Sellaza.Epayment.Reader.Library
             if (this.lsApiWrapper != null)
             {
                 this.lsApiWrapper.UnInitialize();
-                this.OnPenConnect(false, null);
+                this.IsConnected = false;
             }
         }
 
@@ -141,7 +150,7 @@ namespace Sellaza.Epayment.Reader.Library
         /// <returns>The code line of the slip read, or null.</returns>
         private string Poll()
         {
-            if (!this.IsConnected)
+            if (!this.IsReaderConnected())
             {
                 if (this.lsApiWrapper.ConnectToReader(Peripheral.LS_40_USB) == ReplyCode.LS_OKAY)
                 {
