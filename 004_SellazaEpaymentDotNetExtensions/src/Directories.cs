@@ -119,10 +119,10 @@ namespace Sellaza.Epayment.DotNetExtensions
       IdentityReference identity = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
       FileSystemAccessRule fsRule = new FileSystemAccessRule(identity, FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.InheritOnly, AccessControlType.Allow);
 
-      DirectorySecurity sec = System.IO.FileSystemAclExtensions.GetAccessControl(new System.IO.DirectoryInfo(path));
+      DirectorySecurity sec = System.IO.Directory.GetAccessControl(path);
 
       sec.AddAccessRule(fsRule);
-      System.IO.FileSystemAclExtensions.SetAccessControl(new System.IO.DirectoryInfo(path), sec);
+      System.IO.Directory.SetAccessControl(path, sec);
 
     }
   }

@@ -292,8 +292,7 @@ namespace Sellaza.Epayment.Portable.FormatHandler
             }
 
             // The value is right-aligned in a field of the CSV width, and the padding spaces are
-            // then turned into zeros. Spaces inside the value would become zeros as well, and an
-            // overlong value is not truncated.
+            // then turned into zeros. An overlong value is not truncated.
             string bankClearingTujde = string.Format("{0," + short.Parse(entry[BankClearingFormat]).ToString() + "}", theClearingNumber).Replace(" ", "0");
             string accountNumberAccordingFormat = string.Format("{0," + short.Parse(entry[AccountNumberFormat]).ToString() + "}", theAccountNumber).Replace(" ", "0");
             // The check digits are calculated with "00" as a placeholder and the country code

@@ -17,8 +17,7 @@
  *   ReadOption.PutBlanks is 0.
  * - LSSaveDIB / LSSaveJPEG / LSSaveTIFF write the image as an 8-bit greyscale BMP, baseline JPEG
  *   (each 8x8 block at its mean grey) or uncompressed TIFF.
- * - LSUnitIdentify / LSIdentifyEx return the fixed model text below with its serial number.
- * - LSDocHandleAndGetData and LSAutoDocHandle (declared, no caller) answer LS_COMMAND_NOT_SUPPORTED.
+ * - LSUnitIdentify returns the fixed model text below with its serial number.
  */
 #include <dirent.h>
 #include <stdint.h>
@@ -30,7 +29,6 @@
 #define LS_OKAY 0
 #define LS_FEEDER_EMPTY 1
 #define LS_NO_OTHER_DOCUMENT 10
-#define LS_COMMAND_NOT_SUPPORTED 19
 #define LS_SYSTEM_ERROR (-1)
 #define LS_PERIPHERAL_NOT_FOUND (-3)
 #define LS_INVALID_COMMAND (-9)
@@ -214,32 +212,6 @@ int LSDocHandle(short hConnect, void *hWnd, short Stamp, short Validate, short C
     return LS_OKAY;
 }
 
-int LSDocHandleAndGetData(short hConnect, void *hWnd, short Stamp, short Validate, short CodeLine,
-                          short Feeder, short Sorter, short ScanMode, short ClearBlack, char Side,
-                          short ReadMode, short SaveImage, const char *DirectoryFile,
-                          const char *BaseFilename, int pos_x, int pos_y, int sizeW, int sizeH,
-                          short OcrImageSide, int Quality, short FileFormat, short Waittimeout,
-                          short Beep, int SaveMode, int PageNumber, short Reserved1, short Reserved2,
-                          int *NrDoc, const char *FilenameFront, const char *FilenameBack,
-                          const char *Reserved3, const char *Reserved4, const char *FrontImage,
-                          const char *BackImage, void *Reserved5, void *Reserved6,
-                          const char *CodelineSW, const char *CodelineHW, const char *BarCode,
-                          const char *CodelinesOptical, const char *Reserved7, const char *Reserved8)
-{
-    return LS_COMMAND_NOT_SUPPORTED;
-}
-
-int LSAutoDocHandle(short hConnect, void *hWnd, short Stamp, short Validate, short CodeLine,
-                    short ScanMode, short Feeder, short Sorter, short NumDocument, short ClearBlack,
-                    char Side, short ReadMode, short SaveImage, const char *DirectoryFile,
-                    const char *BaseFilename, float pos_x, float pos_y, float sizeW, float sizeH,
-                    short OriginMeasureDoc, short OcrImageSide, short FileFormat, int Quality,
-                    int SaveMode, int PageNumber, short WaitTimout, short Beep, void **userFunct,
-                    short Reserved1, short Reserved2)
-{
-    return LS_COMMAND_NOT_SUPPORTED;
-}
-
 int LSReadImage(short hConnect, void *hWnd, short ClearBlack, char Side, short ReadMode,
                 unsigned int NrDoc, void **FrontImage, void **BackImage, void **Reserved1,
                 void **Reserved2)
@@ -261,7 +233,7 @@ int LSReadImage(short hConnect, void *hWnd, short ClearBlack, char Side, short R
     return LS_OKAY;
 }
 
-/* ---- code line and barcode ---- */
+/* ---- code line ---- */
 
 int LSCodelineReadFromBitmap(void *hWnd, void *hImage, const char *CodelineType, short UnitMeasure,
                              float x, float y, float sizeW, float sizeH, ReadOption *Option,
@@ -284,18 +256,6 @@ int LSCodelineReadFromBitmap(void *hWnd, void *hImage, const char *CodelineType,
     }
     Codeline[n] = '\0';
     *Length = n;
-    return LS_OKAY;
-}
-
-int LSReadBarcodeFromBitmap(void *hWnd, void *hImage, char BarcodeType, int x, int y, int sizeW,
-                            int sizeH, char *Codeline, int *Length)
-{
-    /* The simulated slips carry no barcode. */
-    if (hImage == NULL || Codeline == NULL) {
-        return LS_INVALID_COMMAND;
-    }
-    Codeline[0] = '\0';
-    *Length = 0;
     return LS_OKAY;
 }
 
@@ -526,16 +486,6 @@ int LSUnitIdentify(short hConnect, void *hWnd, unsigned char *pLsCfg, char *LsMo
     copy_text(SorterVersion, "-");
     copy_text(MotorVersion, "1.0");
     return LS_OKAY;
-}
-
-int LSIdentifyEx(short hConnect, int hWnd, unsigned char *pLsCfg, char *VendorModel,
-                 char *ProductVersion, char *DecoderExpVersion, char *InkJetVersion,
-                 char *SorterVersion, char *MotorVersion, char *Reserved1, char *PeripheralID,
-                 char *Reserved2)
-{
-    return LSUnitIdentify(hConnect, NULL, pLsCfg, VendorModel, ProductVersion, NULL, PeripheralID,
-                          NULL, DecoderExpVersion, InkJetVersion, NULL, SorterVersion, MotorVersion,
-                          NULL, NULL);
 }
 
 int LSLED(short hConnect, void *Handle, short LEDColor, unsigned short TimeOn, unsigned short TimeOff)

@@ -260,10 +260,11 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
     /// </summary>
     private void ShowPicture()
     {
-      // Assumes an active reader is set; a null result just leaves the image area hidden.
+      // Assumes an active reader is set; a null result, or the setting "show image of faulty
+      // slips" (IsShowingPicture) turned off, just leaves the image area hidden.
       var fileInfos = ReaderApplicationSettings.Instance.ActiveReader.GetImage(false);
 
-      if (fileInfos != null)
+      if (fileInfos != null && ReaderApplicationSettings.Instance.IsShowingPicture)
       {
         this.IconReader = fileInfos.Bytes;
         this.IconHeight = fileInfos.Height;

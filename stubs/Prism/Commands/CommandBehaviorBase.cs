@@ -12,10 +12,7 @@ namespace Microsoft.Practices.Prism.Commands
     {
         public CommandBehaviorBase(T targetObject)
         {
-            TargetObject = targetObject;
         }
-
-        protected T TargetObject { get; private set; }
 
         public ICommand Command { get; set; }
 

@@ -37,12 +37,6 @@ namespace Microsoft.Practices.Prism.Commands
             executeMethod(parameter);
         }
 
-        public void RaiseCanExecuteChanged()
-        {
-            EventHandler handler = CanExecuteChanged;
-            if (handler != null) handler(this, EventArgs.Empty);
-        }
-
         bool ICommand.CanExecute(object parameter)
         {
             return CanExecute(Cast(parameter));
@@ -65,11 +59,7 @@ namespace Microsoft.Practices.Prism.Commands
     public class DelegateCommand : DelegateCommand<object>
     {
         public DelegateCommand(Action executeMethod)
-            : this(executeMethod, null)
-        { }
-
-        public DelegateCommand(Action executeMethod, Func<bool> canExecuteMethod)
-            : base(o => executeMethod(), canExecuteMethod == null ? (Func<object, bool>)null : o => canExecuteMethod())
+            : base(o => executeMethod())
         {
             if (executeMethod == null) throw new ArgumentNullException("executeMethod");
         }

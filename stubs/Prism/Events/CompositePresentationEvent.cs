@@ -19,11 +19,6 @@ namespace Microsoft.Practices.Prism.Events
             lock (subscribers) subscribers.Add(action);
         }
 
-        public void Unsubscribe(Action<TPayload> action)
-        {
-            lock (subscribers) subscribers.Remove(action);
-        }
-
         public void Publish(TPayload payload)
         {
             Action<TPayload>[] current;

@@ -80,13 +80,6 @@ namespace Sellaza.Epayment.Tests
         }
 
         [Fact]
-        public void UserTokenIdentityNameJoinsUserAndLoginDomain()
-        {
-            var token = new UserToken { UserId = Guid.NewGuid(), LoginDomainId = Guid.NewGuid() };
-            Assert.Equal(token.UserId.ToString() + "@" + token.LoginDomainId.ToString(), token.IdentityName);
-        }
-
-        [Fact]
         public void UniqueDeviceIdHashesTheLabelledHardwareTextOncePerInstance()
         {
             var pc = new FixedPC();

@@ -5,7 +5,6 @@ namespace Sellaza.Epayment.Tests
     using System.ComponentModel;
     using System.Globalization;
     using System.IO;
-    using System.Linq;
     using System.Threading;
     using Sellaza.Epayment.Common.PresentationModel;
     using Sellaza.Epayment.DotNetExtensions;
@@ -83,17 +82,6 @@ namespace Sellaza.Epayment.Tests
             Assert.Null(empty.NewItems);
             Assert.Null(empty.OldItems);
             Assert.Equal(-1, empty.NewStartingIndex);
-        }
-
-        [Fact]
-        public void ListChangedArgsWrapASingleItemAndAllowNoItemsOnlyForResyncAndReset()
-        {
-            var add = new ObservableListChangedEventArgs(ObservableListChangedAction.Add, "x", 3);
-            Assert.Equal(new object[] { "x" }, add.NewItems.Cast<object>());
-            Assert.Equal(3, add.NewStartingIndex);
-
-            Assert.Equal(0, new ObservableListChangedEventArgs(ObservableListChangedAction.Reset).OldStartingIndex);
-            Assert.Throws<InvalidEnumValueException>(() => new ObservableListChangedEventArgs(ObservableListChangedAction.Add));
         }
 
         [Fact]

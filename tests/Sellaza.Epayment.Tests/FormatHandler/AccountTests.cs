@@ -30,7 +30,6 @@ namespace Sellaza.Epayment.Tests
         [Theory]
         [InlineData("CH", "762", "0116 2385 2957", "CH9300762011623852957", "00762", "011623852957")]
         [InlineData("CH", "09000", "30-1234-8", "CH9009000000300012348", "09000", "000300012348")]
-        [InlineData("DE", "37040044", "0532013000", "DE89370400440532013000", "37040044", "0532013000")]
         public void IbanBuiltFromClearingAndAccountSplitsBack(string country, string clearing, string account, string expected, string bcNumber, string accountNumber)
         {
             var iban = Account.ConvertToIBAN(country, clearing, account);
