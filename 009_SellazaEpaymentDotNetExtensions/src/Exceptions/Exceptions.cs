@@ -12,7 +12,7 @@ using Sellaza.Epayment.DotNetExtensions;
 
 namespace Sellaza.Epayment.DotNetExtensions.Exceptions
 {
-    public static partial class Exceptions
+    public static class Exceptions
     {
         /// <summary>
         /// Stores the value without overwriting an existing key. The suffix counts up until a free
@@ -62,6 +62,14 @@ namespace Sellaza.Epayment.DotNetExtensions.Exceptions
         public static string ToXml(this Exception exception, ICryptographer crypt, IExceptionFormatter ef)
         {
             return new ExceptionXElement(exception, false, false, crypt, ef).ToString();
+        }
+
+        /// <summary>
+        /// Dumps an exception as text without a formatter.
+        /// </summary>
+        public static string ToText(this Exception exception, bool showStackTrace = true, bool showData = true)
+        {
+            return ToText(exception, (IExceptionFormatter)null, showStackTrace, showData);
         }
 
         public static string ToText(this Exception exception,
