@@ -3,6 +3,8 @@ namespace Sellaza.Epayment.Tests
     using System;
     using System.Collections.Concurrent;
     using System.Collections.ObjectModel;
+    using System.Configuration;
+    using System.Diagnostics;
     using System.IO;
     using System.Linq;
     using System.Runtime.InteropServices;
@@ -134,6 +136,51 @@ namespace Sellaza.Epayment.Tests
         }
 
         [Fact]
+        public void PenPluggedInHandsOnItsCodeLinesAndIsReportedNotConnectedOnceEnded()
+        {
+            string deviceNameFile = Path.Combine(this.folder, "pen-device");
+            string penPort = Path.Combine(this.folder, "pen-port");
+            var start = new ProcessStartInfo("python3") { ArgumentList = { Path.Combine(AppContext.BaseDirectory, "paypen.py"), deviceNameFile } };
+            start.Environment["PAYPEN_FEEDER"] = this.feeder;
+            ConfigurationManager.AppSettings.Set("PenPort", penPort);
+            using (Process pen = Process.Start(start))
+            {
+                try
+                {
+                    this.settings = ReaderApplicationSettings.Load();
+                    this.settings.ActiveReaderKey = ActiveReaderTypes.PayPen.ToString();
+                    this.settings.LoadBasicData();
+                    var read = new BlockingCollection<string>();
+                    var states = new BlockingCollection<Tuple<bool, PayPenOperationMode?>>();
+                    this.settings.ActiveReader.CodeLineRead += read.Add;
+                    this.settings.ActiveReader.PenConnectDelegate += (connected, mode) => states.Add(Tuple.Create(connected, mode));
+                    Assert.False(this.settings.ActiveReader.IsReaderConnected());
+
+                    // The pen is plugged in: its device appears under the name PenPort gives.
+                    SpinWait.SpinUntil(() => File.Exists(deviceNameFile), Timeout);
+                    File.CreateSymbolicLink(penPort, File.ReadAllText(deviceNameFile));
+                    Assert.Equal(Tuple.Create(true, (PayPenOperationMode?)PayPenOperationMode.BANK), this.Take(states));
+                    this.AddSlips(ValidLine, WrongCheckDigitLine);
+
+                    Assert.Equal(ValidLine, this.Take(read));
+                    Assert.Equal(WrongCheckDigitLine, this.Take(read));
+
+                    pen.Kill();
+                    Assert.False(this.Take(states).Item1);
+                    Assert.False(this.settings.ActiveReader.IsReaderConnected());
+                }
+                finally
+                {
+                    ConfigurationManager.AppSettings.Set("PenPort", null);
+                    if (!pen.HasExited)
+                    {
+                        pen.Kill();
+                    }
+                }
+            }
+        }
+
+        [Fact]
         public void SettingsComeBackAfterLoadWithTheActiveReadersOwn()
         {
             this.settings = ReaderApplicationSettings.Load();
@@ -152,6 +199,8 @@ namespace Sellaza.Epayment.Tests
 
             var loaded = ReaderApplicationSettings.Load();
             loaded.LoadBasicData();
+            this.settings.ActiveReader.Shutdown();
+            this.settings = loaded;
 
             Assert.Same(loaded, ReaderApplicationSettings.Instance);
             Assert.Equal(ActiveReaderTypes.PayPen.ToString(), loaded.ActiveReaderKey);
