@@ -207,12 +207,12 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
         }
 
         /// <summary>
-        /// Gets or sets the save picture path filename.
+        /// Gets or sets the save picture path filename, the text of FileBoxControlModel.
         /// </summary>
         public string SavePicturePathFilename
         {
-            get { return savePicturePathFilename; }
-            set { if (savePicturePathFilename != value) { savePicturePathFilename = value; NotifyPropertyChanged("SavePicturePathFilename"); } }
+            get { return fileBoxControlModel.Text; }
+            set { if (fileBoxControlModel.Text != value) { fileBoxControlModel.Text = value; NotifyPropertyChanged("SavePicturePathFilename"); } }
         }
 
         /// <summary>
@@ -513,7 +513,6 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
         private Kreditor payablesSoftwareSelectedItem;
         private bool isShowingPicture;
         private bool isSavingPicture;
-        private string savePicturePathFilename;
         private bool isLEDTurnOff;
         private bool isPlayingSound;
         private bool isShowingCorrectPicture;
@@ -535,7 +534,7 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
         /// <summary>
         /// The file picker offers bmp, jpg and tif, with .bmp added when no extension is typed.
         /// </summary>
-        private PathNameControlModel fileBoxControlModel = new PathNameControlModel { FilterExpression = "Bitmap Image|*.bmp|JPEG Image|*.jpg|Tiff Image|*.tif|All files|*.*", DefaultExtension = ".bmp", Maximum = 25, Minimum = 20 };
+        private PathNameControlModel fileBoxControlModel = new PathNameControlModel { ControlType = ControlType.TextBox, FilterExpression = "Bitmap Image|*.bmp|JPEG Image|*.jpg|Tiff Image|*.tif|All files|*.*", DefaultExtension = ".bmp", Maximum = 25, Minimum = 20 };
         private ObservableCollection<Object> preferredPaymentSoftwareSelectedItems = new ObservableCollection<object>();
         private ObservableCollection<ModuleFunctionItem> preferredPaymentSoftwareComboCommands = new ObservableCollection<ModuleFunctionItem>();
         private StandardControlModel preferredPaymentSoftwareComboControlModel = new StandardControlModel();

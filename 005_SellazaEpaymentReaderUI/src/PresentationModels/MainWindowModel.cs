@@ -142,7 +142,8 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
         {
             if (!ReaderApplicationSettings.Instance.DoneFirstSteps)
             {
-                // the main window comes back after the first steps (RegistrationModel) or from the tray icon
+                // the main window comes back after the first steps (RegistrationModel, or TestCenterModel after
+                // the trial scan) or from the tray icon
                 Application.Current.MainWindow.Hide();
                 new FirstStepConnectionView().Show();
             }

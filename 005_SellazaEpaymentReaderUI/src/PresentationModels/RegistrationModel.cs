@@ -98,9 +98,10 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
         }
 
         /// <summary>
-        /// After the first steps the main window, hidden while they ran, is shown again.
+        /// After the first steps the main window, hidden while they ran, is shown again; also when
+        /// the test centre of the trial scan closes.
         /// </summary>
-        private static void ShowMainWindowAfterFirstSteps()
+        internal static void ShowMainWindowAfterFirstSteps()
         {
             if (ReaderApplicationSettings.Instance.ShowMainWindowAfterFirstSteps && System.Windows.Application.Current.MainWindow != null)
             {

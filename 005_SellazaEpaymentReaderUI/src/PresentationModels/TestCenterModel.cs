@@ -97,7 +97,8 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
         }
 
         /// <summary>
-        /// Called by the view when it closes, however it was closed.
+        /// Called by the view when it closes, however it was closed. After the trial scan of the
+        /// first steps the main window comes back.
         /// </summary>
         public void Closing()
         {
@@ -105,6 +106,7 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
             {
                 Current = null;
             }
+            RegistrationModel.ShowMainWindowAfterFirstSteps();
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace Sellaza.Epayment.Reader.UI.Utils
         }
 
         /// <summary>
-        /// gibt an, ob das Icon entfernt wurde
+        /// Gets a value indicating whether the icon was removed.
         /// </summary>
         public bool IsDisposed { get; private set; }
 

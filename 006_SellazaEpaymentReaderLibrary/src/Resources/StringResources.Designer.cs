@@ -52,7 +52,7 @@ namespace Sellaza.Epayment.Reader.Library.Resources {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Bankmodus.
+        ///   Looks up a localized string similar to Banking mode.
         /// </summary>
         public static string OperationModeBanking {
             get {
@@ -61,7 +61,7 @@ namespace Sellaza.Epayment.Reader.Library.Resources {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Zahlungsmodus.
+        ///   Looks up a localized string similar to Paying mode.
         /// </summary>
         public static string OperationModePaying {
             get {
@@ -97,7 +97,7 @@ namespace Sellaza.Epayment.Reader.Library.Resources {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to InpayPen automatisch.
+        ///   Looks up a localized string similar to InpayPen automatic.
         /// </summary>
         public static string ReaderInpayPenAutomatic {
             get {
@@ -106,7 +106,7 @@ namespace Sellaza.Epayment.Reader.Library.Resources {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to InpayPen manuell.
+        ///   Looks up a localized string similar to InpayPen manual.
         /// </summary>
         public static string ReaderInpayPenManual {
             get {
@@ -115,7 +115,7 @@ namespace Sellaza.Epayment.Reader.Library.Resources {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Eingabetaste.
+        ///   Looks up a localized string similar to Enter.
         /// </summary>
         public static string TextSeparatorReturn {
             get {
@@ -124,7 +124,7 @@ namespace Sellaza.Epayment.Reader.Library.Resources {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Leerschlag.
+        ///   Looks up a localized string similar to Space.
         /// </summary>
         public static string TextSeparatorSpace {
             get {
@@ -133,7 +133,7 @@ namespace Sellaza.Epayment.Reader.Library.Resources {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Tabulator.
+        ///   Looks up a localized string similar to Tab.
         /// </summary>
         public static string TextSeparatorTab {
             get {
@@ -142,7 +142,7 @@ namespace Sellaza.Epayment.Reader.Library.Resources {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Ausgabe vom Lesestift.
+        ///   Looks up a localized string similar to Output from the pen.
         /// </summary>
         public static string FunctionButtonOutputFromPayPen {
             get {
@@ -151,7 +151,7 @@ namespace Sellaza.Epayment.Reader.Library.Resources {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Text einfügen.
+        ///   Looks up a localized string similar to Insert text.
         /// </summary>
         public static string FunctionButtonInsertText {
             get {

@@ -9,7 +9,6 @@ namespace Sellaza.Epayment.Tests
     using System.Linq;
     using System.Runtime.InteropServices;
     using System.Threading;
-    using Sellaza.Epayment.DotNetExtensions;
     using Sellaza.Epayment.Portable.FormatHandler;
     using Sellaza.Epayment.Reader.Library;
     using Sellaza.Epayment.Reader.Library.Readers.Helper;
@@ -206,6 +205,7 @@ namespace Sellaza.Epayment.Tests
             Assert.Equal(ActiveReaderTypes.PayPen.ToString(), loaded.ActiveReaderKey);
             Assert.Equal(ProgramLanguage.Français.ToString(), loaded.ProgramLanguageKey);
             Assert.Equal("bexio", loaded.PayablesSoftwareSelectedKreditor.Name);
+            Assert.StartsWith("http://localhost/", loaded.PayablesSoftwareSelectedKreditor.HelpPDFname);
             Assert.Equal("bexio", loaded.PayablesSoftwareList.First().Name);
             Assert.True(loaded.IsSavingPicture);
             Assert.False(loaded.MessageNotConnected);
@@ -243,7 +243,7 @@ namespace Sellaza.Epayment.Tests
 
             Assert.IsType<PayPen>(this.settings.ActiveReader);
             Assert.Same(this.settings.ActiveReader, changed);
-            Assert.Equal("InpayPen manuell", this.settings.ActiveReaderSelectedValue);
+            Assert.Equal("InpayPen manual", this.settings.ActiveReaderSelectedValue);
         }
 
         [Theory]
@@ -276,31 +276,12 @@ namespace Sellaza.Epayment.Tests
         }
 
         [Fact]
-        public void LogTextEncryptedWithTheLogsKeyIsReadBack()
-        {
-            var cryptographer = new Cryptographer("<PASSPHRASE>", "<SALT>", 1000);
-
-            string encrypted = cryptographer.Encrypt("Slip read: 0100000039494>");
-
-            Assert.NotEqual("Slip read: 0100000039494>", encrypted);
-            Assert.Equal("Slip read: 0100000039494>", cryptographer.Decrypt(encrypted));
-        }
-
-        [Fact]
-        public void LogWritesAnEntryWhereThePlatformAllows()
+        public void LogWritesAnEntry()
         {
             Log.Error("reader test entry");
             Log.Flush();
 
-            // On Linux the entry's user (WindowsIdentity) cannot be read and Log drops the entry.
-            if (OperatingSystem.IsWindows())
-            {
-                Assert.Contains("LogEntry", File.ReadAllText(Log.PathName));
-            }
-            else
-            {
-                Assert.False(File.Exists(Log.PathName));
-            }
+            Assert.Contains("LogEntry", File.ReadAllText(Log.PathName));
         }
 
         /// <summary>

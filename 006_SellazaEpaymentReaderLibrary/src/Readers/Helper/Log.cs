@@ -989,7 +989,7 @@ namespace Sellaza.Epayment.Reader.Library.Readers.Helper
                 MappedDiagnosticsContext.Set("Guid", exceptionGuid.ToString());
                 MappedDiagnosticsContext.Set("Type", typeOfCaller != null ? Sellaza.Epayment.DotNetExtensions.XmlSerializers.ConvertForBody(typeOfCaller.Name.ToNonNullString()) : "");
                 MappedDiagnosticsContext.Set("IPAddress", "");
-                MappedDiagnosticsContext.Set("User", WindowsIdentity.GetCurrent().Name);
+                MappedDiagnosticsContext.Set("User", OperatingSystem.IsWindows() ? WindowsIdentity.GetCurrent().Name : Environment.UserName);
 
                 string exceptionString = exception == null ? "" : Environment.NewLine + "\t\t" + Exceptions.ToXml(exception, null, null);
 
