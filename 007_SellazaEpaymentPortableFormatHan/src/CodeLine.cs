@@ -862,7 +862,7 @@ namespace Sellaza.Epayment.Portable.FormatHandler
                 return false;
             }
             
-		    var temp2 = ESRFunctions.TransferFormatRN(account, esr);
+		    var temp2 = ESRFunctions.TransferFormatRN(account1, esr);
 		    var temp3 = String.Empty;
         
             // The amount must stay below 100,000,000, so that after removing the decimal point it

@@ -193,7 +193,7 @@ namespace Sellaza.Epayment.Portable.FormatHandler
             // accepted.
             if(!IsBICValid(strBic))
             {
-                throw new ArgumentException("The argument must be valid IBAN");
+                throw new ArgumentException("The argument must be valid BIC");
             }
 
             BicData bicData = new BicData();

@@ -276,7 +276,8 @@ namespace Sellaza.Epayment.DotNetExtensions.Exceptions
                 stackTrace.Insert(0, exception.GetType().Name);
                 stackTrace.Insert(0, "---> ");
             }
-            if (exception.InnerException != null)
+            // An AggregateException's InnerException is its first InnerExceptions entry, dumped below.
+            if (exception.InnerException != null && !(exception is AggregateException))
             {
                 DumpException(exception.InnerException, ef, showStackTrace, showData, messages, stackTrace, excludedProperties);
             }

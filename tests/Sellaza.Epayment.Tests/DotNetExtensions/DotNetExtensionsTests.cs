@@ -70,6 +70,16 @@ namespace Sellaza.Epayment.Tests
         }
 
         [Fact]
+        public void AggregateExceptionToTextWritesEachInnerExceptionOnce()
+        {
+            var ex = new AggregateException(new ArgumentException("first"), new FormatException("second"));
+
+            string text = ex.ToText(false, false);
+            Assert.Equal(2, text.Split("Type: ArgumentException").Length);
+            Assert.Contains("Type: FormatException", text);
+        }
+
+        [Fact]
         public void ExceptionToXmlEncryptsMessagesAndReadsThemBack()
         {
             var crypt = new Cryptographer("pass", "saltsalt", 10);

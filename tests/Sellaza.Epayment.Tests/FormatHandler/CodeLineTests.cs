@@ -79,5 +79,14 @@ namespace Sellaza.Epayment.Tests
                 CultureInfo.CurrentCulture = previous;
             }
         }
+
+        [Fact]
+        public void LineBuiltForADisplayFormAccountWithAShortMiddlePartIsValid()
+        {
+            var line = CodeLine.ConvertToCodelineString("01-2-8", "123457", 0m);
+
+            Assert.Equal("042>000000000000000000000123457+ 010000028>", line);
+            Assert.True(CodeLine.IsValid(line));
+        }
     }
 }

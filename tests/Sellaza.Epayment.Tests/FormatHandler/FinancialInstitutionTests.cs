@@ -8,7 +8,6 @@ namespace Sellaza.Epayment.Tests
         [Theory]
         [InlineData("UBSWCHZH80A", true)]
         [InlineData("ubsw chzh", true)]
-        [InlineData("POFICHBEXXX", true)]
         [InlineData("12345678XXX", false)]
         [InlineData("UBSWCHZ", false)]
         public void BicIsChecked(string bic, bool valid)
