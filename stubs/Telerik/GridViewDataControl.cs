@@ -82,7 +82,7 @@ namespace Telerik.Windows.Controls
         protected override void OnLoadingRow(DataGridRowEventArgs e)
         {
             base.OnLoadingRow(e);
-            RowLoaded?.Invoke(this, new RowLoadedEventArgs(e.Row, e.Row.Item));
+            RowLoaded?.Invoke(this, new RowLoadedEventArgs());
         }
 
         /// <summary>A row is expanded when its details are shown; a cancelled change is undone.</summary>
@@ -91,7 +91,7 @@ namespace Telerik.Windows.Controls
             if (revertingExpand)
                 return;
 
-            var changing = new RowCancelEventArgs(e.Row);
+            var changing = new RowCancelEventArgs();
             RowIsExpandedChanging?.Invoke(this, changing);
             if (changing.Cancel)
             {
@@ -108,7 +108,7 @@ namespace Telerik.Windows.Controls
             }
 
             base.OnRowDetailsVisibilityChanged(e);
-            RowIsExpandedChanged?.Invoke(this, new RowEventArgs(e.Row));
+            RowIsExpandedChanged?.Invoke(this, new RowEventArgs());
         }
     }
 

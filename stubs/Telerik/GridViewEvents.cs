@@ -1,7 +1,6 @@
 // Stand-in for Telerik UI for WPF (not served): the grid's filter-control contract and the
 // event arguments its events hand on.
 using System;
-using System.Windows;
 
 namespace Telerik.Windows.Controls.GridView
 {
@@ -13,35 +12,19 @@ namespace Telerik.Windows.Controls.GridView
         bool IsActive { get; set; }
     }
 
+    /// <summary>Handed on as the command parameter; the project reads nothing from it.</summary>
     public class RowEventArgs : EventArgs
     {
-        public RowEventArgs(FrameworkElement row)
-        {
-            Row = row;
-        }
-
-        public FrameworkElement Row { get; private set; }
     }
 
     public class RowCancelEventArgs : RowEventArgs
     {
-        public RowCancelEventArgs(FrameworkElement row) : base(row)
-        {
-        }
-
         /// <summary>Set by a handler to stop the row from changing.</summary>
         public bool Cancel { get; set; }
     }
 
     public class RowLoadedEventArgs : RowEventArgs
     {
-        public RowLoadedEventArgs(FrameworkElement row, object dataElement) : base(row)
-        {
-            DataElement = dataElement;
-        }
-
-        /// <summary>The data item the row shows.</summary>
-        public object DataElement { get; private set; }
     }
 
     public class GridViewFilteringEventArgs : EventArgs

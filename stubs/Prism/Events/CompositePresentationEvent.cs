@@ -6,27 +6,13 @@ using System.Collections.Generic;
 namespace Microsoft.Practices.Prism.Events
 {
     /// <summary>
-    /// An event with a payload of type TPayload: Publish calls every subscribed action on the
-    /// publisher's thread, in subscription order.
+    /// An event with a payload of type TPayload. Nothing in the project subscribes, so a
+    /// published payload reaches no one.
     /// </summary>
     public class CompositePresentationEvent<TPayload>
     {
-        private readonly List<Action<TPayload>> subscribers = new List<Action<TPayload>>();
-
-        public void Subscribe(Action<TPayload> action)
-        {
-            if (action == null) throw new ArgumentNullException("action");
-            lock (subscribers) subscribers.Add(action);
-        }
-
         public void Publish(TPayload payload)
         {
-            Action<TPayload>[] current;
-            lock (subscribers) current = subscribers.ToArray();
-            foreach (Action<TPayload> action in current)
-            {
-                action(payload);
-            }
         }
     }
 

@@ -55,7 +55,6 @@ namespace Microsoft.Practices.Prism.Regions
 
     public interface IViewsCollection : IEnumerable<object>, INotifyCollectionChanged
     {
-        bool Contains(object value);
     }
 
     /// <summary>
@@ -101,28 +100,19 @@ namespace Microsoft.Practices.Prism.Regions
 
     public class NavigationContext
     {
-        public NavigationContext(IRegionNavigationService navigationService, Uri uri)
+        public NavigationContext(IRegionNavigationService navigationService)
         {
             NavigationService = navigationService;
-            Uri = uri;
         }
 
         public IRegionNavigationService NavigationService { get; private set; }
-
-        public Uri Uri { get; private set; }
     }
 
+    /// <summary>
+    /// Handed to a navigation callback. The project reads nothing from it.
+    /// </summary>
     public class NavigationResult
     {
-        public NavigationResult(NavigationContext context, bool? result)
-        {
-            Context = context;
-            Result = result;
-        }
-
-        public NavigationContext Context { get; private set; }
-
-        public bool? Result { get; private set; }
     }
 
     public static class NavigationExtensions

@@ -36,7 +36,7 @@ namespace Microsoft.Practices.Prism.Regions
         internal void Navigate(Uri target, Action<NavigationResult> navigationCallback, bool record)
         {
             if (target == null) throw new ArgumentNullException("target");
-            NavigationContext context = new NavigationContext(this, target);
+            NavigationContext context = new NavigationContext(this);
             string viewName = target.OriginalString.Split('?')[0];
 
             foreach (object active in Region.ActiveViews.ToList())
@@ -68,7 +68,7 @@ namespace Microsoft.Practices.Prism.Regions
 
             if (navigationCallback != null)
             {
-                navigationCallback(new NavigationResult(context, true));
+                navigationCallback(new NavigationResult());
             }
         }
 
