@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Controls;
@@ -18,6 +19,7 @@ namespace Sellaza.Epayment.Common.UI
     public static class Methods
     {
         private static bool? isInDesignMode;
+        private static readonly Dictionary<Popup, Action<Window>> popupHandlerRemovers = new Dictionary<Popup, Action<Window>>();
 
         public static object ReadXaml(string xamlText)
         {
@@ -467,8 +469,6 @@ namespace Sellaza.Epayment.Common.UI
 
                 };
         }
-
-        private static readonly System.Collections.Generic.Dictionary<Popup, Action<Window>> popupHandlerRemovers = new System.Collections.Generic.Dictionary<Popup, Action<Window>>();
 
         public static Window PopupOpen(Popup popup, Action openAction /* e. g. selection of item in list for automatic positioning */)
         {

@@ -146,23 +146,107 @@ namespace Sellaza.Epayment.Reader.Library
             get { return this.PayablesSoftwareList?.FirstOrDefault(k => k.Name == this.payablesSoftwareKey); }
         }
 
-        [DataMember] public RegistrationState RegistrationStateKey { get; set; }
-        [DataMember] public DateTime LastShowUpdateMessage { get; set; }
-        [DataMember] public bool ShowSplashScreen { get; set; }
-        [DataMember] public bool MessageNotConnected { get; set; }
-        [DataMember] public bool DoneFirstSteps { get; set; }
-        [DataMember] public bool ShowMainWindowAfterFirstSteps { get; set; }
-        [DataMember] public bool IsStartedAutomatically { get; set; }
-        [DataMember] public bool IsShowingPicture { get; set; }
-        [DataMember] public bool IsShowingCorrectPicture { get; set; }
-        [DataMember] public bool IsSavingPicture { get; set; }
-        [DataMember] public string SavePicturePathFilename { get; set; }
-        [DataMember] public bool IsLEDTurnOff { get; set; }
-        [DataMember] public bool IsPlayingSound { get; set; }
-        [DataMember] public bool IsPlayingCorrectSound { get; set; }
-        [DataMember] public bool IsShowingErrorText { get; set; }
-        [DataMember] public string DisplayedErrorText { get; set; }
-        [DataMember] public ObservableCollection<Kreditor> PreferredPaymentSoftwareSelectedList { get; set; }
+        /// <summary>
+        /// Gets or sets the user's answer to the registration prompt.
+        /// </summary>
+        [DataMember]
+        public RegistrationState RegistrationStateKey { get; set; }
+
+        /// <summary>
+        /// Gets or sets when the update notice was last shown or answered.
+        /// </summary>
+        [DataMember]
+        public DateTime LastShowUpdateMessage { get; set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether the splash screen shows at start.
+        /// </summary>
+        [DataMember]
+        public bool ShowSplashScreen { get; set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether a reader that is not connected is reported.
+        /// </summary>
+        [DataMember]
+        public bool MessageNotConnected { get; set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether the first-run steps are done.
+        /// </summary>
+        [DataMember]
+        public bool DoneFirstSteps { get; set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether the main window shows again after the first steps.
+        /// </summary>
+        [DataMember]
+        public bool ShowMainWindowAfterFirstSteps { get; set; }
+
+        /// <summary>
+        /// Gets or sets the settings screen's autostart choice.
+        /// </summary>
+        [DataMember]
+        public bool IsStartedAutomatically { get; set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether the faulty-slip screen shows the slip's image.
+        /// </summary>
+        [DataMember]
+        public bool IsShowingPicture { get; set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether a correct slip is confirmed on screen.
+        /// </summary>
+        [DataMember]
+        public bool IsShowingCorrectPicture { get; set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether each slip's image is saved to SavePicturePathFilename.
+        /// </summary>
+        [DataMember]
+        public bool IsSavingPicture { get; set; }
+
+        /// <summary>
+        /// Gets or sets the file a slip's image is saved to, its extension naming the format.
+        /// </summary>
+        [DataMember]
+        public string SavePicturePathFilename { get; set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether the reader's LED is off.
+        /// </summary>
+        [DataMember]
+        public bool IsLEDTurnOff { get; set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether a faulty code line plays the error sound.
+        /// </summary>
+        [DataMember]
+        public bool IsPlayingSound { get; set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether a correct code line plays the OK sound.
+        /// </summary>
+        [DataMember]
+        public bool IsPlayingCorrectSound { get; set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether a faulty code line types DisplayedErrorText at the cursor.
+        /// </summary>
+        [DataMember]
+        public bool IsShowingErrorText { get; set; }
+
+        /// <summary>
+        /// Gets or sets the text typed for a faulty code line.
+        /// </summary>
+        [DataMember]
+        public string DisplayedErrorText { get; set; }
+
+        /// <summary>
+        /// Gets or sets the payment software the user prefers, listed first.
+        /// </summary>
+        [DataMember]
+        public ObservableCollection<Kreditor> PreferredPaymentSoftwareSelectedList { get; set; }
 
         /// <summary>
         /// Gets the payment software choices, the preferred ones first.

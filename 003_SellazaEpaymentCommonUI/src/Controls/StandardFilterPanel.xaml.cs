@@ -158,13 +158,16 @@ namespace Sellaza.Epayment.Common.UI.Controls
             {
                 var ctrl = target as StandardFilterPanel;
                 // The replaced filter no longer drives this panel.
-                if (e.OldValue != null) ((FilterBaseDTO)e.OldValue).PropertyChanged -= ctrl.filterBaseChanged;
+                if (e.OldValue != null)
+                {
+                    ((FilterBaseDTO)e.OldValue).PropertyChanged -= ctrl.filterBaseChanged;
+                }
                 if (ctrl.FilterBase != null)
                 {
                     // Each time FilterBase is replaced, a handler is attached to the new filter.
                     // Any property change on it can trigger a refresh and re-evaluate the advanced
                     // search entry.
-                    ctrl.FilterBase.PropertyChanged += ctrl.filterBaseChanged = delegate(object s, System.ComponentModel.PropertyChangedEventArgs a)
+                    ctrl.filterBaseChanged = delegate(object s, System.ComponentModel.PropertyChangedEventArgs a)
                     {
                         // An empty FullTextSearch is not null, so clearing the search still enters
                         // this block. The refresh then depends on the text box content instead.
@@ -192,6 +195,7 @@ namespace Sellaza.Epayment.Common.UI.Controls
                         // entry.
                         ctrl.ManageAdvancedSearch(ctrl.ListFilterSelectedItem);
                     };
+                    ctrl.FilterBase.PropertyChanged += ctrl.filterBaseChanged;
                 }
             },
             null);
