@@ -46,7 +46,6 @@ namespace Sellaza.Epayment.Common.Module
 
             object[] objArray7 = entryAssembly.GetCustomAttributes(typeof(AssemblyTitleAttribute), true);
             object[] objArray5 = entryAssembly.GetCustomAttributes(typeof(AssemblyProductAttribute), true);
-            object[] objArray6 = entryAssembly.GetCustomAttributes(typeof(AssemblyVersionAttribute), true);
             object[] objArray10 = entryAssembly.GetCustomAttributes(typeof(AssemblyFileVersionAttribute), true);
             Name = entryAssembly.GetName().Name;
             // Taken from this library's own location, not from the entry assembly. CodeBase is a
@@ -75,9 +74,9 @@ namespace Sellaza.Epayment.Common.Module
 
             // AssemblyVersion wins over AssemblyFileVersion. With neither present the version is
             // empty.
-            if (objArray6.Length >= 1)
+            if (entryAssembly.GetName().Version != null && entryAssembly.GetName().Version != new global::System.Version(0, 0, 0, 0))
             {
-                Version = ((AssemblyVersionAttribute)objArray6[0]).Version;
+                Version = entryAssembly.GetName().Version.ToString();
             }
             else if (objArray10.Length >= 1)
             {
