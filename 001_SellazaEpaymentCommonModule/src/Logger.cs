@@ -282,13 +282,13 @@ namespace Sellaza.Epayment.Common.Module
         /// </summary>
         static void SetFullAccessForEverybody(string path)
         {
-            // WorldSid is the Everyone group. InheritOnly with both inherit flags applies Modify
-            // to files and subfolders created inside, not to the folder itself. Changing the ACL
+            // WorldSid is the Everyone group. Both inherit flags without propagation limits apply Modify
+            // to the folder itself and to files and subfolders created inside. Changing the ACL
             // needs the right to do so and throws otherwise; GetLogDirectory catches that.
             IdentityReference identity = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
 
             FileSystemAccessRule fileSystemAccessRule = new FileSystemAccessRule(identity, FileSystemRights.Modify,
-                InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit, PropagationFlags.InheritOnly,
+                InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit, PropagationFlags.None,
                 AccessControlType.Allow);
 
             DirectorySecurity directorySeurity = new DirectoryInfo(path).GetAccessControl();
