@@ -150,6 +150,7 @@ namespace Sellaza.Epayment.Common.Module
                 // A reference check. Assigning the same collection does nothing.
                 if (this.items == value) return;
 
+                if (items != null) items.CollectionChanged -= ItemsCollectionChanged;
                 items = value;
 
                 // Removing before adding keeps a single handler if this collection was attached
@@ -219,7 +220,7 @@ namespace Sellaza.Epayment.Common.Module
         {
             get
             {
-                if (HubDropDownItemsVisibility == Visibility.Visible && RegionBottomBarItemsVisibility == System.Windows.Visibility.Visible) itemsVisibility = Visibility.Visible;
+                if (HubDropDownItemsVisibility == Visibility.Visible || RegionBottomBarItemsVisibility == System.Windows.Visibility.Visible) itemsVisibility = Visibility.Visible;
                 else itemsVisibility = Visibility.Collapsed;
 
                 return itemsVisibility;
