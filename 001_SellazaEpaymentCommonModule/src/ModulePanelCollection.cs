@@ -36,11 +36,13 @@ namespace Sellaza.Epayment.Common.Module
             {
                 if (this.items == value) return;
 
+                if (this.items != null) this.items.CollectionChanged -= items_CollectionChanged;
                 items = value;
                 // Removing first keeps a single handler if this collection was attached before.
                 items.CollectionChanged -= items_CollectionChanged;
                 items.CollectionChanged += items_CollectionChanged;
                 NotifyPropertyChanged("Items");
+                NotifyPropertyChanged("ItemsVisibility");
 
             }
         }
