@@ -121,9 +121,9 @@ namespace Sellaza.Epayment.Common.Module
 			// the index; the _latter_ is an object indexer that will be handled below:
 			if (fragments.Count == 1)
 			{
-				// The whole trimmed-off original name is passed on, so surrounding whitespace
-				// reaches the lookup unchanged.
-				return GetNonIndexedPropertyValue(obj, propertyName);
+				// The trimmed fragment is passed on, so surrounding whitespace does not reach the
+				// lookup.
+				return GetNonIndexedPropertyValue(obj, fragments[0]);
 			}
 			else if (fragments.Count == 2)
 			{
@@ -249,9 +249,8 @@ namespace Sellaza.Epayment.Common.Module
 			// the index; the _latter_ is an object indexer that will be handled below:
 			if (fragments.Count == 1)
 			{
-				// The untrimmed expression is used here, so whitespace around a single name makes
-				// the lookup fail.
-				PropertyInfo propertyInfo = GetProperty(type, property);
+				// The trimmed fragment is used here, so whitespace around a single name is ignored.
+				PropertyInfo propertyInfo = GetProperty(type, fragments[0]);
 				return propertyInfo.PropertyType;
 			}
 			else if (fragments.Count == 2)
@@ -327,13 +326,13 @@ namespace Sellaza.Epayment.Common.Module
         /// <returns></returns>
         public static void SetProperty(object instance, string fieldName, object value)
         {
-            // The first attempt targets public instance members; any exception falls back to a
+            // The first attempt targets public instance members; a missing member falls back to a
             // lookup without the Instance flag.
             try
             {
                 instance.GetType().InvokeMember(fieldName, BindingFlags.Public | BindingFlags.Instance | BindingFlags.SetField | BindingFlags.SetProperty, null, instance, new object[] { value });
             }
-            catch (Exception)
+            catch (MissingMemberException)
             {
                 instance.GetType().InvokeMember(fieldName, BindingFlags.Public | BindingFlags.SetField | BindingFlags.SetProperty, null, instance, new object[] { value });
             }
