@@ -85,12 +85,23 @@ namespace Sellaza.Epayment.Common.PresentationModel.ControlModels {
       UpdateStates();
     }
 
+    private object subscribedSource;
+
     protected override void OnPropertyChanged(PropertyChangedEventArgs args) {
       base.OnPropertyChanged(args);
+      if(args.PropertyName == "SelectedItem") UpdateFunctionVisibility();
       // A new ItemsSource recomputes the states and subscribes to its change events, so later list
       // edits update them too. IObservableList is tested first because it is also an IBindingList;
       // only it reports item property changes.
       if(args.PropertyName == "ItemsSource") {
+        if(subscribedSource is IObservableList) {
+          ((IObservableList)subscribedSource).ListChanged -= new ListChangedEventHandler(ItemsSource_ListChanged);
+          ((IObservableList)subscribedSource).ItemChanged -= new EventHandler<ItemPropertyChangedEventArgs>(ItemsSource_ItemsChanged);
+        }
+        else if(subscribedSource is IBindingList) {
+          ((IBindingList)subscribedSource).ListChanged -= new ListChangedEventHandler(ItemsSource_ListChanged);
+        }
+        subscribedSource = ItemsSource;
         UpdateStates();
         if(ItemsSource is IObservableList) {
           ((IObservableList)ItemsSource).ListChanged += new ListChangedEventHandler(ItemsSource_ListChanged);
@@ -188,6 +199,7 @@ namespace Sellaza.Epayment.Common.PresentationModel.ControlModels {
       if(SaveFunction != null) SaveFunction.Visibility = Visibilities.FromBool(CanSave());
       if(EditFunction != null) EditFunction.Visibility = Visibilities.FromBool(CanEdit());
       if(AddFunction != null) AddFunction.Visibility = Visibilities.FromBool(CanAdd());
+      if(DeleteFunction != null) DeleteFunction.Visibility = Visibilities.FromBool(CanDelete());
     }
 
     public void UpdateStates() {
