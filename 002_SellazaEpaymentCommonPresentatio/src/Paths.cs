@@ -75,9 +75,10 @@ namespace Sellaza.Epayment.Common.PresentationModel
             {
                 string currentPathLeft = pathExpanded.Left(currentPath.Length);
 
-                // The prefix test is textual, so a base "C:\ab" also matches the target
-                // "C:\abc\x".
-                if (String.Equals(currentPath, currentPathLeft, StringComparison.InvariantCultureIgnoreCase))
+                // The prefix test only matches at a directory boundary, so a base "C:\ab" does not
+                // match the target "C:\abc\x".
+                if (String.Equals(currentPath, currentPathLeft, StringComparison.InvariantCultureIgnoreCase)
+                    && (pathExpanded.Length == currentPath.Length || currentPath.EndsWith("\\") || pathExpanded[currentPath.Length] == '\\'))
                 {
                     break;
                 }
