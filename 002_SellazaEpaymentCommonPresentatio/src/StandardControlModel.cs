@@ -568,6 +568,7 @@ namespace Sellaza.Epayment.Common.PresentationModel
 			}
 			else
 			{
+				controlModel.ErrorText = "";
 				controlModel.Value = amount;
 				controlModel.Text = amount.FormatAsNumber(2);
 			}
