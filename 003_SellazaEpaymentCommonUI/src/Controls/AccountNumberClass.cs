@@ -19,9 +19,9 @@ namespace Sellaza.Epayment.Common.UI.Controls
         public Country Country
         {
             get {
-                // Reads fall back to a new "CH" country each time, but the field stays null, so
-                // GeneratedIBAN still returns empty until a country is set.
-                if (country == null) return new Country { Key = "CH" };
+                // The first read stores a "CH" default in the field, so later reads return the same
+                // object and GeneratedIBAN uses the country that is shown.
+                if (country == null) country = new Country { Key = "CH" };
                 return country; }
             set
             {
