@@ -18,9 +18,11 @@ namespace Telerik.Windows.Data
         bool SatisfiesFilter(object item);
     }
 
-    /// <summary>Compares the item's member (a property path) with Value; a null Value sets no bound.</summary>
+    /// <summary>Compares the item's member (a property path) with Value; UnsetValue sets no bound.</summary>
     public class FilterDescriptor : IFilterDescriptor
     {
+        public static readonly object UnsetValue = new object();
+
         private object value;
 
         public FilterDescriptor(string member, FilterOperator filterOperator, object value)
@@ -50,7 +52,7 @@ namespace Telerik.Windows.Data
 
         public bool SatisfiesFilter(object item)
         {
-            if (value == null)
+            if (value == UnsetValue)
                 return true;
 
             object memberValue = item;
@@ -65,7 +67,7 @@ namespace Telerik.Windows.Data
             }
 
             var comparable = memberValue as IComparable;
-            if (comparable == null)
+            if (comparable == null || value == null)
                 return false;
 
             object bound = value;

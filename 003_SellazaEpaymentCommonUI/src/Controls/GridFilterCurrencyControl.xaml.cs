@@ -138,8 +138,8 @@ namespace Sellaza.Epayment.Common.UI.Controls
             }
 
             // Copies the current bounds so a reopened filter reflects the values entered before.
-            _fromFilter.Value = FromCurrency;
-            _toFilter.Value = ToCurrency;
+            _fromFilter.Value = FromCurrency.HasValue ? (object)FromCurrency.Value : FilterDescriptor.UnsetValue;
+            _toFilter.Value = ToCurrency.HasValue ? (object)ToCurrency.Value : FilterDescriptor.UnsetValue;
         }
 
         /// <summary>
@@ -149,8 +149,8 @@ namespace Sellaza.Epayment.Common.UI.Controls
         /// <param name="e">Ereignisdetails.</param>
         protected override void OnFilter(object sender, RoutedEventArgs e)
         {
-            _fromFilter.Value = FromCurrency;
-            _toFilter.Value = ToCurrency;
+            _fromFilter.Value = FromCurrency.HasValue ? (object)FromCurrency.Value : FilterDescriptor.UnsetValue;
+            _toFilter.Value = ToCurrency.HasValue ? (object)ToCurrency.Value : FilterDescriptor.UnsetValue;
 
             // The composite is added only once; a second Filter click just updates the bound
             // values of the descriptors already in the grid.
