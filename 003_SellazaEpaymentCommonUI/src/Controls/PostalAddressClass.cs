@@ -173,7 +173,7 @@ namespace Sellaza.Epayment.Common.UI.Controls {
         case ContactType.OtherPartyInConnectionWithPayment:
           return Sellaza.Epayment.DotNetExtensions.Strings.Join(", ", (object) this.company, (object) this.zipCode, (object) this.city);
         case ContactType.Company:
-          return Sellaza.Epayment.DotNetExtensions.Strings.Join(", ", (object) this.name, (object) this.firstName, (object) this.zipCode, (object) this.city);
+          return Sellaza.Epayment.DotNetExtensions.Strings.Join(", ", (object) this.company, (object) this.zipCode, (object) this.city);
         default:
           return base.ToString();
       }
