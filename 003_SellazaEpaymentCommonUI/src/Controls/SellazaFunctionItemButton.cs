@@ -24,6 +24,11 @@ namespace Sellaza.Epayment.Common.UI.Controls
 			else { VisualStateManager.GoToState (functionItemButton, "Normal", true); }
 		}
 
+		private void ModuleFunctionItem_ActiveChanged (object sender, bool active)
+		{
+			mfi_ActiveChanged (active, this);
+		}
+
 		public ModuleFunctionItem ModuleFunctionItem
 		{
 			get { return (ModuleFunctionItem)GetValue (ModuleFunctionItemProperty); }
@@ -32,12 +37,15 @@ namespace Sellaza.Epayment.Common.UI.Controls
 		public static readonly System.Windows.DependencyProperty ModuleFunctionItemProperty = Methods.MakeProperty<ModuleFunctionItem, SellazaFunctionItemButton> ("ModuleFunctionItem", delegate(System.Windows.DependencyObject target, System.Windows.DependencyPropertyChangedEventArgs e)
 		{
 			ModuleFunctionItem moduleFunctionItem = e.NewValue as ModuleFunctionItem; var functionItemButton = (SellazaFunctionItemButton) target;
-			// Assumes a non-null new value; clearing the property to null throws here.
+			var oldFunctionItem = e.OldValue as ModuleFunctionItem;
+			if (oldFunctionItem != null) { oldFunctionItem.ActiveChanged -= functionItemButton.ModuleFunctionItem_ActiveChanged; }
+			// Clearing the property to null leaves nothing further to wire up.
+			if (moduleFunctionItem == null) { return; }
 			functionItemButton.PART_ButtonBar.ItemsSource = moduleFunctionItem.DialogFunctionItems;
 			Methods.MakeClrBinding(functionItemButton, ContentProperty, moduleFunctionItem, "Title", false);
-				// The handler is added on every change of item and never removed, so an earlier
-				// item keeps driving this button's visual state.
-				moduleFunctionItem.ActiveChanged += (sender, active) => mfi_ActiveChanged(active, functionItemButton);
+				// The handler is added on every change of item and removed from the earlier item,
+				// so only the current item drives this button's visual state.
+				moduleFunctionItem.ActiveChanged += functionItemButton.ModuleFunctionItem_ActiveChanged;
 			mfi_ActiveChanged(moduleFunctionItem.IsActive, functionItemButton);
 		}, null);
 
