@@ -46,14 +46,23 @@ namespace Sellaza.Epayment.Common.UI.Controls
 		}
 
 		/// <summary>
-		/// Subscribes to each new model's changes. A null model would throw here, and the handler
-		/// on a replaced model is never removed, so it keeps driving this toast.
+		/// Subscribes to each new model's changes and removes the handler from a replaced model.
 		/// </summary>
 		public static readonly DependencyProperty ControlModelProperty = Methods.MakeProperty<SellazaToastControlModel, SellazaToast>(
 																							"ControlModel",
 																							(target, e) =>
 																							{
-																								(e.NewValue as SellazaToastControlModel).PropertyChanged += (sender, args) => ((DependencyObject)target as SellazaToast).SellazaToast_PropertyChanged((DependencyObject)target as SellazaToast, args);
+																								SellazaToast toast = (DependencyObject)target as SellazaToast;
+																								SellazaToastControlModel oldModel = e.OldValue as SellazaToastControlModel;
+																								if (oldModel != null && toast.modelChangedHandler != null)
+																									oldModel.PropertyChanged -= toast.modelChangedHandler;
+																								toast.modelChangedHandler = null;
+																								SellazaToastControlModel newModel = e.NewValue as SellazaToastControlModel;
+																								if (newModel != null)
+																								{
+																									toast.modelChangedHandler = (sender, args) => toast.SellazaToast_PropertyChanged(toast, args);
+																									newModel.PropertyChanged += toast.modelChangedHandler;
+																								}
 																							},
 																							null);
 		public SellazaToastControlModel ControlModel
@@ -67,6 +76,8 @@ namespace Sellaza.Epayment.Common.UI.Controls
 				Methods.SetValueOrBinding(this, ControlModelProperty, value);
 			}
 		}
+
+		private PropertyChangedEventHandler modelChangedHandler;
 
 		private StoryboardManager showToastAndStayStoryboardManager = new StoryboardManager();
 
