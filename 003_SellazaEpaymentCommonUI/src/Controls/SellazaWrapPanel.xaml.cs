@@ -181,8 +181,9 @@ namespace Sellaza.Epayment.Common.UI.Controls
 
 						x = 0;
 						// Scales line height by final over desired height, so lines stretch to
-						// fill extra height; a zero desired height divides by zero.
-						currentHeight = currentHeight * finalSize.Height / DesiredSize.Height;
+						// fill extra height; a zero desired height leaves the line unscaled.
+						if (DesiredSize.Height > 0)
+							currentHeight = currentHeight * finalSize.Height / DesiredSize.Height;
 
 						foreach (UIElement t in currentLine)
 						{
@@ -216,7 +217,8 @@ namespace Sellaza.Epayment.Common.UI.Controls
 				}
 
 				x = 0;
-				currentHeight = currentHeight * finalSize.Height / DesiredSize.Height;
+				if (DesiredSize.Height > 0)
+					currentHeight = currentHeight * finalSize.Height / DesiredSize.Height;
 
 				foreach (UIElement t in currentLine)
 				{
@@ -257,7 +259,8 @@ namespace Sellaza.Epayment.Common.UI.Controls
 						y = 0;
 						// Column width stretches by final over desired width, so columns fill
 						// extra width.
-						currentWidth = currentWidth * finalSize.Width / DesiredSize.Width;
+						if (DesiredSize.Width > 0)
+							currentWidth = currentWidth * finalSize.Width / DesiredSize.Width;
 
 						foreach (UIElement t in currentLine)
 						{
@@ -288,7 +291,8 @@ namespace Sellaza.Epayment.Common.UI.Controls
 				}
 
 				y = 0;
-				currentWidth = currentWidth * finalSize.Width / DesiredSize.Width;
+				if (DesiredSize.Width > 0)
+					currentWidth = currentWidth * finalSize.Width / DesiredSize.Width;
 
 				foreach (UIElement t in currentLine)
 				{
