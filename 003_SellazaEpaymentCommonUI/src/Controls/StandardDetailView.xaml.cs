@@ -16,10 +16,8 @@ namespace Sellaza.Epayment.Common.UI.Controls
 		public StandardDetailView ( )
 		{
 			InitializeComponent ( ) ;
-			// Replaces the field created from XAML with a new, unparented ScrollViewer; the one in
-			// LayoutRoot stays in the tree but is no longer reachable through SDScrollViewer.
-			MyScollViewer = new ScrollViewer ( ) ;
-			SDScrollViewer = MyScollViewer ;
+			// Exposes the ScrollViewer created from XAML in LayoutRoot through MyScollViewer.
+			MyScollViewer = SDScrollViewer ;
 		}
 		#endregion
 		#region dependency properties
