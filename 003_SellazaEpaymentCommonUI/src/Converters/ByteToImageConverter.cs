@@ -27,9 +27,10 @@ namespace Sellaza.Epayment.Common.UI.Converters
         {
             var image = new BitmapImage();
 
-            if (value != null)
+            var bytes = value as byte[];
+            if (bytes != null && bytes.Length > 0)
             {
-                image = ConvertByteArrayToBitMapImage(value as byte[]);
+                image = ConvertByteArrayToBitMapImage(bytes);
             }
 
             return image;
