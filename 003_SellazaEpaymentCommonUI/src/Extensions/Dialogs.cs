@@ -237,7 +237,7 @@ namespace Sellaza.Epayment.Common.UI.Extensions
                                 catch (Exception ex)
                                 {
                                     Exceptions.AddData(ex, "PathName", pathName);
-                                    Error(Exceptions.ToUserText(ex), "SelectFile.Overwrite");
+                                    Error(ex, "SelectFile.Overwrite");
                                     // The error has been shown; continue reopens the dialog
                                     // instead of returning.
                                     continue;
@@ -259,7 +259,7 @@ namespace Sellaza.Epayment.Common.UI.Extensions
                             catch (Exception ex)
                             {
                                 Exceptions.AddData(ex, "PathName", pathName);
-                                Error(Exceptions.ToUserText(ex), "SelectFile.CreateNew");
+                                Error(ex, "SelectFile.CreateNew");
                                 continue;
                             }
                         }
