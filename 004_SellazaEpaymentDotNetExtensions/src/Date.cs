@@ -112,7 +112,7 @@ namespace Sellaza.Epayment.DotNetExtensions
 
         public Date(string text)
         {
-            dateTime = DateTime.Parse(text, DateTimeFormatInfo.CurrentInfo);
+            dateTime = DateTime.Parse(text, DateTimeFormatInfo.CurrentInfo).Date;
         }
 
         public System.DateTime DateTime
