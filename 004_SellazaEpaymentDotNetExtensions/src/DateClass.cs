@@ -32,6 +32,9 @@ namespace Sellaza.Epayment.DotNetExtensions
 
         public static int Compare(object left, object right)
         {
+            if (left == null || right == null)
+                return left == null ? (right == null ? 0 : -1) : 1;
+
             if (!(left is DateClass) || !(right is DateClass))
                 return -2;
 
@@ -115,7 +118,7 @@ namespace Sellaza.Epayment.DotNetExtensions
 
         public DateClass(string text)
         {
-            dateTime = System.DateTime.Parse(text, DateTimeFormatInfo.CurrentInfo);
+            dateTime = System.DateTime.Parse(text, DateTimeFormatInfo.CurrentInfo).Date;
         }
 
         public System.DateTime DateTime
