@@ -1,5 +1,6 @@
 using System;
 using System.Data.Common;
+using System.Globalization;
 
 namespace Sellaza.Epayment.DotNetExtensions
 {
@@ -18,7 +19,7 @@ namespace Sellaza.Epayment.DotNetExtensions
 			if (clrValue.GetType() == typeof(string))
 				return Strings.Apostrophize(clrValue.ToString().TrimEnd().Replace("'", "''"));
 			if (clrValue.GetType() == typeof(DateTime))
-				return Strings.Apostrophize(clrValue.ToString());
+				return Strings.Apostrophize(((DateTime)clrValue).ToString("yyyy-MM-ddTHH:mm:ss.fff", CultureInfo.InvariantCulture));
 			if (clrValue.GetType() == typeof(Guid))
 				return Strings.Apostrophize(clrValue.ToString());
 			if (clrValue.GetType() == typeof(bool))
@@ -26,7 +27,7 @@ namespace Sellaza.Epayment.DotNetExtensions
 					return "1";
 				else
 					return "0";
-			return clrValue.ToString();
+			return Convert.ToString(clrValue, CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>
