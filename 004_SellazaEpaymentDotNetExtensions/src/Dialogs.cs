@@ -331,7 +331,7 @@ namespace Sellaza.Epayment.DotNetExtensions
                 {
                   // Indicate that something has gone wrong
                   ex.AddData("PathName", pathName);
-                  Error(ex.ToUserText(), "SelectFile.Overwrite");
+                  Error("{0}", "SelectFile.Overwrite", ex.ToUserText());
                   continue;
                 }
               }
@@ -350,7 +350,7 @@ namespace Sellaza.Epayment.DotNetExtensions
               {
                 // Indicate that something has gone wrong
                 ex.AddData("PathName", pathName);
-                Error(ex.ToUserText(), "SelectFile.CreateNew");
+                Error("{0}", "SelectFile.CreateNew", ex.ToUserText());
                 continue;
               }
             }
