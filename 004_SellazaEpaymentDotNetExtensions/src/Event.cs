@@ -125,6 +125,7 @@ namespace Sellaza.Epayment.DotNetExtensions
       {
         eventItemList.Clear();
       }
+      Interlocked.Exchange(ref invocationList, null);
     }
 
     private event EventHandler<TEventArgs> Events
@@ -151,10 +152,11 @@ namespace Sellaza.Epayment.DotNetExtensions
     /// </summary>
     public void Call(Object sender, TEventArgs args)
     {
-      if (invocationList != null)
+      EventHandler<TEventArgs> handlers = invocationList;
+      if (handlers != null)
       {
         // Simply invoke the event... 
-        invocationList(sender, args);
+        handlers(sender, args);
       }
     }
 
