@@ -36,9 +36,9 @@ namespace Sellaza.Epayment.DotNetExtensions.Exceptions
             }
             else
             {
-                // Descendants searches the whole subtree, so the first Message found may sit below
-                // this level when this element has none of its own.
-                XElement element1 = (from el in top.Descendants("Message")
+                // Only a Message element directly under this level is considered; deeper levels
+                // are handled by the recursion.
+                XElement element1 = (from el in top.Elements("Message")
                                      select el).FirstOrDefault();
                 if (element1 != null)
                 {
