@@ -359,7 +359,7 @@ namespace Sellaza.Epayment.DotNetExtensions.Exceptions
       }
 
       // Recursively for the InnerException
-      if (exception.InnerException != null)
+      if (exception.InnerException != null && !(exception is AggregateException))
       {
         DumpException(exception.InnerException, showStackTrace, showData, messages, stackTrace, excludedProperties);
       }
