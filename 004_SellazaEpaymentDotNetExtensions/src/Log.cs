@@ -40,6 +40,11 @@ namespace Sellaza.Epayment.DotNetExtensions {
 		public static readonly bool RequireLogEncryption;
 
 		private static readonly string logPathName;
+		private static readonly string osInfo;
+		private static readonly string topAssemblyVersion;
+		private static readonly string topAssemblyName;
+		private static volatile string loadedAssemblies;
+		private static readonly object throttleLock = new object();
 		private static long logCounter = 0;
 		private static DateTime lastTimeStamp = DateTime.Now;
 		private static readonly ThreadLocal<Cryptographer> localCryptographer =
@@ -183,7 +188,8 @@ namespace Sellaza.Epayment.DotNetExtensions {
 				sb.AppendLine(line);
 			}
 
-			MappedDiagnosticsContext.Set("LoadedAssemblies", sb.ToString());
+			loadedAssemblies = sb.ToString();
+			MappedDiagnosticsContext.Set("LoadedAssemblies", loadedAssemblies);
 		}
 
 		static Log() {
@@ -218,14 +224,17 @@ namespace Sellaza.Epayment.DotNetExtensions {
 			sb.Append(@"MinorRevision=""" + ver.MinorRevision + @""" ");
 			sb.Append(@"Build=""" + ver.Build + @""" ");
 			sb.Append(@"LogPath=""" + logPathName + @""" ");
-			MappedDiagnosticsContext.Set("OS", sb.ToString());
+			osInfo = sb.ToString();
+			MappedDiagnosticsContext.Set("OS", osInfo);
 
 			AssignAssemblies();
 
 			var asm = ApplicationHelper.GetTopMostSellazaAssembly();
 			var fullAssemblyName = asm.FullName.Split(',');
-			MappedDiagnosticsContext.Set("TopAssemblyVersion", fullAssemblyName[1].Substring(9));
-			MappedDiagnosticsContext.Set("TopAssemblyName", fullAssemblyName[0]);
+			topAssemblyVersion = fullAssemblyName[1].Substring(9);
+			topAssemblyName = fullAssemblyName[0];
+			MappedDiagnosticsContext.Set("TopAssemblyVersion", topAssemblyVersion);
+			MappedDiagnosticsContext.Set("TopAssemblyName", topAssemblyName);
 
 			// Problems found while choosing the folder are logged only after the path and context
 			// values are set, because logging them earlier would run without them.
@@ -244,11 +253,15 @@ namespace Sellaza.Epayment.DotNetExtensions {
 
 			exceptions = new List<Exception>();
 			// A configured LogDirectory is used as is, without probing. An exception from
-			// CreateDirectory in this branch is not caught by this method.
+			// CreateDirectory in this branch is collected in exceptions.
 			if (ConfigurationManager.AppSettings.TryGetValue("LogDirectory", ref logDirectory)) {
 				logDirectory = Path.Combine(logDirectory, appName);
-				if (!Directory.Exists(logDirectory)) {
-					Directory.CreateDirectory(logDirectory);
+				try {
+					if (!Directory.Exists(logDirectory)) {
+						Directory.CreateDirectory(logDirectory);
+					}
+				} catch (Exception ex) {
+					exceptions.Add(new Exception(string.Format("GetLogDirectory: Creating '{0}' failed", logDirectory), ex));
 				}
 				return logDirectory;
 			} else { // no "LogDirectory" specified in app config
@@ -359,12 +372,14 @@ namespace Sellaza.Epayment.DotNetExtensions {
 				// reset. Every call in between counts, including rejected ones. With the default
 				// 5000, calls 1 to 5000 pass and call 5001 onward return true until the window
 				// restarts.
-				if (now > lastTimeStamp + new TimeSpan(0, 1, 0)) {
-					logCounter = 0;
-					lastTimeStamp = now;
+				lock (throttleLock) {
+					if (now > lastTimeStamp + new TimeSpan(0, 1, 0)) {
+						logCounter = 0;
+						lastTimeStamp = now;
+					}
+					logCounter++;
+					return logCounter > MaxLogEntriesPerMinute;
 				}
-				logCounter++;
-				return logCounter > MaxLogEntriesPerMinute;
 			}
 		}
 
@@ -556,11 +571,11 @@ namespace Sellaza.Epayment.DotNetExtensions {
 					var logConfigFilename = Assembly.GetExecutingAssembly().GetManifestResourceNames();
 					foreach (var fn in logConfigFilename) {
 						if (fn.EndsWith("NLog.config")) {
-							var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(fn);
-							var reader = XmlReader.Create(stream);
-
-							var config = new XmlLoggingConfiguration(reader, null);
-							LogManager.Configuration = config;
+							using (var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(fn))
+							using (var reader = XmlReader.Create(stream)) {
+								var config = new XmlLoggingConfiguration(reader, null);
+								LogManager.Configuration = config;
+							}
 							break;
 						}
 					}
@@ -684,7 +699,7 @@ namespace Sellaza.Epayment.DotNetExtensions {
 				if (oc != null) {
 					MessageProperties properties = oc.IncomingMessageProperties;
 					var endpointProperty = properties[RemoteEndpointMessageProperty.Name] as RemoteEndpointMessageProperty;
-					MappedDiagnosticsContext.Set("IPAddress", endpointProperty.Address + ":" + endpointProperty.Port);
+					MappedDiagnosticsContext.Set("IPAddress", endpointProperty != null ? endpointProperty.Address + ":" + endpointProperty.Port : "");
 					MappedDiagnosticsContext.Set("User", "");
 				} else {
 					MappedDiagnosticsContext.Set("IPAddress", "");
@@ -701,10 +716,16 @@ namespace Sellaza.Epayment.DotNetExtensions {
 				var message = args == null || args.Length == 0 ? messageToLog : string.Format(messageToLog, args);
 				// Masking runs after formatting, so passwords passed in args are masked too.
 				message = message.MaskPassword();
+				if (RequireLogEncryption)
+					message = localCryptographer.Value.Encrypt(message);
 
 				MappedDiagnosticsContext.Set("LogPathName", logPathName);
+				MappedDiagnosticsContext.Set("OS", osInfo);
+				MappedDiagnosticsContext.Set("LoadedAssemblies", loadedAssemblies);
+				MappedDiagnosticsContext.Set("TopAssemblyVersion", topAssemblyVersion);
+				MappedDiagnosticsContext.Set("TopAssemblyName", topAssemblyName);
 
-				MappedDiagnosticsContext.Set("Encrypt", false.ToString());
+				MappedDiagnosticsContext.Set("Encrypt", RequireLogEncryption.ToString());
 
 				if (SendTrackerMessage != null) {
 					try {
@@ -718,6 +739,7 @@ namespace Sellaza.Epayment.DotNetExtensions {
 						// to the message that is still written.
 						message = "*** MSMQ Error: " + ex.Message + " *** " + message;
 						messageType = MessageType.Fatal;
+						messageMethod = GetMessageMethodByMessageType(messageType, logger, out isLoggingEnabled);
 					}
 				}
 
@@ -731,7 +753,7 @@ namespace Sellaza.Epayment.DotNetExtensions {
 				}
 
 				if (showOnConsole)
-					System.Diagnostics.Debug.WriteLine(message);
+					Console.WriteLine(message);
 			}
 			catch {
 			}
