@@ -53,7 +53,7 @@ namespace Sellaza.Epayment.DotNetExtensions.Mvvm
 		[DebuggerStepThrough]
 		public bool CanExecute( object parameter )
 		{
-			bool result = ( this.canExecute == null ) || this.canExecute( ( T ) parameter );
+			bool result = ( this.canExecute == null ) || ( ( parameter != null || default( T ) == null ) && this.canExecute( ( T ) parameter ) );
 			return result;
 		}
 
