@@ -9,7 +9,7 @@ namespace Sellaza.Epayment.DotNetExtensions
     {
         public static bool ContainsKey(this NameValueCollection nameValueCollection, string key)
         {
-            return nameValueCollection.AllKeys.Contains(key);
+            return nameValueCollection[key] != null || nameValueCollection.AllKeys.Contains(key);
         }
 
 
