@@ -3,6 +3,7 @@ using System.Runtime.Serialization;
 using System.IO;
 using System.Runtime.Serialization.Json;
 using System.Reflection;
+using System.Xml;
 
 
 namespace Sellaza.Epayment.DotNetExtensions
@@ -58,7 +59,7 @@ namespace Sellaza.Epayment.DotNetExtensions
             
             stream.Position = 0;
             
-            TTo obj = (TTo)serializerTo.ReadObject(stream);
+            TTo obj = (TTo)serializerTo.ReadObject(XmlReader.Create(stream), false);
 			
             return obj;
 		}
