@@ -21,7 +21,7 @@ namespace Sellaza.Epayment.DotNetExtensions
         /// </summary>
         public ObservableListChangedEventArgs Empty
         {
-            get { return new ObservableListChangedEventArgs(ObservableListChangedAction.None); }
+            get { return new ObservableListChangedEventArgs(ObservableListChangedAction.None, null, null, -1, -1); }
         }
 
         /// <summary>
