@@ -63,7 +63,8 @@ namespace Sellaza.Epayment.DotNetExtensions
             for (;; )
             {
                 string sub = Strings.Left( fullPath, compare.Length );
-                if ( String.Equals( compare, sub, StringComparison.InvariantCultureIgnoreCase ) )
+                if ( String.Equals( compare, sub, StringComparison.InvariantCultureIgnoreCase )
+                    && ( fullPath.Length == compare.Length || compare.EndsWith( "\\" ) || fullPath[compare.Length] == '\\' ) )
                     break;
 
                 compare = Path.GetDirectoryName(compare);
