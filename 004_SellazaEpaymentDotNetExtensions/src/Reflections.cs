@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Text;
 
 using Sellaza.Epayment.DotNetExtensions;
@@ -76,10 +77,9 @@ namespace Sellaza.Epayment.DotNetExtensions
             var type = obj.GetType();
             StringList items = new StringList( propertyName.Trim().Split( splitters ) );
             items.RemoveAll( str => str.IsInvisible() );
-            // A plain name is passed on as written, with no trim, so surrounding spaces make the
-            // lookup fail.
+            // A plain name is passed on in its trimmed form.
             if ( items.Count == 1 ) {
-                return GetNonIndexedPropertyValue( obj, propertyName );
+                return GetNonIndexedPropertyValue( obj, items[0] );
             }
 
             if ( items.Count == 2 ) {
@@ -186,9 +186,9 @@ namespace Sellaza.Epayment.DotNetExtensions
             var items = new StringList( property.Trim().Split( splitters ) );
             items.RemoveAll( str => str.IsInvisible());
 
-            // A single name uses the untrimmed property text. GetProperty throws if it is missing.
+            // A single name uses the trimmed property text. GetProperty throws if it is missing.
             if ( items.Count == 1 ) {
-                PropertyInfo info = GetProperty( type, property );
+                PropertyInfo info = GetProperty( type, items[0] );
                 return info.PropertyType;
             }
 
@@ -241,17 +241,22 @@ namespace Sellaza.Epayment.DotNetExtensions
         public static void SetProperty( object instance, string fieldName, object value )
         {
             // The first attempt targets a public instance member. On any failure it retries
-            // without Instance, and the second exception is the one that propagates.
+            // as a public static member; if none exists, the first exception propagates.
             try {
                 instance.GetType().InvokeMember( fieldName,
                     BindingFlags.SetProperty | BindingFlags.SetField | BindingFlags.Instance | BindingFlags.Public, null,
                     instance,
                     new object[] { value } );
             }
-            catch ( Exception ) {
-                instance.GetType().InvokeMember( fieldName, BindingFlags.SetProperty | BindingFlags.SetField | BindingFlags.Public, null,
-                    instance,
-                    new[] { value } );
+            catch ( Exception firstError ) {
+                try {
+                    instance.GetType().InvokeMember( fieldName, BindingFlags.SetProperty | BindingFlags.SetField | BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy, null,
+                        instance,
+                        new[] { value } );
+                }
+                catch ( MissingMemberException ) {
+                    ExceptionDispatchInfo.Capture( firstError ).Throw();
+                }
             }
         }
 
@@ -503,9 +508,10 @@ namespace Sellaza.Epayment.DotNetExtensions
 
         private static object CreateInstanceParameterlessConstructorRequired( string assemblyName, string typeFullName )
         {
-            // Type.GetType returns null for an unknown name, and Activator then throws
-            // ArgumentNullException, not MissingMethodException.
-            return Activator.CreateInstance( Type.GetType( typeFullName + ", " + assemblyName ) );
+            // Type.GetType returns null for an unknown name; null is then returned so the
+            // caller's fallback is tried.
+            Type type = Type.GetType( typeFullName + ", " + assemblyName );
+            return type == null ? null : Activator.CreateInstance( type );
         }
 
         /// <summary>
