@@ -9,7 +9,7 @@ namespace Sellaza.Epayment.DotNetExtensions
     {
         public static int IndexOf(this StringBuilder builder, string str)
         {
-            return builder.ToString().IndexOf(str);
+            return builder.ToString().IndexOf(str, StringComparison.Ordinal);
         }
 
         /// <summary>
@@ -18,6 +18,9 @@ namespace Sellaza.Epayment.DotNetExtensions
         /// </summary>
         public static void RemoveAll(this StringBuilder builder, string str)
         {
+            if (str == string.Empty)
+                return;
+
             for (; ; )
             {
                 int index = builder.IndexOf(str);
