@@ -1,6 +1,7 @@
 namespace Sellaza.Epayment.DotNetExtensions
 {
     using System;
+    using System.Globalization;
     using System.Text;
     using Exceptions;
 
@@ -287,9 +288,10 @@ namespace Sellaza.Epayment.DotNetExtensions
 
         public string CsvString(char delimiter = ';')
         {
-            this.SkipWhiteSpace();
-            if (this.CheckSymbol("\""))
+            this.SkipCsvBlanks(delimiter);
+            if (this.Check("\""))
             {
+                this.pos++;
                 int entryLineNumber = this.lineNumber;
                 int lColumn = this.pos - this.linePos;
                 this.temp.Length = 0;
@@ -313,7 +315,7 @@ namespace Sellaza.Epayment.DotNetExtensions
                         ch = this.text[this.pos];
                         if (ch != '"')
                         {
-                            this.SkipWhiteSpace();
+                            this.SkipCsvBlanks(delimiter);
                             break;
                         }
                     }
@@ -334,15 +336,9 @@ namespace Sellaza.Epayment.DotNetExtensions
             while (this.pos < this.length)
             {
                 char ch = this.text[this.pos];
-                if (ch == delimiter)
+                if (ch == delimiter || ch == '\r' || ch == '\n')
                 {
                     break;
-                }
-
-                if (ch == '\n')
-                {
-                    this.lineNumber++;
-                    this.linePos = this.pos + 1;
                 }
 
                 this.temp.Append(ch);
@@ -350,6 +346,26 @@ namespace Sellaza.Epayment.DotNetExtensions
             }
 
             return this.temp.ToString().TrimEnd();
+        }
+
+        private void SkipCsvBlanks(char delimiter)
+        {
+            if (!char.IsWhiteSpace(delimiter))
+            {
+                this.SkipWhiteSpace();
+                return;
+            }
+
+            while (this.pos < this.length && this.text[this.pos] != delimiter && char.IsWhiteSpace(this.text[this.pos]))
+            {
+                if (this.text[this.pos] == '\n')
+                {
+                    this.lineNumber++;
+                    this.linePos = this.pos + 1;
+                }
+
+                this.pos++;
+            }
         }
 
         public string SqlString()
@@ -554,7 +570,7 @@ namespace Sellaza.Epayment.DotNetExtensions
             }
 
             decimal num;
-            if (!decimal.TryParse(this.temp.ToString(), out num))
+            if (!decimal.TryParse(this.temp.ToString(), NumberStyles.Number, CultureInfo.InvariantCulture, out num))
             {
                 this.Exception("Valid 'decimal' expected at line " + llineNumber + " column " + lColumn);
             }
