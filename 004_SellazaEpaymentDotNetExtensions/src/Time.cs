@@ -135,6 +135,12 @@ namespace Sellaza.Epayment.DotNetExtensions
             int second = -1;
             int millisecond = -1;
 
+            if (text == null)
+            {
+                dateTime = DateTime.MinValue;
+                return false;
+            }
+
             string[] dotParts = text.Split('.');
             if (dotParts.Length == 2)
             {
@@ -180,6 +186,8 @@ namespace Sellaza.Epayment.DotNetExtensions
 
                 if (parts.Length >= 3)
                     second = TryParseNumber(parts[2]);
+                else
+                    second = 0;
             }
 
             if (validPartCount &&
@@ -263,6 +271,10 @@ namespace Sellaza.Epayment.DotNetExtensions
 
         public int CompareTo(object obj)
         {
+            if (obj == null)
+                return 1;
+            if (!(obj is Time))
+                throw new ArgumentException("Object must be of type Time.", "obj");
             return Time.Compare(this, obj);
         }
 
@@ -273,7 +285,7 @@ namespace Sellaza.Epayment.DotNetExtensions
 
         public override bool Equals(object obj)
         {
-            return this.CompareTo(obj) == 0;
+            return Time.Compare(this, obj) == 0;
         }
 
         public bool Equals(Time other)
