@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Threading;
 
 namespace Sellaza.Epayment.DotNetExtensions
 {
@@ -11,7 +12,7 @@ namespace Sellaza.Epayment.DotNetExtensions
         static readonly TimeClass maxValue = new TimeClass(DateTime.MaxValue);
         static int instanceCounter;
 
-        private int instanceNumber = instanceCounter++;
+        private int instanceNumber = Interlocked.Increment(ref instanceCounter) - 1;
         private DateTime dateTime;
 
         public static TimeClass MinValue
@@ -40,6 +41,11 @@ namespace Sellaza.Epayment.DotNetExtensions
 
         public static int Compare(object left, object right)
         {
+            if (ReferenceEquals(left, right))
+            {
+                return 0;
+            }
+
             if ((!(left is TimeClass)) || (!(right is TimeClass)))
             {
                 return -2;
@@ -117,7 +123,7 @@ namespace Sellaza.Epayment.DotNetExtensions
         private static bool TryParse(string text, out DateTime dateTime)
         {
             bool success = DateTime.TryParse(text, DateTimeFormatInfo.CurrentInfo, DateTimeStyles.None, out dateTime);
-            if (!success)
+            if (!success && text != null)
                 success = TryParseSpecial(text, out dateTime);
             return success;
         }
@@ -183,6 +189,8 @@ namespace Sellaza.Epayment.DotNetExtensions
 
                 if (parts.Length >= 3)
                     second = TryParseNumber(parts[2]);
+                else
+                    second = 0;
             }
 
             if (validPartCount &&
@@ -355,7 +363,7 @@ namespace Sellaza.Epayment.DotNetExtensions
         public new void MemberwiseClone()
         {
             base.MemberwiseClone();
-            instanceNumber = instanceCounter++;
+            instanceNumber = Interlocked.Increment(ref instanceCounter) - 1;
         }
 
         public int InstanceNumber
