@@ -71,11 +71,16 @@ namespace Sellaza.Epayment.DotNetExtensions
 			string dayString = null;
 			string msText = null;
 			string timeText;
-			// With two dot-separated items the second is read as milliseconds, never as a time, so
-			// "1.12:00:00" is rejected by the time split rather than read as a day.
+			// With two dot-separated items the second is read as a time when it contains a colon,
+			// so "1.12:00:00" is read as a day; otherwise it is read as milliseconds.
 			if (items.Length == 1)
 			{
 				timeText = items[0];
+			}
+			else if (items.Length == 2 && items[1].IndexOf(':') >= 0)
+			{
+				dayString = items[0];
+				timeText = items[1];
 			}
 			else if (items.Length == 2)
 			{
@@ -98,6 +103,11 @@ namespace Sellaza.Epayment.DotNetExtensions
 			{
 				// The fraction is right-padded to three digits, so ".5" means 500 ms, not 5 ms.
 				msText = msText.PadRight(3, '0');
+				// Digits beyond milliseconds are dropped.
+				for (int i = 3; i < msText.Length; i++)
+					if (msText[i] < '0' || msText[i] > '9')
+						return false;
+				msText = msText.Substring(0, 3);
 				// ms starts at -1 so that a failed parse fails the range check below.
 				ms = -1; Ints.TryParse(msText, ref ms);
 			}
@@ -169,7 +179,14 @@ namespace Sellaza.Epayment.DotNetExtensions
 				Ints.IsInRange(seconds, 0, 59) &&
 				Ints.IsInRange(ms, 0, 999))
 			{
-				timeSpan = new TimeSpan(days, hours, minutes, seconds, ms);
+				try
+				{
+					timeSpan = new TimeSpan(days, hours, minutes, seconds, ms);
+				}
+				catch (ArgumentOutOfRangeException)
+				{
+					return false;
+				}
 			}
 			else
 			{
