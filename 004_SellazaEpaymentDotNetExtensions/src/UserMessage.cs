@@ -90,7 +90,7 @@ namespace Sellaza.Epayment.DotNetExtensions
         {
 
             return Type.ToString() + ": "
-                + Content.ToString().RemoveEnd(".") + ". "
+                + Convert.ToString(Content).RemoveEnd(".") + ". "
                 + "Issuer: " + Issuer;
         }
 
@@ -114,6 +114,7 @@ namespace Sellaza.Epayment.DotNetExtensions
             return Type.GetHashCode() ^ (Content != null ? Content.GetHashCode() : 0) ^ (Issuer != null ? Issuer.GetHashCode() : 0);
         }
 
+        [field: NonSerialized]
         private event PropertyChangedEventHandler propertyChanged;
         public event PropertyChangedEventHandler PropertyChanged
         {
