@@ -24,10 +24,12 @@ namespace Sellaza.Epayment.DotNetExtensions
 
 		private ManagementObjectCollection GetMoc(string wmiClass)
 		{
-			ManagementClass mc = new ManagementClass(wmiClass);
-			ManagementObjectCollection moc = mc.GetInstances();
+			using (ManagementClass mc = new ManagementClass(wmiClass))
+			{
+				ManagementObjectCollection moc = mc.GetInstances();
 
-			return moc;
+				return moc;
+			}
 		}
 		
 		private string GetValue(ManagementObjectCollection moc, string property, string propertyThatMustContainTrue = null)
@@ -37,13 +39,16 @@ namespace Sellaza.Epayment.DotNetExtensions
 
 			foreach(ManagementObject mo in moc) 
 			{
-				if (propertyThatMustContainTrue == null || object.Equals(mo[propertyThatMustContainTrue], true))
+				using (mo)
 				{
-					val = mo[property];
-					if (val != null)
+					if (propertyThatMustContainTrue == null || object.Equals(mo[propertyThatMustContainTrue], true))
 					{
-						result = val.ToString().Trim();
-						break;
+						val = mo[property];
+						if (val != null)
+						{
+							result = val.ToString().Trim();
+							break;
+						}
 					}
 				}
 			}
@@ -66,20 +71,21 @@ namespace Sellaza.Epayment.DotNetExtensions
             {
                 if (this.cpuId == null)
                 {
-                    ManagementObjectCollection moc = GetMoc("Win32_Processor");
-
-                    this.cpuId = GetValue(moc, "UniqueId");
-                    if (this.cpuId == "")
+                    using (ManagementObjectCollection moc = GetMoc("Win32_Processor"))
                     {
-                        this.cpuId = GetValue(moc, "ProcessorId");
+                        this.cpuId = GetValue(moc, "UniqueId");
                         if (this.cpuId == "")
                         {
-                            this.cpuId = GetValue(moc, "Name");
+                            this.cpuId = GetValue(moc, "ProcessorId");
                             if (this.cpuId == "")
                             {
-                                this.cpuId = GetValue(moc, "Manufacturer");
+                                this.cpuId = GetValue(moc, "Name");
+                                if (this.cpuId == "")
+                                {
+                                    this.cpuId = GetValue(moc, "Manufacturer");
+                                }
+                                this.cpuId += GetValue(moc, "MaxClockSpeed");
                             }
-                            this.cpuId += GetValue(moc, "MaxClockSpeed");
                         }
                     }
                 }
@@ -97,7 +103,7 @@ namespace Sellaza.Epayment.DotNetExtensions
             {
                 if (this.title == null)
                 {
-					ManagementObjectCollection moc = GetMoc("Win32_ComputerSystem");
+					using (ManagementObjectCollection moc = GetMoc("Win32_ComputerSystem"))
 
 					this.title = Strings.Join(" ", new object[] { GetValue(moc, "Manufacturer"), GetValue(moc, "Model") });
                 }
@@ -115,7 +121,7 @@ namespace Sellaza.Epayment.DotNetExtensions
             {
                 if (this.biosId == null)
                 {
-					ManagementObjectCollection moc = GetMoc("Win32_BIOS");
+					using (ManagementObjectCollection moc = GetMoc("Win32_BIOS"))
 
 
 					this.biosId =	GetValue(moc, "Manufacturer") +			// Usually the bios manufacturer
@@ -139,7 +145,7 @@ namespace Sellaza.Epayment.DotNetExtensions
             {
                 if (this.diskId == null)
                 {
-					ManagementObjectCollection moc = GetMoc("Win32_DiskDrive");
+					using (ManagementObjectCollection moc = GetMoc("Win32_DiskDrive"))
 
                     this.diskId =
 						GetValue(moc, "Model") +
@@ -161,7 +167,7 @@ namespace Sellaza.Epayment.DotNetExtensions
             {
                 if (this.motherboardId == null)
                 {
-					ManagementObjectCollection moc = GetMoc("Win32_BaseBoard");
+					using (ManagementObjectCollection moc = GetMoc("Win32_BaseBoard"))
 
                     this.motherboardId =
 						GetValue(moc, "Model") +			// No value on some VMs
@@ -183,7 +189,7 @@ namespace Sellaza.Epayment.DotNetExtensions
             {
                 if (this.videoControllerId == null)
                 {
-					ManagementObjectCollection moc = GetMoc("Win32_VideoController");
+					using (ManagementObjectCollection moc = GetMoc("Win32_VideoController"))
 
 					this.videoControllerId = GetValue(moc, "Name");
                 }
@@ -202,7 +208,7 @@ namespace Sellaza.Epayment.DotNetExtensions
             {
                 if (this.videoControllerIdOld == null)
                 {
-                    ManagementObjectCollection moc = GetMoc("Win32_VideoController");
+                    using (ManagementObjectCollection moc = GetMoc("Win32_VideoController"))
 
                     this.videoControllerIdOld = GetValue(moc, "DriverVersion") + GetValue(moc, "Name");
                 }
@@ -221,7 +227,7 @@ namespace Sellaza.Epayment.DotNetExtensions
             {
                 if (this.networkCardId == null)
                 {
-                    ManagementObjectCollection moc = GetMoc("Win32_NetworkAdapterConfiguration");
+                    using (ManagementObjectCollection moc = GetMoc("Win32_NetworkAdapterConfiguration"))
 
 					this.networkCardId = GetValue(moc, "MACAddress", "IPEnabled");
                 }
