@@ -599,8 +599,8 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
         /// </summary>
         public void InitModel()
         {
-            // These handlers are added on every InitModel call and are not removed in the code
-            // shown; calling InitModel twice registers them twice.
+            // These handlers are added on every InitModel call and removed in Closing; calling
+            // InitModel twice registers them twice.
             ReaderApplicationSettings.Instance.PayablesSoftwareChanged += PayablesSoftwareChanged;
             ReaderApplicationSettings.Instance.ActiveReaderChanged += ActiveReaderChanged;
 
@@ -614,8 +614,7 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
             ViewState = ViewState.Soft;
 
             // Each stored key is matched against its picklist; if no entry has that key,
-            // FirstOrDefault leaves the selection null, and Save later reads .Key and .Name from
-            // these selections without a null check.
+            // FirstOrDefault leaves the selection null, and Save then keeps the stored key.
             ActiveReaderSelectedItem = ReaderApplicationSettings.Instance.ActiveReaderList.Where(l => l.Key == ReaderApplicationSettings.Instance.ActiveReaderKey).FirstOrDefault();
             ProgramLanguageSelectedItem = ReaderApplicationSettings.Instance.ProgramLanguageList.Where(l => l.Key == ReaderApplicationSettings.Instance.ProgramLanguageKey).FirstOrDefault();
             IsStartedAutomatically = ReaderApplicationSettings.Instance.IsStartedAutomatically;
@@ -664,7 +663,7 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
             // the same instances the picker holds and not the stored copies.
             if (ReaderApplicationSettings.Instance.PreferredPaymentSoftwareSelectedList != null)
             {
-                PreferredPaymentSoftwareSelectedItems = new ObservableCollection<object>(ReaderApplicationSettings.Instance.PreferredPaymentSoftwareList.Where(l1 => ReaderApplicationSettings.Instance.PreferredPaymentSoftwareSelectedList.Any(l2 => l1.Name == l2.Name)).ToList());
+                PreferredPaymentSoftwareSelectedItems = new ObservableCollection<object>(ReaderApplicationSettings.Instance.PreferredPaymentSoftwareList.Where(l1 => ReaderApplicationSettings.Instance.PreferredPaymentSoftwareSelectedList.Any(l2 => l2 != null && l1.Name == l2.Name)).ToList());
             }
         }
 
@@ -673,6 +672,8 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
         /// </summary>
         public void Closing()
         {
+            ReaderApplicationSettings.Instance.PayablesSoftwareChanged -= PayablesSoftwareChanged;
+            ReaderApplicationSettings.Instance.ActiveReaderChanged -= ActiveReaderChanged;
         }
 
         #region Private methods
@@ -765,13 +766,13 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
 
             // ActiveReaderKey is written first because the reader-specific branch below tests the
             // new key, not the one loaded in InitModel.
-            ReaderApplicationSettings.Instance.ActiveReaderKey = activeReaderSelectedItem.Key;
-            ReaderApplicationSettings.Instance.ProgramLanguageKey = programLanguageSelectedItem.Key;
+            if (activeReaderSelectedItem != null) ReaderApplicationSettings.Instance.ActiveReaderKey = activeReaderSelectedItem.Key;
+            if (programLanguageSelectedItem != null) ReaderApplicationSettings.Instance.ProgramLanguageKey = programLanguageSelectedItem.Key;
             ReaderApplicationSettings.Instance.IsStartedAutomatically = isStartedAutomatically;
             ReaderApplicationSettings.Instance.ShowSplashScreen = showSplashScreen;
             ReaderApplicationSettings.Instance.MessageNotConnected = messageNotConnected;
             // PayablesSoftwareKey stores the Name, matching the Name lookup in InitModel.
-            ReaderApplicationSettings.Instance.PayablesSoftwareKey = payablesSoftwareSelectedItem.Name;
+            if (payablesSoftwareSelectedItem != null) ReaderApplicationSettings.Instance.PayablesSoftwareKey = payablesSoftwareSelectedItem.Name;
             ReaderApplicationSettings.Instance.IsShowingPicture = isShowingPicture;
             ReaderApplicationSettings.Instance.IsSavingPicture = isSavingPicture;
             ReaderApplicationSettings.Instance.SavePicturePathFilename = SavePicturePathFilename;
