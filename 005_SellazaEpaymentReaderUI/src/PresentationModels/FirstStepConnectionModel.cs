@@ -217,12 +217,21 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
       this.moduleFunctionNext.IsEnabled = isConnected;
     }
 
+    private void DetachPenConnect()
+    {
+      if (ReaderApplicationSettings.Instance.ActiveReader != null)
+      {
+        ReaderApplicationSettings.Instance.ActiveReader.PenConnectDelegate -= PenConnect;
+      }
+    }
+
     /// <summary>
     /// Anwendung beenden
     /// </summary>
     private async Task Quit(ModuleFunctionItem moduleFunctionItem)
     {
       var closeApplication = true;
+      this.DetachPenConnect();
       if (this.CloseWindow != null)
       {
         // Passing true asks the owner to end the whole application, not just this window.
@@ -239,6 +248,7 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
       // keeps the application running.
       var firstStepView = new FirstStepSoftwareView();
       firstStepView.Show();
+      this.DetachPenConnect();
 
       if (this.CloseWindow != null)
       {
