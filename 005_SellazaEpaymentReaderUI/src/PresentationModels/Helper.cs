@@ -47,6 +47,11 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
       // Try to open existing mutex.
       bool tmpIsRun = Mutex.TryOpenExisting(oldMutexName, out tmpMutex);
 
+      if (tmpIsRun)
+      {
+        tmpMutex.Close();
+      }
+
       return tmpIsRun;
     }
 
@@ -232,7 +237,7 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
         Dialogs.Caption = "SELLAZA.PayPen II";
       }
 
-      Dialogs.Error(tmpMessage, "MainModule.ShowException");
+      Dialogs.Error("{0}", "MainModule.ShowException", tmpMessage);
 
       // The selection is returned unchanged; the dialog result does not affect it.
       return exceptionModelSelection;
