@@ -71,8 +71,9 @@ namespace Sellaza.Epayment.Reader.Library.Readers.Helper
         private static readonly string logPathName;
 
         /// <summary>
-        /// Throttle window state. It is reset by ThrottleLogging and has no lock.
+        /// Throttle window state. It is reset by ThrottleLogging under throttleLock.
         /// </summary>
+        private static readonly object throttleLock = new object();
         private static long logCounter;
         private static DateTime lastTimeStamp;
 
@@ -530,15 +531,18 @@ namespace Sellaza.Epayment.Reader.Library.Readers.Helper
             {
                 DateTime now = DateTime.Now;
 
-                if (now > Log.lastTimeStamp + new TimeSpan(0, 1, 0))
+                lock (Log.throttleLock)
                 {
-                    Log.logCounter = 0;
-                    Log.lastTimeStamp = now;
+                    if (now > Log.lastTimeStamp + new TimeSpan(0, 1, 0))
+                    {
+                        Log.logCounter = 0;
+                        Log.lastTimeStamp = now;
+                    }
+
+                    Log.logCounter++;
+
+                    return Log.logCounter > Log.MaxLogEntriesPerMinute;
                 }
-
-                Log.logCounter++;
-
-                return Log.logCounter > Log.MaxLogEntriesPerMinute;
             }
         }
 
@@ -844,11 +848,12 @@ namespace Sellaza.Epayment.Reader.Library.Readers.Helper
                     {
                         if (rn.EndsWith("NLog.config"))
                         {
-                            Stream logconfigstream = Assembly.GetExecutingAssembly().GetManifestResourceStream(rn);
-                            XmlReader rdr = XmlReader.Create(logconfigstream);
-
-                            XmlLoggingConfiguration cfg = new XmlLoggingConfiguration(rdr, null);
-                            LogManager.Configuration = cfg;
+                            using (Stream logconfigstream = Assembly.GetExecutingAssembly().GetManifestResourceStream(rn))
+                            using (XmlReader rdr = XmlReader.Create(logconfigstream))
+                            {
+                                XmlLoggingConfiguration cfg = new XmlLoggingConfiguration(rdr, null);
+                                LogManager.Configuration = cfg;
+                            }
 
                             break;
                         }
@@ -1021,11 +1026,11 @@ namespace Sellaza.Epayment.Reader.Library.Readers.Helper
                     }
                     catch (Exception ex)
                     {
-                        // messageMethod was chosen earlier, so changing messageType alters only
-                        // the text, not the NLog level.
+                        // The entry is written at the Fatal level with the error in its text.
                         logMsg = "*** MSMQ Error: " + ex.Message + " *** " + logMsg;
 
                         messageType = MessageType.Fatal;
+                        messageMethod = GetMessageMethodByMessageType(messageType, loggerByType, out isLoggingEnabled);
                     }
                 }
 
