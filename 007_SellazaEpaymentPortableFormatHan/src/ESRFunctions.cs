@@ -541,8 +541,14 @@ namespace Sellaza.Epayment.Portable.FormatHandler
             }
 
             // Only prefixes 01 and 03 are accepted. A correct checksum with another prefix returns
-            // false and leaves errorMessage empty.
-            return Array.Exists(EsrAccountPrefixes, item => item == prefix);
+            // false with the format error message.
+            if (!Array.Exists(EsrAccountPrefixes, item => item == prefix))
+            {
+                errorMessage = Resources.StringResources.FormatAccount;
+                return false;
+            }
+
+            return true;
         }
 
         /// <summary>
