@@ -94,8 +94,13 @@ namespace Sellaza.Epayment.Portable.FormatHandler
                 return false;
             }
 
+            if (!CountrySpecifics.Any(entry_ => entry_[ISO3166] == theIban.RemoveWhitespace().ToUpper().Substring(0, 2)))
+            {
+                return false;
+            }
+
             // This call cannot throw here, because the same normalised string has just passed
-            // DoIsValid.
+            // DoIsValid and its country is listed in the CSV.
             var ibanData = GetIBANData(theIban.RemoveWhitespace().ToUpper(), false);
 
             if (ibanData == null)
@@ -138,7 +143,7 @@ namespace Sellaza.Epayment.Portable.FormatHandler
             }
 
             // Checking the basic pattern
-            if (!Regex.IsMatch(theIban, "^[A-Z]{2,2}[0-9]{2,2}[a-zA-Z0-9]{1,30}"))
+            if (!Regex.IsMatch(theIban, "^[A-Z]{2,2}[0-9]{2,2}[a-zA-Z0-9]{1,30}$"))
             {
                 return false;
             }
