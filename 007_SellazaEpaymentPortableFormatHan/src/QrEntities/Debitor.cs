@@ -178,8 +178,8 @@ namespace Sellaza.Epayment.Portable.FormatHandler.QrEntities
                     }
                     else
                     {
-                        // No line break is added here, so postal code and town follow straight on
-                        // from the previous line.
+                        // Postal code and town start on a new line, without a country prefix.
+                        returnValue.Append("\r\n");
                         returnValue.Append(PostalCode);
                         returnValue.Append(" ");
                         returnValue.Append(Town);
