@@ -234,8 +234,8 @@ namespace Sellaza.Epayment.Portable.FormatHandler.QrEntities
         {
             string strCode = strRN.Replace(" ", "");
 
-            // The return value is ignored, so the length test below uses strTN as passed.
-            TransferFormatTN(strTN);
+            // The length test below uses strTN in transfer form.
+            strTN = TransferFormatTN(strTN);
             // Five significant digits choose the 15-digit reference form; everything else is
             // padded to 27.
             if (strTN.TrimStart(new char[] { '0' }).Length == 5)
