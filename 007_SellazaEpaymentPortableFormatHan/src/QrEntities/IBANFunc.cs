@@ -48,10 +48,14 @@ namespace Sellaza.Epayment.Portable.FormatHandler.QrEntities
         {
             if (IsSwissIBAN(strIBAN))
             {
-                // Parse cannot fail here: IsSwissIBAN guarantees that positions 4 to 8 hold
-                // digits, and TrimStart of "00000" leaves "", which would fail, but the range
-                // check only needs values from 30000 to 31999.
-                int clearingNr = int.Parse(ExtractClearing(strIBAN));
+                // IsSwissIBAN guarantees that positions 4 to 8 hold digits, but TrimStart of
+                // "00000" leaves "", which cannot be parsed and is not in the range from 30000
+                // to 31999.
+                int clearingNr;
+                if (!int.TryParse(ExtractClearing(strIBAN), out clearingNr))
+                {
+                    return false;
+                }
 
                 return clearingNr >= QR_IID_MIN && clearingNr <= QR_IID_MAX;
             }
