@@ -55,7 +55,7 @@ namespace Sellaza.Epayment.DotNetExtensions.Exceptions
 				messages.AppendLine("-------------------------------------------------------------------------------------------------------------------------");
 			}
 
-			messages.AppendLine("Type" + ": " + exception.GetType().Name);
+			messages.AppendLine("Type" + ": " + exception.Type);
 			var list = Reflections.DumpObject(exception, excludedProperties);
 			messages.AppendLine(list.ChangeIndentation(2, 4));
 
@@ -66,7 +66,7 @@ namespace Sellaza.Epayment.DotNetExtensions.Exceptions
 				stackTrace.Insert(0, Environment.NewLine);
                 stackTrace.Insert(0, exception.StackTrace);
                 stackTrace.Insert(0, Environment.NewLine);
-                stackTrace.Insert(0, exception.GetType().Name);
+                stackTrace.Insert(0, exception.Type);
 				stackTrace.Insert(0, "---> ");
 			}
 
