@@ -294,7 +294,7 @@ namespace Sellaza.Epayment.DotNetExtensions
             if (str == null || str.Length <= length)
                 return str;
             else
-                return str.Substring(0, length - 2) + ellipsis;
+                return str.Substring(0, Math.Max(length - 2, 0)) + ellipsis;
         }
 
         /// <summary>
@@ -587,7 +587,7 @@ namespace Sellaza.Epayment.DotNetExtensions
         {
             // Trimmed values compare case-insensitively.
             if (!string.IsNullOrWhiteSpace(value))
-                return value.Trim().ToLower().Equals(compareWith.Trim().ToLower(), StringComparison.OrdinalIgnoreCase);
+                return value.Trim().ToLower().Equals(compareWith?.Trim().ToLower(), StringComparison.OrdinalIgnoreCase);
             
             // Two values that are both null, empty or whitespace count as equal.
             return string.IsNullOrWhiteSpace(compareWith);
