@@ -3,6 +3,7 @@ namespace Sellaza.Epayment.DotNetExtensions
     using System;
     using System.Text;
     using System.Linq;
+    using System.Globalization;
 
     /// <summary>
     /// A simple text parser with low level functions, used to build simple parsers
@@ -377,12 +378,13 @@ namespace Sellaza.Epayment.DotNetExtensions
         /// <returns>The parsed string contents without enclosing quotes</returns>
         public string CsvString(char delimiter = ';')
         {
-            SkipWhiteSpace();
+            SkipCsvBlanks(delimiter);
 
             // A field that starts with a quote is read as a quoted field; otherwise the raw text
             // up to the delimiter is read.
-            if (CheckSymbol("\""))
+            if (Check("\""))
             {
+                pos++;
                 int startLine = lineNumber;
                 int startColumn = pos - linePos;
 
@@ -406,7 +408,7 @@ namespace Sellaza.Epayment.DotNetExtensions
                             // Blanks after the closing quote are skipped, so pos ends at the
                             // delimiter. The delimiter itself is never consumed; the caller has to
                             // pass it.
-                            SkipWhiteSpace();
+                            SkipCsvBlanks(delimiter);
                             break;
                         }
                     }
@@ -429,15 +431,9 @@ namespace Sellaza.Epayment.DotNetExtensions
                 while (pos < length)
                 {
                     char c = text[pos];
-                    // Unquoted fields stop only at the delimiter, so a line break is part of the
-                    // field unless it is the delimiter.
-                    if (c == delimiter)
+                    // Unquoted fields stop at the delimiter or at the end of the line.
+                    if (c == delimiter || c == '\r' || c == '\n')
                         break;
-                    else if (c == '\n')
-                    {
-                        lineNumber++;
-                        linePos = pos + 1;
-                    }
 
                     temp.Append(c);
                     pos++;
@@ -446,6 +442,25 @@ namespace Sellaza.Epayment.DotNetExtensions
                 // Leading blanks were skipped earlier and trailing ones are trimmed here, so " a b
                 // ;" gives "a b".
                 return temp.ToString().TrimEnd();
+            }
+        }
+
+        private void SkipCsvBlanks(char delimiter)
+        {
+            if (!Char.IsWhiteSpace(delimiter))
+            {
+                SkipWhiteSpace();
+                return;
+            }
+
+            while (pos < length && text[pos] != delimiter && Char.IsWhiteSpace(text[pos]))
+            {
+                if (text[pos] == '\n')
+                {
+                    lineNumber++;
+                    linePos = pos + 1;
+                }
+                pos++;
             }
         }
 
@@ -567,7 +582,7 @@ namespace Sellaza.Epayment.DotNetExtensions
             while (true)
             {
                 if (pos >= length)
-                    Exception("Invalid 'int' starting at line " + startLine + " column " + startColumn);
+                    break;
 
                 char c = text[pos];
                 // Only digits and signs are collected; int.TryParse then rejects misplaced signs
@@ -604,7 +619,7 @@ namespace Sellaza.Epayment.DotNetExtensions
             while (true)
             {
                 if (pos >= length)
-                    Exception("Invalid 'decimal' starting at line " + startLine + " column " + startColumn);
+                    break;
 
                 char c = text[pos];
                 if (!((c >= '0' && c <= '9') ||
@@ -616,9 +631,8 @@ namespace Sellaza.Epayment.DotNetExtensions
             }
 
             decimal result;
-            // TryParse uses the current culture, so a '.' separator may be read differently where
-            // the decimal separator is a comma.
-            if (!decimal.TryParse(temp.ToString(), out result))
+            // TryParse uses the invariant culture, so '.' is always read as the decimal separator.
+            if (!decimal.TryParse(temp.ToString(), NumberStyles.Number, CultureInfo.InvariantCulture, out result))
                 Exception("Valid 'decimal' expected at line " + startLine + " column " + startColumn);
 
             return result;
