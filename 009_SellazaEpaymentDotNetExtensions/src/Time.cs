@@ -75,9 +75,9 @@ namespace Sellaza.Epayment.DotNetExtensions
                 time = new Time(dateTime);
                 return true;
             }
-            // A struct's new() zero-fills here and does not call the optional-parameter
-            // constructor. The failure value keeps DateTime's default date, not 1 Jan 2000.
-            time = new Time();
+            // A struct's new() zero-fills and does not call the optional-parameter
+            // constructor, so the failure value is MinValue, pinned to 1 Jan 2000.
+            time = MinValue;
             return false;
         }
 
@@ -115,6 +115,11 @@ namespace Sellaza.Epayment.DotNetExtensions
         private static bool TryParseSpecial(string text, out DateTime dateTime) {
             int hour = -1, minute = -1, second = -1;
             int millisecond;
+
+            if (text == null) {
+                dateTime = DateTime.MinValue;
+                return false;
+            }
 
             var str = text.Split('.');
             if (str.Length == 2) {
@@ -157,8 +162,8 @@ namespace Sellaza.Epayment.DotNetExtensions
                         minute = TryParseNumber(str[1]);
                     if (str.Length >= 3)
                         second = TryParseNumber(str[2]);
-                    // Seconds get no default here, so only a full h:m:s passes. Shorter colon
-                    // forms succeed only through DateTime.TryParse.
+                    else
+                        second = 0;
                     success = str.Length <= 3;
                     break;
             }
@@ -252,6 +257,10 @@ namespace Sellaza.Epayment.DotNetExtensions
         }
 
         public int CompareTo(object obj) {
+            if (obj == null)
+                return 1;
+            if (!(obj is Time))
+                throw new ArgumentException("Object must be of type Time.", "obj");
             return Compare(this, obj);
         }
 
@@ -261,7 +270,7 @@ namespace Sellaza.Epayment.DotNetExtensions
 
         public override bool Equals(object obj) {
             // A non-Time argument gets -2 from Compare and so is never equal.
-            return CompareTo(obj) == 0;
+            return Compare(this, obj) == 0;
         }
 
         public bool Equals(Time other) {
