@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Globalization;
+using System.Threading;
 
 using Sellaza.Epayment.DotNetExtensions.Exceptions;
 using Sellaza.Epayment.DotNetExtensions.Interfaces;
@@ -22,7 +23,7 @@ namespace Sellaza.Epayment.DotNetExtensions
         /// </summary>
         private static int instanceCounter;
 
-        private int instanceNumber = instanceCounter++;  // Instance Number. Instance Numbers are unique.
+        private int instanceNumber = Interlocked.Increment(ref instanceCounter) - 1;  // Instance Number. Instance Numbers are unique.
 
         private DateTime dateTime;
 
@@ -33,8 +34,9 @@ namespace Sellaza.Epayment.DotNetExtensions
 
         // COMPARE
         public static int Compare(object left, object right) {
-            // A null on either side also yields -2. So == is false and != is true whenever an
-            // operand is null, even when both are null.
+            // The same reference, two nulls included, is equal. A null on one side yields -2.
+            if (ReferenceEquals(left, right))
+                return 0;
             if (!(left is TimeClass) || !(right is TimeClass))
                 return -2;
             return DateTime.Compare(((TimeClass)left).dateTime, ((TimeClass)right).dateTime);
@@ -98,7 +100,7 @@ namespace Sellaza.Epayment.DotNetExtensions
         /// </summary>
         private static bool TryParse(string text, out DateTime dateTime) {
             var success = DateTime.TryParse(text, DateTimeFormatInfo.CurrentInfo, DateTimeStyles.None, out dateTime);
-            if (!success)
+            if (!success && text != null)
                 success = TryParseSpecial(text, out dateTime);
             return success;
         }
@@ -159,7 +161,9 @@ namespace Sellaza.Epayment.DotNetExtensions
                         minute = TryParseNumber(str[1]);
                     if (str.Length >= 3)
                         second = TryParseNumber(str[2]);
-                    // More than three colon parts fail. Missing seconds stay -1 and fail below.
+                    else
+                        second = 0;
+                    // More than three colon parts fail.
                     success = str.Length <= 3;
                     break;
             }
@@ -253,6 +257,10 @@ namespace Sellaza.Epayment.DotNetExtensions
         }
 
         public int CompareTo(object obj) {
+            if (obj == null)
+                return 1;
+            if (!(obj is TimeClass))
+                throw new ArgumentException("Object must be of type TimeClass.", "obj");
             return Compare(this, obj);
         }
 
@@ -262,7 +270,7 @@ namespace Sellaza.Epayment.DotNetExtensions
 
         public override bool Equals(object obj) {
             // Null and non-TimeClass arguments give -2 and so are not equal.
-            return CompareTo(obj) == 0;
+            return Compare(this, obj) == 0;
         }
 
         public bool Equals(TimeClass other) {
@@ -339,7 +347,7 @@ namespace Sellaza.Epayment.DotNetExtensions
 
         public new void MemberwiseClone() {
             base.MemberwiseClone();
-            instanceNumber = instanceCounter++;
+            instanceNumber = Interlocked.Increment(ref instanceCounter) - 1;
         }
 
         #endregion
