@@ -69,6 +69,11 @@ namespace Sellaza.Epayment.DotNetExtensions
 
             if (hoTime != null) {
                 hoTime = hoTime.PadRight(3, '0');
+                // Digits beyond milliseconds are dropped.
+                for (var i = 3; i < hoTime.Length; i += 1)
+                    if (hoTime[i] < '0' || hoTime[i] > '9')
+                        return false;
+                hoTime = hoTime.Substring(0, 3);
                 // Preset to -1 so the range check rejects the fraction if Ints.TryParse does not
                 // write a value.
                 milliseconds = -1;
@@ -124,7 +129,12 @@ namespace Sellaza.Epayment.DotNetExtensions
                 && seconds.IsInRange(0, 59)
                 && milliseconds.IsInRange(0, 999)
             ) {
-                timeSpan = new TimeSpan(days, hours, minutes, seconds, milliseconds);
+                try {
+                    timeSpan = new TimeSpan(days, hours, minutes, seconds, milliseconds);
+                }
+                catch (ArgumentOutOfRangeException) {
+                    return false;
+                }
                 return true;
             }
 
