@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -7,6 +8,15 @@ using System.Xml.Serialization;
 
 namespace Sellaza.Epayment.DotNetExtensions {
     public static class XmlSerializers {
+        private static readonly ConcurrentDictionary<string, XmlSerializer> serializerCache = new ConcurrentDictionary<string, XmlSerializer>();
+
+        private static XmlSerializer GetSerializer(Type type, Type[] knownTypes) {
+            var key = new StringBuilder(type.AssemblyQualifiedName);
+            if (knownTypes != null)
+                foreach (var knownType in knownTypes)
+                    key.Append('|').Append(knownType == null ? string.Empty : knownType.AssemblyQualifiedName);
+            return serializerCache.GetOrAdd(key.ToString(), k => new XmlSerializer(type, knownTypes));
+        }
         /// <summary>
         /// Null input gives null. The serializer is built for the static type T, so a derived
         /// instance needs its type in knownTypes.
@@ -15,7 +25,7 @@ namespace Sellaza.Epayment.DotNetExtensions {
             if (toSerialize == null)
                 return null;
 
-            var serializer = new XmlSerializer(typeof(T), knownTypes);
+            var serializer = GetSerializer(typeof(T), knownTypes);
             var sb = new StringBuilder();
 
             var xmlWriterSettings = new XmlWriterSettings() { OmitXmlDeclaration = omitXmlDeclaration };
@@ -35,7 +45,7 @@ namespace Sellaza.Epayment.DotNetExtensions {
         /// omitted.
         /// </summary>
         public static List<string> SerializeObjects<T>(IEnumerable<T> toSerialize, bool omitXmlDeclaration, bool omitXmlNamespaces, Type[] knownTypes) {
-            var serializer = new XmlSerializer(typeof(T), knownTypes);
+            var serializer = GetSerializer(typeof(T), knownTypes);
             var sb = new StringBuilder();
 
             var xmlWriterSettings = new XmlWriterSettings() { OmitXmlDeclaration = omitXmlDeclaration };
@@ -79,7 +89,7 @@ namespace Sellaza.Epayment.DotNetExtensions {
             // Null text gives default(T).
             if (text == null)
                 return default(T);
-            var serializer = new XmlSerializer(typeof(T), knownTypes);
+            var serializer = GetSerializer(typeof(T), knownTypes);
             using (StringReader sr = new StringReader(text))
             using (XmlReader xmlReader = XmlReader.Create(sr)) {
 
@@ -105,7 +115,7 @@ namespace Sellaza.Epayment.DotNetExtensions {
         }
 
         public static List<T> DeSerializeObjects<T>(IEnumerable<string> textList, Type[] knownTypes = null) {
-            var serializer = new XmlSerializer(typeof(T), knownTypes);
+            var serializer = GetSerializer(typeof(T), knownTypes);
             var l = new List<T>();
             foreach (var x in textList)
                 using (var sr = new StringReader(x))
