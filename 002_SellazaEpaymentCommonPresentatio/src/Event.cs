@@ -130,9 +130,10 @@ namespace Sellaza.Epayment.Common.PresentationModel
         /// </summary>
         public void Call(object sender, TEventArgs args)
         {
-            if (eventHandlers != null)
+            System.EventHandler<TEventArgs> handlers = eventHandlers;
+            if (handlers != null)
             {
-                eventHandlers(sender, args);
+                handlers(sender, args);
             }
         }
 
