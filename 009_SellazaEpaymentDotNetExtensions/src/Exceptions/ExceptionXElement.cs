@@ -176,7 +176,7 @@ namespace Sellaza.Epayment.DotNetExtensions.Exceptions
             {
                 return;
             }
-            XElement messageElement = (from el in top.Descendants("Message") select el).FirstOrDefault();
+            XElement messageElement = (from el in top.Elements("Message") select el).FirstOrDefault();
             if (messageElement != null)
             {
                 XName TestName = XName.Get("encrypt", "");
