@@ -17,7 +17,7 @@ namespace Sellaza.Epayment.Common.Module
 
 		private ManagementObjectCollection GetMoc(string wmiClass)
 		{
-			ManagementClass managementClass = new ManagementClass(wmiClass);
+			using ManagementClass managementClass = new ManagementClass(wmiClass);
 			ManagementObjectCollection result = managementClass.GetInstances();
 			return result;
 		}
@@ -31,15 +31,18 @@ namespace Sellaza.Epayment.Common.Module
 			string result = "";
 			foreach (ManagementObject mo in moc)
 			{
-				// With a filter property, only instances where that property is boolean true are
-				// considered.
-				if (propertyThatMustContainTrue == null || object.Equals(mo[propertyThatMustContainTrue], true))
+				using (mo)
 				{
-					object o = mo[property];
-					if (o != null)
+					// With a filter property, only instances where that property is boolean true
+					// are considered.
+					if (propertyThatMustContainTrue == null || object.Equals(mo[propertyThatMustContainTrue], true))
 					{
-						result = o.ToString().Trim();
-						break;
+						object o = mo[property];
+						if (o != null)
+						{
+							result = o.ToString().Trim();
+							break;
+						}
 					}
 				}
 			}
@@ -56,7 +59,7 @@ namespace Sellaza.Epayment.Common.Module
 				// not queried again.
 				if (cpuId == null)
 				{
-					ManagementObjectCollection moc = GetMoc("Win32_Processor");
+					using ManagementObjectCollection moc = GetMoc("Win32_Processor");
 					cpuId = GetValue(moc, "UniqueId");
 					// Fallback order is UniqueId, then ProcessorId, then Name or Manufacturer with
 					// MaxClockSpeed appended.
@@ -85,7 +88,7 @@ namespace Sellaza.Epayment.Common.Module
 			{
 				if (title == null)
 				{
-					ManagementObjectCollection moc = GetMoc("Win32_ComputerSystem");
+					using ManagementObjectCollection moc = GetMoc("Win32_ComputerSystem");
 					// Manufacturer and model are joined by a space.
 					title = Strings.Join(" ", GetValue(moc, "Manufacturer"), GetValue(moc, "Model"));
 				}
@@ -100,7 +103,7 @@ namespace Sellaza.Epayment.Common.Module
 			{
 				if (biosId == null)
 				{
-					ManagementObjectCollection moc = GetMoc("Win32_BIOS");
+					using ManagementObjectCollection moc = GetMoc("Win32_BIOS");
 					// The parts are concatenated without separators, so the result depends on this
 					// exact order.
 					biosId =
@@ -122,7 +125,7 @@ namespace Sellaza.Epayment.Common.Module
 			{
 				if (diskId == null)
 				{
-					ManagementObjectCollection moc = GetMoc("Win32_DiskDrive");
+					using ManagementObjectCollection moc = GetMoc("Win32_DiskDrive");
 					diskId =
 						GetValue(moc, "Model") +
 						GetValue(moc, "Manufacturer") +
@@ -140,7 +143,7 @@ namespace Sellaza.Epayment.Common.Module
 			{
 				if (motherboardId == null)
 				{
-					ManagementObjectCollection moc = GetMoc("Win32_BaseBoard");
+					using ManagementObjectCollection moc = GetMoc("Win32_BaseBoard");
 					motherboardId =
 						GetValue(moc, "Model") +
 						GetValue(moc, "Manufacturer") +
@@ -158,7 +161,7 @@ namespace Sellaza.Epayment.Common.Module
 			{
 				if (videoControllerId == null)
 				{
-					ManagementObjectCollection moc = GetMoc("Win32_VideoController");
+					using ManagementObjectCollection moc = GetMoc("Win32_VideoController");
 					videoControllerId = GetValue(moc, "Name");
 				}
 				return videoControllerId;
@@ -173,7 +176,7 @@ namespace Sellaza.Epayment.Common.Module
 			{
 				if (videoControllerIdOld == null)
 				{
-					ManagementObjectCollection moc = GetMoc("Win32_VideoController");
+					using ManagementObjectCollection moc = GetMoc("Win32_VideoController");
 					videoControllerIdOld = GetValue(moc, "DriverVersion") + GetValue(moc, "Name");
 				}
 				return videoControllerIdOld;
@@ -188,7 +191,7 @@ namespace Sellaza.Epayment.Common.Module
 			{
 				if (networkCardId == null)
 				{
-					ManagementObjectCollection moc = GetMoc("Win32_NetworkAdapterConfiguration");
+					using ManagementObjectCollection moc = GetMoc("Win32_NetworkAdapterConfiguration");
 					// Only the MAC address of an adapter whose IPEnabled is true is used.
 					networkCardId = GetValue(moc, "MACAddress", "IPEnabled");
 				}
