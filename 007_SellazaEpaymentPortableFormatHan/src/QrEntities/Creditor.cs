@@ -206,8 +206,8 @@ namespace Sellaza.Epayment.Portable.FormatHandler.QrEntities
                     }
                     else
                     {
-                        // This branch adds no CRLF, so postal code and town follow straight on
-                        // from the previous line.
+                        // Postal code and town start on a new line, without a country prefix.
+                        returnValue.Append("\r\n");
                         returnValue.Append(PostalCode);
                         returnValue.Append(" ");
                         returnValue.Append(Town);
