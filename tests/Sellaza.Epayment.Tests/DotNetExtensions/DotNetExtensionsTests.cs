@@ -28,6 +28,18 @@ namespace Sellaza.Epayment.Tests
         }
 
         [Fact]
+        public void CsvFieldsEndAtTheDelimiterOrTheLineEnd()
+        {
+            var parser = new TextParser("x;y\nz\t\tw", null);
+            Assert.Equal("x", parser.CsvString());
+            parser.Symbol(";");
+            Assert.Equal("y", parser.CsvString());
+            Assert.Equal("z", parser.CsvString('\t'));
+            parser.Passage("\t");
+            Assert.Equal("", parser.CsvString('\t'));
+        }
+
+        [Fact]
         public void PropertyPathsFollowDotsAndTypeSwitches()
         {
             var root = new Node { Name = "root", Child = new Leaf { Name = "leaf", Size = 7 } };
@@ -135,6 +147,9 @@ namespace Sellaza.Epayment.Tests
                 Assert.True(TimeSpans.TryParse(span.Format(null), ref parsed), span.Format(null));
                 Assert.Equal(span, parsed);
             }
+            var sevenDigits = TimeSpan.Zero;
+            Assert.True(TimeSpans.TryParse("0:00:01.1234567", ref sevenDigits));
+            Assert.Equal(TimeSpan.FromMilliseconds(1123), sevenDigits);
             Assert.Equal("1:05", new TimeSpan(0, 1, 5).Format(null));
             var unchanged = TimeSpan.FromSeconds(9);
             Assert.False(TimeSpans.TryParse("1:x", ref unchanged));

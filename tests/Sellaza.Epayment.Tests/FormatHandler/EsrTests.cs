@@ -38,6 +38,8 @@ namespace Sellaza.Epayment.Tests
             Assert.True(CodeLine.IsValid(line));
             Assert.Equal(StringResources.FaultyCurrency,
                 Assert.Throws<FormatException>(() => ESR.ConvertToCodeline("01-162-8", "0555555", "00012345", 39.49m, "EUR")).Message);
+            Assert.Equal(StringResources.FormatAccount,
+                Assert.Throws<FormatException>(() => ESR.ConvertToCodeline("02-162-4", "0555555", "00012345", 39.49m)).Message);
         }
     }
 }
