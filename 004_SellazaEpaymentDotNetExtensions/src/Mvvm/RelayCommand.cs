@@ -1,6 +1,7 @@
 namespace Sellaza.Epayment.DotNetExtensions.Mvvm
 {
 	#region Using Directives
+
 	using System;
 	using System.Diagnostics;
 	using System.Diagnostics.CodeAnalysis;
@@ -8,28 +9,30 @@ namespace Sellaza.Epayment.DotNetExtensions.Mvvm
 
 	#endregion
 
+	
 	/// <summary>
 	/// A command whose sole purpose is to relay its functionality to other
 	/// objects by invoking delegates. The default return value for the CanExecute
 	/// method is 'true'.
 	/// </summary>
-	public class RelayCommand<T> : ICommand
+	public class RelayCommand : ICommand
 	{
 		#region Fields
 
-		readonly Predicate<T> canExecute;
-		readonly Action<T> executeAction;
+		readonly Func<bool> canExecute;
+		readonly Action executeAction;
 
 		#endregion
 
+
 		#region Constructors
 
-		public RelayCommand( Action<T> execute )
+		public RelayCommand( Action execute )
 			: this( execute, null )
 		{
 		}
 
-		public RelayCommand( Action<T> executeAction, Predicate<T> canExecute )
+		public RelayCommand( Action executeAction, Func<bool> canExecute )
 		{
 			if ( executeAction == null )
 			{
@@ -53,13 +56,13 @@ namespace Sellaza.Epayment.DotNetExtensions.Mvvm
 		[DebuggerStepThrough]
 		public bool CanExecute( object parameter )
 		{
-			bool result = ( this.canExecute == null ) || ( ( parameter != null || default( T ) == null ) && this.canExecute( ( T ) parameter ) );
+			bool result = ( this.canExecute == null ) || this.canExecute();
 			return result;
 		}
 
 		public void Execute( object parameter )
 		{
-			this.executeAction( ( T ) parameter );
+			this.executeAction();
 		}
 
 		#endregion

@@ -1,7 +1,6 @@
 namespace Sellaza.Epayment.DotNetExtensions.Mvvm
 {
 	#region Using Directives
-
 	using System;
 	using System.Diagnostics;
 	using System.Diagnostics.CodeAnalysis;
@@ -9,30 +8,28 @@ namespace Sellaza.Epayment.DotNetExtensions.Mvvm
 
 	#endregion
 
-	
 	/// <summary>
 	/// A command whose sole purpose is to relay its functionality to other
 	/// objects by invoking delegates. The default return value for the CanExecute
 	/// method is 'true'.
 	/// </summary>
-	public class RelayCommand : ICommand
+	public class RelayCommand<T> : ICommand
 	{
 		#region Fields
 
-		readonly Func<bool> canExecute;
-		readonly Action executeAction;
+		readonly Predicate<T> canExecute;
+		readonly Action<T> executeAction;
 
 		#endregion
 
-
 		#region Constructors
 
-		public RelayCommand( Action execute )
+		public RelayCommand( Action<T> execute )
 			: this( execute, null )
 		{
 		}
 
-		public RelayCommand( Action executeAction, Func<bool> canExecute )
+		public RelayCommand( Action<T> executeAction, Predicate<T> canExecute )
 		{
 			if ( executeAction == null )
 			{
@@ -56,13 +53,13 @@ namespace Sellaza.Epayment.DotNetExtensions.Mvvm
 		[DebuggerStepThrough]
 		public bool CanExecute( object parameter )
 		{
-			bool result = ( this.canExecute == null ) || this.canExecute();
+			bool result = ( this.canExecute == null ) || ( ( parameter != null || default( T ) == null ) && this.canExecute( ( T ) parameter ) );
 			return result;
 		}
 
 		public void Execute( object parameter )
 		{
-			this.executeAction();
+			this.executeAction( ( T ) parameter );
 		}
 
 		#endregion
