@@ -44,9 +44,9 @@ namespace Sellaza.Epayment.Common.Module
             }
             TopMostSellazaAssembly = entryAssembly;
 
-            object[] objArray7 = entryAssembly.GetCustomAttributes(typeof(AssemblyTitleAttribute), true);
-            object[] objArray5 = entryAssembly.GetCustomAttributes(typeof(AssemblyProductAttribute), true);
-            object[] objArray10 = entryAssembly.GetCustomAttributes(typeof(AssemblyFileVersionAttribute), true);
+            object[] titleAttributes = entryAssembly.GetCustomAttributes(typeof(AssemblyTitleAttribute), true);
+            object[] productAttributes = entryAssembly.GetCustomAttributes(typeof(AssemblyProductAttribute), true);
+            object[] fileVersionAttributes = entryAssembly.GetCustomAttributes(typeof(AssemblyFileVersionAttribute), true);
             Name = entryAssembly.GetName().Name;
             // Taken from this library's own location, not from the entry assembly. CodeBase is a
             // URI, so LocalPath turns it into a file path.
@@ -54,18 +54,18 @@ namespace Sellaza.Epayment.Common.Module
 
             // A title is used only when exactly one attribute is present. Otherwise the assembly
             // name stands in.
-            if (objArray7.Length == 1)
+            if (titleAttributes.Length == 1)
             {
-                Title = ((AssemblyTitleAttribute)objArray7[0]).Title;
+                Title = ((AssemblyTitleAttribute)titleAttributes[0]).Title;
             }
             else
             {
                 Title = entryAssembly.GetName().Name;
             }
 
-            if (objArray5.Length >= 1)
+            if (productAttributes.Length >= 1)
             {
-                Product = ((AssemblyProductAttribute)objArray5[0]).Product;
+                Product = ((AssemblyProductAttribute)productAttributes[0]).Product;
             }
             else
             {
@@ -78,9 +78,9 @@ namespace Sellaza.Epayment.Common.Module
             {
                 Version = entryAssembly.GetName().Version.ToString();
             }
-            else if (objArray10.Length >= 1)
+            else if (fileVersionAttributes.Length >= 1)
             {
-                Version = ((AssemblyFileVersionAttribute)objArray10[0]).Version;
+                Version = ((AssemblyFileVersionAttribute)fileVersionAttributes[0]).Version;
             }
             else
             {
@@ -129,7 +129,7 @@ namespace Sellaza.Epayment.Common.Module
                         // zero interval it ticks once the dispatcher reaches ApplicationIdle. Busy
                         // therefore lasts until the queued UI work is done, and then it clears
                         // itself.
-                        busyTimer = new DispatcherTimer(TimeSpan.FromSeconds(0), DispatcherPriority.ApplicationIdle, dispatcherTimer_Tick, Application.Current.Dispatcher);
+                        busyTimer = new DispatcherTimer(TimeSpan.FromSeconds(0), DispatcherPriority.ApplicationIdle, busyTimer_Tick, Application.Current.Dispatcher);
                     }
                     else
                     {
@@ -143,7 +143,7 @@ namespace Sellaza.Epayment.Common.Module
             }
         }
 
-        static void dispatcherTimer_Tick(object sender, EventArgs e)
+        static void busyTimer_Tick(object sender, EventArgs e)
         {
             IsBusy = false;
         }

@@ -14,8 +14,8 @@ namespace Sellaza.Epayment.Common.Module
         /// <returns>The config file</returns>
         public static System.Configuration.Configuration OpenPhysicalWebConfigFile(string configPathName)
         {
-            var fi = new FileInfo(configPathName);
-            if (!fi.Exists)
+            var fileInfo = new FileInfo(configPathName);
+            if (!fileInfo.Exists)
             {
                 throw new FileNotFoundException(String.Format("Config file '{0}' not found", configPathName), configPathName);
             }
@@ -23,12 +23,10 @@ namespace Sellaza.Epayment.Common.Module
             // Maps the file's folder as the virtual root "/" under the file's own name. This lets
             // a config file of any name, outside a web site, be opened as web configuration. A
             // relative path resolves against the current directory.
-            var vdm = new VirtualDirectoryMapping(fi.DirectoryName, true, fi.Name);
+            var virtualDirectoryMapping = new VirtualDirectoryMapping(fileInfo.DirectoryName, true, fileInfo.Name);
             var webConfigFileMap = new WebConfigurationFileMap();
-            webConfigFileMap.VirtualDirectories.Add("/", vdm);
-            System.Configuration.Configuration config = WebConfigurationManager.OpenMappedWebConfiguration(webConfigFileMap, "/");
-
-            return config;
+            webConfigFileMap.VirtualDirectories.Add("/", virtualDirectoryMapping);
+            return WebConfigurationManager.OpenMappedWebConfiguration(webConfigFileMap, "/");
         }
     }
 }

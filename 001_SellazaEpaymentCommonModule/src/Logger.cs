@@ -111,25 +111,25 @@ namespace Sellaza.Epayment.Common.Module
         /// </summary>
         public static string GetLogDirectory(out List<Exception> exceptions)
         {
-            string s = null;
+            string logDirectory = null;
             string appDataDir = null;
             // The application name, appended as a subfolder to whichever directory is chosen.
-            string exeDir = ApplicationHelper.Name;
+            string applicationName = ApplicationHelper.Name;
             exceptions = new List<Exception>();
 
             // 1. If the WPF client configruation has a path given. 
-            object logDirKey = ConfigurationManager.AppSettings.Get("LogDirectory"); 
+            object configuredLogDirectory = ConfigurationManager.AppSettings.Get("LogDirectory"); 
             // A configured directory is used without probing and without access changes. A failure
             // to create it throws to the caller instead of being collected. A relative value
             // resolves against the current directory.
-            if (logDirKey != null)
+            if (configuredLogDirectory != null)
             {
-                s = Path.Combine(logDirKey.ToString(), exeDir);
-                if (!Directory.Exists(s))
+                logDirectory = Path.Combine(configuredLogDirectory.ToString(), applicationName);
+                if (!Directory.Exists(logDirectory))
                 {
-                    Directory.CreateDirectory(s);
+                    Directory.CreateDirectory(logDirectory);
                 }
-                return s;
+                return logDirectory;
             }
 
             // 2. Get application data ...\Roaming
@@ -156,7 +156,7 @@ namespace Sellaza.Epayment.Common.Module
                 {
                     string sellaza = Path.Combine(appDataDir, "Melbetra");
                     // Default used when the config file or its LogDirectory entry is missing.
-                    s = Path.Combine(sellaza, exeDir); // default
+                    logDirectory = Path.Combine(sellaza, applicationName); // default
                     string configPath = Path.Combine(sellaza, "PaymentSuite.config");
 
                     XmlDocument xdoc = new XmlDocument();
@@ -172,10 +172,10 @@ namespace Sellaza.Epayment.Common.Module
                         var node = xdoc.SelectSingleNode("//Logging/LogDirectory");
                         if (node != null)
                         {
-                            var lnode = node.FirstChild;
-                            if (lnode != null)
+                            var textNode = node.FirstChild;
+                            if (textNode != null)
                             {
-                                s = Path.Combine(lnode.Value, exeDir);
+                                logDirectory = Path.Combine(textNode.Value, applicationName);
                             }
                         }
                     }
@@ -183,31 +183,31 @@ namespace Sellaza.Epayment.Common.Module
                 catch (Exception exc)
                 {
                     exceptions.Add(new Exception("GetLogDirectory: Directory AppData failed. Trying Temp.", exc));
-                    // Clearing s sends any failure in this block to the Temp directory.
-                    s = null;
+                    // Clearing logDirectory sends any failure in this block to the Temp directory.
+                    logDirectory = null;
                 }
             }
 
             // Use Temp Directory if nothing else is available
-            if (s.IsInvisible()) { s = Path.Combine(Path.GetTempPath(), exeDir); }
+            if (logDirectory.IsInvisible()) { logDirectory = Path.Combine(Path.GetTempPath(), applicationName); }
 
             // Verify the path is writeable by probing it
-            if (!ProbeDirectory(s))
+            if (!ProbeDirectory(logDirectory))
             {
-                exceptions.Add(new Exception(string.Format("GetLogDirectory: Writing to '{0}' failed. Fallback to current directory.", s)));
-                s = ".";
+                exceptions.Add(new Exception(string.Format("GetLogDirectory: Writing to '{0}' failed. Fallback to current directory.", logDirectory)));
+                logDirectory = ".";
             }
 
             // Needed because ProbeDirectory removes a folder it created. Failures here are
-            // recorded, but s is still returned.
+            // recorded, but logDirectory is still returned.
             try
             {
-                Directory.CreateDirectory(s);
-                SetFullAccessForEverybody(s);
+                Directory.CreateDirectory(logDirectory);
+                SetFullAccessForEverybody(logDirectory);
             }
             catch (Exception exc)
             {
-                exceptions.Add(new Exception(String.Format("GetLogDirectory: Creating '{0}' failed", s), exc));
+                exceptions.Add(new Exception(String.Format("GetLogDirectory: Creating '{0}' failed", logDirectory), exc));
             }
 
             if (exceptions.Count > 0)
@@ -220,7 +220,7 @@ namespace Sellaza.Epayment.Common.Module
                 }
             }
 
-            return s;
+            return logDirectory;
         }
 
         /// <summary>
@@ -291,9 +291,9 @@ namespace Sellaza.Epayment.Common.Module
                 InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit, PropagationFlags.None,
                 AccessControlType.Allow);
 
-            DirectorySecurity directorySeurity = new DirectoryInfo(path).GetAccessControl();
-            directorySeurity.AddAccessRule(fileSystemAccessRule);
-            new DirectoryInfo(path).SetAccessControl(directorySeurity);
+            DirectorySecurity directorySecurity = new DirectoryInfo(path).GetAccessControl();
+            directorySecurity.AddAccessRule(fileSystemAccessRule);
+            new DirectoryInfo(path).SetAccessControl(directorySecurity);
         }
     }
 }

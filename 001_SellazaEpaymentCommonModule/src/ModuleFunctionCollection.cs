@@ -186,13 +186,13 @@ namespace Sellaza.Epayment.Common.Module
             // becomes the selection without setting PreviousSelectedItem or calling ItemChanged.
             if (e.Action == NotifyCollectionChangedAction.Add)
             {
-                foreach (ModuleFunctionItem t in e.NewItems)
+                foreach (ModuleFunctionItem item in e.NewItems)
                 {
-                    t.PropertyChanged += ItemPropertyChanged;
+                    item.PropertyChanged += ItemPropertyChanged;
 
-                    if (t.IsActive == true)
+                    if (item.IsActive == true)
                     {
-                        selectedItem = t;
+                        selectedItem = item;
                         NotifyPropertyChanged("SelectedItem");
                         break;
                     }
@@ -274,10 +274,10 @@ namespace Sellaza.Epayment.Common.Module
         {
             selectedItem = item;
 
-            foreach (var t in this.Items)
+            foreach (var functionItem in this.Items)
             {
-                if (t == selectedItem) t.IsActive = true;
-                else t.IsActive = false;
+                if (functionItem == selectedItem) functionItem.IsActive = true;
+                else functionItem.IsActive = false;
             }
             this.NotifyPropertyChanged("SelectedItem");
         }

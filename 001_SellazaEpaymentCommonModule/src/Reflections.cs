@@ -43,8 +43,7 @@ namespace Sellaza.Epayment.Common.Module
 
 			// Only the name before any bracket is looked up, so "Items[3]" reports whether "Items"
 			// exists and never checks the index.
-			bool result = objType.GetProperty(fragments[0]) != null;
-			return result;
+			return objType.GetProperty(fragments[0]) != null;
 		}
 
 		/// <summary>
@@ -70,8 +69,7 @@ namespace Sellaza.Epayment.Common.Module
 
 			// FlattenHierarchy lets public static fields declared on base classes count as
 			// present.
-			bool result = objType.GetField(fragments[0], BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy) != null;
-			return result;
+			return objType.GetField(fragments[0], BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy) != null;
 		}
 
 		/// <summary>
@@ -300,8 +298,7 @@ namespace Sellaza.Epayment.Common.Module
         public static PropertyInfo FindProperty(Type type, string name)
         {
             Assertions.CheckObject("type", type);
-            PropertyInfo propertyInfo = type.GetProperty(name);
-            return propertyInfo;
+            return type.GetProperty(name);
 		}
 
         /// <summary>
@@ -314,8 +311,7 @@ namespace Sellaza.Epayment.Common.Module
         {
             // GetField and GetProperty are both set, so the member may be either a static field or
             // a static property.
-            object result = classType.InvokeMember(fieldName, BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy | BindingFlags.GetField | BindingFlags.GetProperty, null, null, null);
-            return result;
+            return classType.InvokeMember(fieldName, BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy | BindingFlags.GetField | BindingFlags.GetProperty, null, null, null);
         }
 
         /// <summary>
@@ -378,18 +374,18 @@ namespace Sellaza.Epayment.Common.Module
 			Assertions.CheckObject("obj", obj);
 			// Properties take precedence over fields of the same name, matching
 			// GetNonIndexedPropertyValue.
-			PropertyInfo o = obj.GetType().GetProperty(name);
+			PropertyInfo propertyInfo = obj.GetType().GetProperty(name);
 			Type type;
-			if (o != null)
+			if (propertyInfo != null)
 			{
-				type = o.PropertyType;
+				type = propertyInfo.PropertyType;
 			}
 			else
 			{
-				FieldInfo f = obj.GetType().GetField(name);
-				if (f != null)
+				FieldInfo fieldInfo = obj.GetType().GetField(name);
+				if (fieldInfo != null)
 				{
-					type = f.FieldType;
+					type = fieldInfo.FieldType;
 				}
 				else
 				{
@@ -440,8 +436,7 @@ namespace Sellaza.Epayment.Common.Module
 			// the type.
 			foreach (string fragment in fragments)
 			{
-				Type propertyType = Reflections.GetPropertyType(currentType, fragment);
-				currentType = propertyType;
+				currentType = Reflections.GetPropertyType(currentType, fragment);
 			}
 		}
 
@@ -478,15 +473,15 @@ namespace Sellaza.Epayment.Common.Module
 		{
             Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
             Type result = null;
-			foreach (Assembly sumAssembly in assemblies)
+			foreach (Assembly loadedAssembly in assemblies)
 			{
 				try
 				{
-					string sumAssemblyName = Assemblies.GetNameUnrestricted(sumAssembly);
+					string loadedAssemblyName = Assemblies.GetNameUnrestricted(loadedAssembly);
 					// Only assemblies whose names carry this prefix are searched.
-					if (sumAssemblyName.StartsWith("Sellaza.Epayment."))
+					if (loadedAssemblyName.StartsWith("Sellaza.Epayment."))
 					{
-						Assembly assembly = Assembly.Load(sumAssemblyName);
+						Assembly assembly = Assembly.Load(loadedAssemblyName);
 						Type[] allTypes = assembly.GetTypes();
 						Type found = allTypes.FirstOrDefault(searchType => searchType.Name == typeName);
 						// The loop does not stop at a match, so when several assemblies define the
@@ -584,15 +579,15 @@ namespace Sellaza.Epayment.Common.Module
 
 			StringBuilder result = new StringBuilder();
             // Only public instance properties are dumped; fields are not included.
-            foreach (PropertyInfo f in obj.GetType().GetProperties())
+            foreach (PropertyInfo property in obj.GetType().GetProperties())
             {
-                if (excludedProperties == null || !excludedProperties.Contains(f.Name))
+                if (excludedProperties == null || !excludedProperties.Contains(property.Name))
                 {
                     object value;
                     string symbolString = null;
                     try
                     {
-                        value = f.GetValue(obj, null);
+                        value = property.GetValue(obj, null);
                         if (value != null)
                         {
                             symbolString = value.ToSymbolString();
@@ -607,7 +602,7 @@ namespace Sellaza.Epayment.Common.Module
                     // Properties whose value is null are left out of the output.
                     if (symbolString != null)
                     {
-                        result.AppendLine(f.Name + ": " + symbolString);
+                        result.AppendLine(property.Name + ": " + symbolString);
                     }
                 }
             }

@@ -71,12 +71,10 @@ namespace Sellaza.Epayment.Common.Module
                 if (myToken.Token == string.Empty) throw new Exception("Invalid login");
             }
 
-            ServiceClient<T> result = new ServiceClient<T>(
+            return new ServiceClient<T>(
                                     myServiceSettings.EndpointAddress,
                                     myToken == null ? null : myToken.Token,
                                     BindingType.BasicHttp);
-
-            return result;
         }
 
         /// <summary>

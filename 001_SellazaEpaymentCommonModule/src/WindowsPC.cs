@@ -18,8 +18,7 @@ namespace Sellaza.Epayment.Common.Module
 		private ManagementObjectCollection GetMoc(string wmiClass)
 		{
 			using ManagementClass managementClass = new ManagementClass(wmiClass);
-			ManagementObjectCollection result = managementClass.GetInstances();
-			return result;
+			return managementClass.GetInstances();
 		}
 
 		/// <summary>
