@@ -139,25 +139,25 @@ namespace Sellaza.Epayment.Common.PresentationModel
 
         private void CallEventsInAscendingOrder(object sender, TEventArgs args)
         {
-            Delegate[] ea = this.eventHandlers.GetInvocationList();
-            for (int i = 0; i < ea.Length; i++)
+            Delegate[] invocationList = this.eventHandlers.GetInvocationList();
+            for (int i = 0; i < invocationList.Length; i++)
             {
-                if (ea[i] != null)
+                if (invocationList[i] != null)
                 {
-                    ea[i].DynamicInvoke(new Object[] { sender, args });
+                    invocationList[i].DynamicInvoke(new Object[] { sender, args });
                 }
             }
         }
 
         private void CallEventsInDescendingOrder(object sender, TEventArgs args)
         {
-            Delegate[] ea = this.eventHandlers.GetInvocationList();
+            Delegate[] invocationList = this.eventHandlers.GetInvocationList();
             // Walks the invocation list backwards, so the most recently added handler runs first.
-            for (int i = ea.Length -1; i >= 0; i--)
+            for (int i = invocationList.Length -1; i >= 0; i--)
             {
-                if (ea[i] != null)
+                if (invocationList[i] != null)
                 {
-                    ea[i].DynamicInvoke(new Object[] { sender, args });
+                    invocationList[i].DynamicInvoke(new Object[] { sender, args });
                 }
             }
         }

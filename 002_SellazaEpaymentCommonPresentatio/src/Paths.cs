@@ -66,7 +66,7 @@ namespace Sellaza.Epayment.Common.PresentationModel
             string pathExpanded = Path.GetFullPath(path);
             string basePathExpanded = Path.GetFullPath(basePath);
 
-            string lastPath = "";
+            string relativePrefix = "";
             string currentPath = basePathExpanded;
 
             // Walks the base path up one directory at a time until it is a prefix of the target,
@@ -92,16 +92,16 @@ namespace Sellaza.Epayment.Common.PresentationModel
                     return null;
                 }
 
-                if (lastPath.Length > 0) lastPath += "\\";
-                lastPath += "..";
+                if (relativePrefix.Length > 0) relativePrefix += "\\";
+                relativePrefix += "..";
             }
 
             // A target that lies inside the base starts with ".", giving ".\sub\file".
-            if (lastPath == "") lastPath = ".";
+            if (relativePrefix == "") relativePrefix = ".";
 
             var rest = pathExpanded.Rest(currentPath.Length).RemoveStart("\\");
 
-            return Strings.Join(@"\", lastPath, rest);
+            return Strings.Join(@"\", relativePrefix, rest);
         }
     }
 }

@@ -41,19 +41,19 @@ namespace Sellaza.Tracker.Message
         /// </summary>
         public static TraceMessage Convert(object o)
         {
-            TraceMessage c = o as TraceMessage;
-            if (c != null)
+            TraceMessage message = o as TraceMessage;
+            if (message != null)
             {
-                if (c.Detail == null) c.Detail = "";
-                if (c.MessageType == null) c.MessageType = "";
-                if (c.Message == null) c.Message = "";
-                if (c.Method == null) c.Method = "";
-                if (c.Module == null) c.Module = "";
-                if (c.Token == null) c.Token = "";
-                if (c.Server == null) c.Server = "";
-                if (c.Source == null) c.Source = "";
+                if (message.Detail == null) message.Detail = "";
+                if (message.MessageType == null) message.MessageType = "";
+                if (message.Message == null) message.Message = "";
+                if (message.Method == null) message.Method = "";
+                if (message.Module == null) message.Module = "";
+                if (message.Token == null) message.Token = "";
+                if (message.Server == null) message.Server = "";
+                if (message.Source == null) message.Source = "";
             }
-            return c;
+            return message;
         }
     }
 }

@@ -167,32 +167,32 @@ namespace Sellaza.Epayment.Common.PresentationModel.ControlModels {
     }
 
     public void UpdateCanEdit() {
-      var temp = false;
+      var anyEditable = false;
       // Counted only in read-only mode, so Edit hides once editing starts; an empty or
       // non-enumerable source gives false.
       if(ViewState == ViewState.ViewReadOnly && ItemsSource is IEnumerable) {
         foreach(var item in (IEnumerable)ItemsSource) {
           if(CanEditItem(item)) {
-            temp = true;
+            anyEditable = true;
             break;
           }
         }
       }
-      CanEditSomeItem = temp;
+      CanEditSomeItem = anyEditable;
     }
 
     public void UpdateCanDelete() {
-      var temp = false;
+      var anyDeletable = false;
       // Counted only in editable mode, so nothing counts as deletable while read-only.
       if(ViewState == ViewState.ViewEditable && ItemsSource is IEnumerable) {
         foreach(var item in (IEnumerable)ItemsSource) {
           if(CanDeleteItem(item)) {
-            temp = true;
+            anyDeletable = true;
             break;
           }
         }
       }
-      CanDeleteSomeItem = temp;
+      CanDeleteSomeItem = anyDeletable;
     }
 
     public void UpdateFunctionVisibility() {
@@ -216,8 +216,8 @@ namespace Sellaza.Epayment.Common.PresentationModel.ControlModels {
     /// Items that are not EditableListItem are never editable.
     /// </summary>
     public virtual bool CanEditItem(object item) {
-      var it = item as EditableListItem;
-      if(it != null) return it.IsEditable;
+      var listItem = item as EditableListItem;
+      if(listItem != null) return listItem.IsEditable;
       return false;
     }
     
@@ -231,13 +231,13 @@ namespace Sellaza.Epayment.Common.PresentationModel.ControlModels {
 
     public virtual void Add() {
       // Adds only to an IBindingList source; any other source is left unchanged.
-      var il = ItemsSource as IBindingList;
-      if(il != null) il.Add(new EditableListItem());
+      var bindingList = ItemsSource as IBindingList;
+      if(bindingList != null) bindingList.Add(new EditableListItem());
     }
 
     public virtual bool CanDeleteItem( object item ) {
-      var it = item as EditableListItem;
-      if(it != null) return it.IsDeletable;
+      var listItem = item as EditableListItem;
+      if(listItem != null) return listItem.IsDeletable;
       return false;
     }
 
@@ -247,8 +247,8 @@ namespace Sellaza.Epayment.Common.PresentationModel.ControlModels {
     }
     public virtual void DeleteItem( object item ) {
       // Removes only from an IBindingList source.
-      var il = ItemsSource as IBindingList;
-      if(il != null) il.Remove( item );
+      var bindingList = ItemsSource as IBindingList;
+      if(bindingList != null) bindingList.Remove( item );
     }
     public virtual void Delete() {
       DeleteItem(SelectedItem);
