@@ -43,7 +43,7 @@ namespace Sellaza.Epayment.Common.UI
             // There is no null check: if no UserControl is above the element, the next call gets a
             // null parent and fails.
             if (parent is System.Windows.Controls.UserControl)
-                return parent as System.Windows.Controls.UserControl;
+                return parent;
             else
                 return GetParentUserControl(parent);
         }
@@ -114,8 +114,7 @@ namespace Sellaza.Epayment.Common.UI
 
         public static DependencyObject GetVisualChildWithTag(DependencyObject root, string tag)
         {
-            var visualChild = FindVisualChild<StandardControlContent>(root, c => object.Equals(c.Tag, tag));
-            return visualChild;
+            return FindVisualChild<StandardControlContent>(root, c => object.Equals(c.Tag, tag));
         }
 
         public static ChildType FindLogicalChild<ChildType>(FrameworkContentElement obj, Predicate<ChildType> filter = null)
@@ -339,8 +338,7 @@ namespace Sellaza.Epayment.Common.UI
                     meta = new PropertyMetadata(defaultValue, method.Invoke);
             }
 
-            DependencyProperty prop = DependencyProperty.Register(name, typeof(PropertyType), typeof(OwnerType), meta);
-            return prop;
+            return DependencyProperty.Register(name, typeof(PropertyType), typeof(OwnerType), meta);
         }
 
         public static void SetValueOrBinding(this FrameworkElement obj, DependencyProperty prop, object value)
@@ -353,8 +351,8 @@ namespace Sellaza.Epayment.Common.UI
             }
             else
             {
-                var se = obj.GetBindingExpression(prop);
-                if (se == null)
+                var bindingExpression = obj.GetBindingExpression(prop);
+                if (bindingExpression == null)
                 {
                     obj.SetValue(prop, value);
                 }
@@ -362,10 +360,10 @@ namespace Sellaza.Epayment.Common.UI
                 {
                     // When a binding exists, the value is written to the bound source property,
                     // not to the control; with no DataItem nothing is set.
-                    var dataItem = se.DataItem;
+                    var dataItem = bindingExpression.DataItem;
                     if (dataItem != null)
                     {
-                        Reflections.SetPropertyByPath(dataItem, se.ParentBinding.Path.Path, value);
+                        Reflections.SetPropertyByPath(dataItem, bindingExpression.ParentBinding.Path.Path, value);
                     }
                 }
             }

@@ -14,7 +14,7 @@ namespace Sellaza.Epayment.Common.UI
             // Views are matched by full type name, so viewName must be namespace-qualified. Only
             // the first match is removed, and nothing happens when none matches.
             var viewToRemove = regionManager.Regions[regionName].Views
-                .FirstOrDefault(region => region.GetType().FullName == viewName);
+                .FirstOrDefault(view => view.GetType().FullName == viewName);
 
             if (viewToRemove != null)
             {

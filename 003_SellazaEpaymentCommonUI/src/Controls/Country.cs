@@ -22,7 +22,7 @@ namespace Sellaza.Epayment.Common.UI.Controls {
     }
 
     public override string ToString() {
-      return Sellaza.Epayment.DotNetExtensions.Strings.Join(" ", (object) this.Key, (object) this.Value);
+      return Sellaza.Epayment.DotNetExtensions.Strings.Join(" ", this.Key, this.Value);
     }
   }
 }

@@ -25,8 +25,7 @@ namespace Sellaza.Epayment.Common.UI.Controls
             if (element != null)
             {
 
-                var result = (System.Windows.DataTemplate)Methods.ReadXaml(SellazaComboBox.EditableItemDataTemplate.Replace("#DisplayMemberPath#", displayMemberPath));
-                return result;
+                return (System.Windows.DataTemplate)Methods.ReadXaml(SellazaComboBox.EditableItemDataTemplate.Replace("#DisplayMemberPath#", displayMemberPath));
             }
             return base.SelectTemplate(item, container);
         }

@@ -46,7 +46,7 @@ namespace Sellaza.Epayment.Common.UI.Controls
             if (cbControl == null) return;
             if (cbControl.SelectedItems == null) return;
 
-            var currentItem = ((Grid)((CheckBox)obj).Parent).DataContext;
+            var currentItem = ((Grid)checkBox.Parent).DataContext;
 
             if (cbControl.SelectedItems.Contains(currentItem))
                 checkBox.IsChecked = true;

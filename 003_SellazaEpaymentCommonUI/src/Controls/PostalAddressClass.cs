@@ -165,15 +165,15 @@ namespace Sellaza.Epayment.Common.UI.Controls {
     public override string ToString() {
       switch (this.contactType) {
         case ContactType.Person:
-          return Sellaza.Epayment.DotNetExtensions.Strings.Join(", ", (object) this.name, (object) this.firstName, (object) this.zipCode, (object) this.city);
+          return Sellaza.Epayment.DotNetExtensions.Strings.Join(", ", this.name, this.firstName, this.zipCode, this.city);
         case ContactType.Dispatcher:
-          return Sellaza.Epayment.DotNetExtensions.Strings.Join(", ", (object) this.company, (object) this.zipCode, (object) this.city);
+          return Sellaza.Epayment.DotNetExtensions.Strings.Join(", ", this.company, this.zipCode, this.city);
         case ContactType.BankInConnectionWithPayment:
-          return Sellaza.Epayment.DotNetExtensions.Strings.Join(", ", (object) this.company, (object) this.zipCode, (object) this.city);
+          return Sellaza.Epayment.DotNetExtensions.Strings.Join(", ", this.company, this.zipCode, this.city);
         case ContactType.OtherPartyInConnectionWithPayment:
-          return Sellaza.Epayment.DotNetExtensions.Strings.Join(", ", (object) this.company, (object) this.zipCode, (object) this.city);
+          return Sellaza.Epayment.DotNetExtensions.Strings.Join(", ", this.company, this.zipCode, this.city);
         case ContactType.Company:
-          return Sellaza.Epayment.DotNetExtensions.Strings.Join(", ", (object) this.company, (object) this.zipCode, (object) this.city);
+          return Sellaza.Epayment.DotNetExtensions.Strings.Join(", ", this.company, this.zipCode, this.city);
         default:
           return base.ToString();
       }

@@ -33,9 +33,7 @@ namespace Sellaza.Epayment.Common.UI.Controls
                     // The key is spelled as the XAML resource defines it. TryFindResource returns
                     // null when the key is missing, so the method then returns null rather than
                     // the base template.
-                    var resource = element.TryFindResource("ReccurenceOtherDayTemplate");
-                    var template = resource as DataTemplate;
-                    return template;
+                    return element.TryFindResource("ReccurenceOtherDayTemplate") as DataTemplate;
                 }
             }
 

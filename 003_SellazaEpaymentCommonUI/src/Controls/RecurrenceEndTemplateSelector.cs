@@ -32,17 +32,13 @@ namespace Sellaza.Epayment.Common.UI.Controls
                 {
                     // A missing resource, or one that is not a DataTemplate, yields null here
                     // rather than the base choice.
-                    var resource = element.TryFindResource("RecurrenceEndDateTemplate");
-                    var template = resource as DataTemplate;
-                    return template;
+                    return element.TryFindResource("RecurrenceEndDateTemplate") as DataTemplate;
                 }
                 if (endKind == RecurrenceControl.EndKind.ByMaxCount)
                 {
                     // Same lookup as the date case. A key that is not found returns null, not the
                     // base template.
-                    var resource = element.TryFindResource("RecurrenceMaxCountTemplate");
-                    var template = resource as DataTemplate;
-                    return template;
+                    return element.TryFindResource("RecurrenceMaxCountTemplate") as DataTemplate;
                 }
             }
 

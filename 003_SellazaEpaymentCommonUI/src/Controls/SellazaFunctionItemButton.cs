@@ -79,8 +79,7 @@ namespace Sellaza.Epayment.Common.UI.Controls
 			//Check if the ValidationGroupName property has been set, if so validate all controls in the group.
 			if (ValidationGroupName.IsVisible())
 			{
-				var invalidChildControl = ValidationHelper.ValidateGroup (this, ValidationGroupName);
-				return invalidChildControl;
+				return ValidationHelper.ValidateGroup (this, ValidationGroupName);
 			}
 			// With no group name set there is nothing to validate and the click proceeds.
 			return null;
@@ -168,12 +167,12 @@ namespace Sellaza.Epayment.Common.UI.Controls
 			//Force a change in the HorizontalOffset, so the Popup will update it's position
 			if (PART_Popup.IsOpen)
 			{
-				var oldOffSet = PART_Popup.HorizontalOffset;
+				var oldOffset = PART_Popup.HorizontalOffset;
 				// Nudging the offset by one and restoring it forces the Popup to recompute its
 				// placement after the window moves or resizes; setting the same value alone would
 				// not raise a change.
-				PART_Popup.HorizontalOffset = oldOffSet + 1;
-				PART_Popup.HorizontalOffset = oldOffSet;
+				PART_Popup.HorizontalOffset = oldOffset + 1;
+				PART_Popup.HorizontalOffset = oldOffset;
 			}
 		}
 		private void MainWindow_PreviewMouseDown (object sender, MouseButtonEventArgs e)

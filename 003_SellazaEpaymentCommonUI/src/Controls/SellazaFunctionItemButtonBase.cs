@@ -13,11 +13,10 @@ namespace Sellaza.Epayment.Common.UI.Controls
         {
             if (this != null)
             {
-                var btn = this;
                 var textBlock = new TextBlock();
                 textBlock.SetBinding(TextBlock.TextProperty, new System.Windows.Data.Binding("ShortCutText"));
-                btn.ToolTip = new ToolTip() { Content = textBlock };
-                (btn.ToolTip as ToolTip).SetBinding(System.Windows.Controls.ToolTip.VisibilityProperty, new System.Windows.Data.Binding("ShortCutText") { Converter = new Converters.ValueToVisibilityConverter() });
+                this.ToolTip = new ToolTip() { Content = textBlock };
+                (this.ToolTip as ToolTip).SetBinding(System.Windows.Controls.ToolTip.VisibilityProperty, new System.Windows.Data.Binding("ShortCutText") { Converter = new Converters.ValueToVisibilityConverter() });
             }
         }
 

@@ -52,7 +52,7 @@ namespace Sellaza.Epayment.Common.UI.Controls
 																							"ControlModel",
 																							(target, e) =>
 																							{
-																								SellazaToast toast = (DependencyObject)target as SellazaToast;
+																								SellazaToast toast = target as SellazaToast;
 																								SellazaToastControlModel oldModel = e.OldValue as SellazaToastControlModel;
 																								if (oldModel != null && toast.modelChangedHandler != null)
 																									oldModel.PropertyChanged -= toast.modelChangedHandler;

@@ -172,11 +172,10 @@ namespace Sellaza.Epayment.Common.UI.Controls
 						currentWidth = 0;
 						currentHeight = 0;
 
-						foreach (UIElement obj2 in currentLine)
+						foreach (UIElement element in currentLine)
 						{
-							UIElement obj = obj2;
-							currentWidth += obj.DesiredSize.Width;
-							currentHeight = Math.Max(currentHeight, obj.DesiredSize.Height);
+							currentWidth += element.DesiredSize.Width;
+							currentHeight = Math.Max(currentHeight, element.DesiredSize.Height);
 						}
 
 						x = 0;
@@ -185,14 +184,13 @@ namespace Sellaza.Epayment.Common.UI.Controls
 						if (DesiredSize.Height > 0)
 							currentHeight = currentHeight * finalSize.Height / DesiredSize.Height;
 
-						foreach (UIElement t in currentLine)
+						foreach (UIElement element in currentLine)
 						{
-							UIElement obj = t;
 							// Widths are scaled so the line fills finalSize.Width. Example: widths
 							// 100 and 50 in 300 become 200 and 100.
-							var lastSize = obj.DesiredSize.Width * finalSize.Width / currentWidth;
-							obj.Arrange(new Rect(x, y, lastSize, currentHeight));
-							x += lastSize;
+							var scaledWidth = element.DesiredSize.Width * finalSize.Width / currentWidth;
+							element.Arrange(new Rect(x, y, scaledWidth, currentHeight));
+							x += scaledWidth;
 						}
 
 						currentLine.Clear();
@@ -209,23 +207,21 @@ namespace Sellaza.Epayment.Common.UI.Controls
 				currentWidth = 0;
 				currentHeight = 0;
 
-				foreach (UIElement obj2 in currentLine)
+				foreach (UIElement element in currentLine)
 				{
-					UIElement obj = obj2;
-					currentWidth += obj.DesiredSize.Width;
-					currentHeight = Math.Max(currentHeight, obj.DesiredSize.Height);
+					currentWidth += element.DesiredSize.Width;
+					currentHeight = Math.Max(currentHeight, element.DesiredSize.Height);
 				}
 
 				x = 0;
 				if (DesiredSize.Height > 0)
 					currentHeight = currentHeight * finalSize.Height / DesiredSize.Height;
 
-				foreach (UIElement t in currentLine)
+				foreach (UIElement element in currentLine)
 				{
-					UIElement obj = t;
-					var lastSize = obj.DesiredSize.Width * finalSize.Width / currentWidth;
-					obj.Arrange(new Rect(x, y, lastSize, currentHeight));
-					x += lastSize;
+					var scaledWidth = element.DesiredSize.Width * finalSize.Width / currentWidth;
+					element.Arrange(new Rect(x, y, scaledWidth, currentHeight));
+					x += scaledWidth;
 				}
 
 				y += currentHeight;
@@ -249,11 +245,10 @@ namespace Sellaza.Epayment.Common.UI.Controls
 						currentHeight = 0;
 						currentWidth = 0;
 
-						foreach (UIElement obj2 in currentLine)
+						foreach (UIElement element in currentLine)
 						{
-							UIElement obj = obj2;
-							currentHeight += obj.DesiredSize.Height;
-							currentWidth = Math.Max(currentWidth, obj.DesiredSize.Width);
+							currentHeight += element.DesiredSize.Height;
+							currentWidth = Math.Max(currentWidth, element.DesiredSize.Width);
 						}
 
 						y = 0;
@@ -262,12 +257,11 @@ namespace Sellaza.Epayment.Common.UI.Controls
 						if (DesiredSize.Width > 0)
 							currentWidth = currentWidth * finalSize.Width / DesiredSize.Width;
 
-						foreach (UIElement t in currentLine)
+						foreach (UIElement element in currentLine)
 						{
-							UIElement obj = t;
-							var lastSize = obj.DesiredSize.Height * finalSize.Height / currentHeight;
-							obj.Arrange(new Rect(x, y, currentWidth, lastSize));
-							y += lastSize;
+							var scaledHeight = element.DesiredSize.Height * finalSize.Height / currentHeight;
+							element.Arrange(new Rect(x, y, currentWidth, scaledHeight));
+							y += scaledHeight;
 						}
 
 						currentLine.Clear();
@@ -283,23 +277,21 @@ namespace Sellaza.Epayment.Common.UI.Controls
 				currentHeight = 0;
 				currentWidth = 0;
 
-				foreach (UIElement obj2 in currentLine)
+				foreach (UIElement element in currentLine)
 				{
-					UIElement obj = obj2;
-					currentHeight += obj.DesiredSize.Height;
-					currentWidth = Math.Max(currentWidth, obj.DesiredSize.Width);
+					currentHeight += element.DesiredSize.Height;
+					currentWidth = Math.Max(currentWidth, element.DesiredSize.Width);
 				}
 
 				y = 0;
 				if (DesiredSize.Width > 0)
 					currentWidth = currentWidth * finalSize.Width / DesiredSize.Width;
 
-				foreach (UIElement t in currentLine)
+				foreach (UIElement element in currentLine)
 				{
-					UIElement obj = t;
-					var lastSize = obj.DesiredSize.Height * finalSize.Height / currentHeight;
-					obj.Arrange(new Rect(x, y, currentWidth, lastSize));
-					y += lastSize;
+					var scaledHeight = element.DesiredSize.Height * finalSize.Height / currentHeight;
+					element.Arrange(new Rect(x, y, currentWidth, scaledHeight));
+					y += scaledHeight;
 				}
 
 				x += currentWidth;

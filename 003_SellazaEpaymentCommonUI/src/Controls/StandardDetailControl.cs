@@ -62,12 +62,12 @@ namespace Sellaza.Epayment.Common.UI.Controls
 			if ( ! System.ComponentModel.DesignerProperties.GetIsInDesignMode ( this ) )
 			{
 				// Margin des Headers merken
-				Thickness t = hp.Margin ;
+				Thickness headerMargin = hp.Margin ;
 				// Scrollpanel in Height anpassen
 				sv.Height = finalSize.Height ;
 				// The negative top margin equal to the full height pulls the header, added after
 				// the scroll viewer, back up over the top of the scroll area.
-				hp.Margin = new Thickness ( t.Left , - finalSize.Height , t.Right , t.Bottom ) ;
+				hp.Margin = new Thickness ( headerMargin.Left , - finalSize.Height , headerMargin.Right , headerMargin.Bottom ) ;
 			}
 			return base.ArrangeOverride(finalSize);
 		}

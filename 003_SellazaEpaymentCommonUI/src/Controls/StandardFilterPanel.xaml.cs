@@ -307,22 +307,22 @@ namespace Sellaza.Epayment.Common.UI.Controls
         /// </summary>
         private void ManageAdvancedSearch(ListFilterEntry listFilterEntry)
         {
-            String key = "AdvancedSearch";
+            String advancedSearchKey = "AdvancedSearch";
             if (ListFilterEntries == null)
             {
                 return;
             }
-            bool advancedSearchFilterExists = ListFilterEntries.Any(f => f.Key == key);
-            bool found = (listFilterEntry != null && listFilterEntry.Key == key);
+            bool advancedSearchFilterExists = ListFilterEntries.Any(f => f.Key == advancedSearchKey);
+            bool isAdvancedSearchEntry = (listFilterEntry != null && listFilterEntry.Key == advancedSearchKey);
             // Remove adv search filter
             if (advancedSearchFilterExists)
             {
                 // We are switching!
-                if (!found)
+                if (!isAdvancedSearchEntry)
                 {
                     // Leaving the advanced search entry removes it and clears the advanced flag on
                     // the working filter.
-                    ListFilterEntries.Remove(ListFilterEntries.Where(f => f.Key == key).First());
+                    ListFilterEntries.Remove(ListFilterEntries.Where(f => f.Key == advancedSearchKey).First());
                     FilterBase.AdvancedSearchActive = false;
                 }
 
@@ -348,12 +348,12 @@ namespace Sellaza.Epayment.Common.UI.Controls
             {
                 // A new advanced search entry is added only when none exists and the current
                 // selection is not one. This prevents duplicates.
-                if (advancedSearchFilterExists == false && found == false)
+                if (advancedSearchFilterExists == false && isAdvancedSearchEntry == false)
                 {
                     if (FilterBase != null && FilterBase.AdvancedSearchActive)
                     {
                         // Re-set advanced search filter
-                        ListFilterEntry advancedSearchFilter = new ListFilterEntry(key, StringResources.AdvancedSearch, StringResources.AdvancedSearchDesc, null);
+                        ListFilterEntry advancedSearchFilter = new ListFilterEntry(advancedSearchKey, StringResources.AdvancedSearch, StringResources.AdvancedSearchDesc, null);
                         advancedSearchFilter.IsAdvancedSearch = true;
 
                         ListFilterEntries.Add(advancedSearchFilter);

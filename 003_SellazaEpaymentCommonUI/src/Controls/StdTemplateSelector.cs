@@ -18,8 +18,7 @@ namespace Sellaza.Epayment.Common.UI.Controls
             var element = container as System.Windows.FrameworkElement;
             if (element != null)
             {
-                var result = element.TryFindResource("PART_ListBoxDefaultTemplate") as System.Windows.DataTemplate;
-                return result;
+                return element.TryFindResource("PART_ListBoxDefaultTemplate") as System.Windows.DataTemplate;
             }
             return base.SelectTemplate(item, container);
         }

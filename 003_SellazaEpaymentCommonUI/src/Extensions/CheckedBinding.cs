@@ -23,19 +23,19 @@ namespace Sellaza.Epayment.Common.UI.Extensions
                 return;
             }
 
-            Type contextType = null;
+            Type resolvedType = null;
             if (contextInstance != null)
             {
-                contextType = contextInstance.GetType();
+                resolvedType = contextInstance.GetType();
             }
             else if (this.contextType.IsVisible())
             {
-                contextType = Reflections.FindType(this.contextType, projectAssemblies, true);
+                resolvedType = Reflections.FindType(this.contextType, projectAssemblies, true);
             }
 
-            if (contextType != null)
+            if (resolvedType != null)
             {
-                contextType.CheckBindingExpression(binding.Path.Path);
+                resolvedType.CheckBindingExpression(binding.Path.Path);
             }
         }
 

@@ -64,24 +64,24 @@ namespace Sellaza.Epayment.Common.UI.PresentationModels
         {
             get
             {
-                const string key = @"/Sellaza.Epayment.Common.UI;component/Images/";
+                const string imageFolder = @"/Sellaza.Epayment.Common.UI;component/Images/";
 
                 switch (this.dialogType)
                 {
                     case DialogType.Information:
-                        return new BitmapImage(new System.Uri(key + @"information.png", System.UriKind.Relative));
+                        return new BitmapImage(new System.Uri(imageFolder + @"information.png", System.UriKind.Relative));
 
                     case DialogType.Question:
-                        return new BitmapImage(new System.Uri(key + @"question.png", System.UriKind.Relative));
+                        return new BitmapImage(new System.Uri(imageFolder + @"question.png", System.UriKind.Relative));
 
                     case DialogType.Critical:
-                        return new BitmapImage(new System.Uri(key + @"critical.png", System.UriKind.Relative));
+                        return new BitmapImage(new System.Uri(imageFolder + @"critical.png", System.UriKind.Relative));
 
                     case DialogType.Exclamation:
-                        return new BitmapImage(new System.Uri(key + @"exclamation.png", System.UriKind.Relative));
+                        return new BitmapImage(new System.Uri(imageFolder + @"exclamation.png", System.UriKind.Relative));
 
                     default:
-                        return new BitmapImage(new System.Uri(key + @"information.png", System.UriKind.Relative));
+                        return new BitmapImage(new System.Uri(imageFolder + @"information.png", System.UriKind.Relative));
                 }
             }
         }
