@@ -101,11 +101,9 @@ namespace Sellaza.Epayment.Reader.UI
                 // different running program.
                 if (PresentationModels.Helper.IsSellazaPayPenOpen())
                 {
-                    var ae = new ArgumentedException(
+                    throw new ArgumentedException(
                         "An old version of SELLAZA.PayPen is already running on your computer",
                         new[] { new Sellaza.Epayment.DotNetExtensions.Argument("ExceptionModelSelection", ExceptionModelSelection.ApplicationShutdown) });
-
-                    throw ae;
                 }
             }
             else if (ConfigurationManager.AppSettings.Get("ReaderModel") == "SELLAZA.G400")
@@ -119,11 +117,9 @@ namespace Sellaza.Epayment.Reader.UI
 
             if (!PresentationModels.Helper.SettingsFolderExists())
             {
-                var ae = new ArgumentedException(
+                throw new ArgumentedException(
                    string.Format("The data directory could not be created: {0}", Constants.DataDirectory),
                    new[] { new Sellaza.Epayment.DotNetExtensions.Argument("ExceptionModelSelection", ExceptionModelSelection.ApplicationShutdown) });
-
-                throw ae;
             }
 
             return true;

@@ -859,7 +859,7 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
         /// </summary>
         private bool ValidOnSave()
         {
-            bool ret = true;
+            bool isValid = true;
 
             if (FunctionButtonSelectedItem != null)
             {
@@ -869,14 +869,14 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
                 {
                     FunctionButtonSelectModeControlModel.ErrorHeaderText = Resources.StringResources.ErrorModeMissing;
                     FunctionButtonSelectModeControlModel.ErrorText = Resources.StringResources.ErrorSelectMode;
-                    ret = false;
+                    isValid = false;
                 }
                 else
                 {
                     FunctionButtonSelectModeControlModel.ErrorText = "";
                 }
             }
-            return ret;
+            return isValid;
         }
         #endregion
     }

@@ -282,13 +282,13 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
         this.CloseWindow();
       }
 
-      var om = new OutputManager();
+      var output = new OutputManager();
       var esrBeleg = new EsrBeleg();
       // The corrected code line, not the original misread, is loaded into the slip.
       esrBeleg.LoadEsr(this.codeLine);
-      om.ESRBeleg = esrBeleg;
-      om.Kreditor = ReaderApplicationSettings.Instance.PayablesSoftwareSelectedKreditor;
-      om.SendStrToWindow();
+      output.ESRBeleg = esrBeleg;
+      output.Kreditor = ReaderApplicationSettings.Instance.PayablesSoftwareSelectedKreditor;
+      output.SendStrToWindow();
     }
 
     /// <summary>

@@ -198,10 +198,9 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
     {
       if (ReaderApplicationSettings.Instance.ActiveReader != null)
       {
-        var tmpApplicationSettings = ReaderApplicationSettings.Instance.ActiveReader;
         // Subscribes to the reader's connect callback; with no active reader no updates arrive and
         // Next stays disabled.
-        tmpApplicationSettings.PenConnectDelegate += PenConnect;
+        ReaderApplicationSettings.Instance.ActiveReader.PenConnectDelegate += PenConnect;
       }
       this.NotifyPropertyChanged("Title");
     }
@@ -246,8 +245,7 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
     {
       // The next step is shown before this window closes, so a window stays open throughout; false
       // keeps the application running.
-      var firstStepView = new FirstStepSoftwareView();
-      firstStepView.Show();
+      new FirstStepSoftwareView().Show();
       this.DetachPenConnect();
 
       if (this.CloseWindow != null)

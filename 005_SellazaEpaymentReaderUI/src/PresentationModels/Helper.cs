@@ -42,17 +42,17 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
     /// <returns>true wenn die SELLAZA.PayPen App geöffnet ist sonst false</returns>
     public static bool IsSellazaPayPenOpen()
     {
-     Mutex tmpMutex;
+     Mutex mutex;
 
       // Try to open existing mutex.
-      bool tmpIsRun = Mutex.TryOpenExisting(oldMutexName, out tmpMutex);
+      bool isOpen = Mutex.TryOpenExisting(oldMutexName, out mutex);
 
-      if (tmpIsRun)
+      if (isOpen)
       {
-        tmpMutex.Close();
+        mutex.Close();
       }
 
-      return tmpIsRun;
+      return isOpen;
     }
 
     /// <summary>
@@ -82,19 +82,19 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
     /// <returns>bool</returns>
     public static bool CreateSellazaPayPenIIMutex()
     {
-      bool tmpNewMutex;
-      // Requests initial ownership; tmpNewMutex is true only if no other process created this
+      bool createdNew;
+      // Requests initial ownership; createdNew is true only if no other process created this
       // name, i.e. the first instance.
-      var tmpMutex = new Mutex(true, mutexName, out tmpNewMutex);
+      var mutex = new Mutex(true, mutexName, out createdNew);
 
-      if (tmpNewMutex)
+      if (createdNew)
       {
         // Stored on App to keep the owned mutex alive for the process lifetime; a second
         // instance's handle is not kept.
-        App.Mutex = tmpMutex;
+        App.Mutex = mutex;
       }
 
-      return tmpNewMutex;
+      return createdNew;
     }
 
     /// <summary>
@@ -102,9 +102,9 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
     /// </summary>
     public static void DeleteSellazaPayPenIIMutex()
     {
-      bool tmpNewMutex;
+      bool createdNew;
       // Opens or creates the named mutex and closes this handle at once.
-      new Mutex(true, mutexName, out tmpNewMutex).Close();
+      new Mutex(true, mutexName, out createdNew).Close();
     }
 
     /// <summary>
@@ -113,17 +113,17 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
     /// <returns>bool</returns>
     public static bool CreateSellazaG400Mutex()
     {
-      bool tmpNewMutex;
+      bool createdNew;
       // Same single-instance scheme as PayPen II, but under a separate name so each model can run
       // one instance.
-      var tmpMutex = new Mutex(true, mutexNameG400, out tmpNewMutex);
+      var mutex = new Mutex(true, mutexNameG400, out createdNew);
 
-      if (tmpNewMutex)
+      if (createdNew)
       {
-        App.Mutex = tmpMutex;
+        App.Mutex = mutex;
       }
 
-      return tmpNewMutex;
+      return createdNew;
     }
 
     /// <summary>
@@ -131,8 +131,8 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
     /// </summary>
     public static void DeleteSellazaG400Mutex()
     {
-      bool tmpNewMutex;
-      new Mutex(true, mutexNameG400, out tmpNewMutex).Close();
+      bool createdNew;
+      new Mutex(true, mutexNameG400, out createdNew).Close();
     }
 
     /// <summary>
@@ -196,8 +196,7 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
     {
       if (Application.Current.MainWindow != null && Application.Current.MainWindow is MainWindowView)
       {
-        var mainWindowView = (MainWindowView)Application.Current.MainWindow;
-        ((MainWindowModel)mainWindowView.DataContext).ExtendedNotifyIcon.Dispose();
+        ((MainWindowModel)Application.Current.MainWindow.DataContext).ExtendedNotifyIcon.Dispose();
         Application.Current.MainWindow.Close();
       }
 
@@ -224,7 +223,7 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
       Exception ex, 
       ExceptionModelSelection exceptionModelSelection)
     {
-      string tmpMessage = Common.UI.Resources.StringResources.ExceptionOccurred + @":" + Environment.NewLine + Environment.NewLine + Exceptions.ToUserText(ex);
+      string message = Common.UI.Resources.StringResources.ExceptionOccurred + @":" + Environment.NewLine + Environment.NewLine + Exceptions.ToUserText(ex);
 
       // The caption follows the configured reader model; any other value leaves the previous
       // caption unchanged.
@@ -237,7 +236,7 @@ namespace Sellaza.Epayment.Reader.UI.PresentationModels
         Dialogs.Caption = "SELLAZA.PayPen II";
       }
 
-      Dialogs.Error("{0}", "MainModule.ShowException", tmpMessage);
+      Dialogs.Error("{0}", "MainModule.ShowException", message);
 
       // The selection is returned unchanged; the dialog result does not affect it.
       return exceptionModelSelection;

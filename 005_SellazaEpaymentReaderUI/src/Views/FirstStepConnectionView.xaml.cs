@@ -40,9 +40,9 @@ namespace Sellaza.Epayment.Reader.UI.Views
         }
 
 
-        private void CloseWindow(bool application)
+        private void CloseWindow(bool closeApplication)
         {
-            this.closeApplication = application;
+            this.closeApplication = closeApplication;
             this.Close();
         }
     }

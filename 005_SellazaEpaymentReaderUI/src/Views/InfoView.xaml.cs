@@ -18,11 +18,11 @@ namespace Sellaza.Epayment.Reader.UI.Views
 
             // The model is initialised only once the window has loaded, after the close event is
             // wired up.
-            Loaded += InfoModelView_Loaded;
+            Loaded += InfoView_Loaded;
         }
 
 
-        private void InfoModelView_Loaded(object sender, RoutedEventArgs e)
+        private void InfoView_Loaded(object sender, RoutedEventArgs e)
         {
             ((InfoModel)this.DataContext).InitModel();
         }
