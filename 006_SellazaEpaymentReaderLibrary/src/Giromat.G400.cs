@@ -51,14 +51,14 @@ namespace Sellaza.Epayment.Reader.Library
         /// </summary>
         public override void LoadBasicData()
         {
-            var operationsModeArray = new List<PicklistItem>
+            var operationModes = new List<PicklistItem>
                                           {
                                               new PicklistItem(
                                                   PayPenOperationMode.BANK.ToString(),
                                                   Resources.StringResources.OperationModeBanking)
                                           };
               this.OperationModeList =
-                new ObservableCollection<PicklistItem>(operationsModeArray.OrderBy(i => i.Value));
+                new ObservableCollection<PicklistItem>(operationModes.OrderBy(i => i.Value));
         }
 
         /// <summary>

@@ -151,11 +151,7 @@ namespace Sellaza.Epayment.Reader.Library.LsAPIWrapper
         // ReSharper disable once MemberCanBePrivate.Global
         public ReplyCode ConnectToReader(Peripheral peripheral)
         {
-            var replyCode = ReplyCode.LS_PERIPHERAL_NOT_FOUND; // LSConnect
-
-            replyCode = (ReplyCode)LSConnect(this.handle, 0, (short)peripheral, ref this.hConnect);
-
-            return replyCode;
+            return (ReplyCode)LSConnect(this.handle, 0, (short)peripheral, ref this.hConnect);
         }
 
         /// <summary>
@@ -190,8 +186,7 @@ namespace Sellaza.Epayment.Reader.Library.LsAPIWrapper
         {
             byte senseKey = 0;
             sensorStatus = 0;
-            ReplyCode replyCode = (ReplyCode)LSPeripheralStatus(this.hConnect, this.handle, ref senseKey, ref sensorStatus);
-            return replyCode;
+            return (ReplyCode)LSPeripheralStatus(this.hConnect, this.handle, ref senseKey, ref sensorStatus);
         }
 
         /// <summary>
@@ -281,7 +276,7 @@ namespace Sellaza.Epayment.Reader.Library.LsAPIWrapper
             var replyCode = (ReplyCode)LSReadImage(
                 this.hConnect,      // Connection handle
                 this.handle,        // Handle for callbacks
-                1,                 // Clear Black 0/1
+                Constants.CLEAR_ALL_BLACK, // Clear Black 0/1
                 'X',          // Side X/F/B
                 0,                 // Read mode 0 = image in window format
                 (uint)numberOfDoc,  // Number of documents to read and save in one file.
@@ -325,14 +320,14 @@ namespace Sellaza.Epayment.Reader.Library.LsAPIWrapper
                    this.frontImage,    // Pointer to front Image
                    codelineType,       // Codeline type DIN-Giro
                    0,                 // Measure system 0 = MM, 1 = Inch
-                   8,                 // Position of codeline on document x / we can try proper values
-                   4,                 // Position of codeline on document y / we can try proper values
-                   140,               // Width of codeline area
-                   10.5F,              // Height of codeline area
+                   Constants.OCR_START_X_Check, // Position of codeline on document x / we can try proper values
+                   Constants.OCR_START_Y_Check, // Position of codeline on document y / we can try proper values
+                   Constants.OCR_SIZE_WIDTH_Check, // Width of codeline area
+                   Constants.OCR_VALUE_IN_MM, // Height of codeline area
                    ref readOption,     // Read option (see ReadOption description)
                    readFront,           // Codeline return buffer
                    ref length);       // Length return buffer.
-                if ((int)replyCode == 0 && readFront.Length > 1)
+                if (replyCode == ReplyCode.LS_OKAY && readFront.Length > 1)
                 {
                     readFrontCodeLine = readFront.ToString(1, readFront.Length - 1);
                 }
@@ -344,14 +339,14 @@ namespace Sellaza.Epayment.Reader.Library.LsAPIWrapper
                    this.frontImage,    // Pointer to front Image
                    codelineType,       // Codeline type DIN-Giro
                    0,                 // Measure system 0 = MM, 1 = Inch
-                   50,                // Position of codeline on document x / we can try proper values
-                   7,                 // Position of codeline on document y / we can try proper values
-                   60,                // Width of codeline area
-                   10.5F,              // Height of codeline area
+                   Constants.OCR_START_X_CityCoupon, // Position of codeline on document x / we can try proper values
+                   Constants.OCR_START_Y_CityCoupon, // Position of codeline on document y / we can try proper values
+                   Constants.OCR_SIZE_WIDTH_CityCoupon, // Width of codeline area
+                   Constants.OCR_VALUE_IN_MM, // Height of codeline area
                    ref readOption,     // Read option (see ReadOption description)
                    readFront,           // Codeline return buffer
                    ref length);       // Length return buffer.
-                if ((int)replyCode == 0 && readFront.Length > 1)
+                if (replyCode == ReplyCode.LS_OKAY && readFront.Length > 1)
                 {
                     readFrontCodeLine = readFront.ToString(1, readFront.Length - 1);
                 }
@@ -363,14 +358,14 @@ namespace Sellaza.Epayment.Reader.Library.LsAPIWrapper
                    this.frontImage,    // Pointer to front Image
                    codelineType,       // Codeline type DIN-Giro
                    0,                 // Measure system 0 = MM, 1 = Inch
-                   3,                 // Position of codeline on document x
+                   Constants.OCR_START_X, // Position of codeline on document x
                    startY,                 // Position of codeline on document y / we can try proper values
-                   145,               // Width of codeline area
-                   10.5F,              // Height of codeline area
+                   Constants.OCR_SIZE_WIDTH, // Width of codeline area
+                   Constants.OCR_VALUE_IN_MM, // Height of codeline area
                    ref readOption,     // Read option (see ReadOption description)
                    readFront,           // Codeline return buffer
                    ref length);       // Length return buffer.
-                if ((int)replyCode == 0 && readFront.Length > 1)
+                if (replyCode == ReplyCode.LS_OKAY && readFront.Length > 1)
                 {
                     readFront = readFront.Remove(0, 1);
                     readFrontCodeLine = readFront.ToString();
@@ -381,16 +376,16 @@ namespace Sellaza.Epayment.Reader.Library.LsAPIWrapper
                  this.backImage,     // Pointer to back Image
                  codelineType,       // Codeline type DIN-Giro
                  0,                  // Measure system 0 = MM, 1 = Inch
-                 3,                  // Position of codeline on document x
+                 Constants.OCR_START_X, // Position of codeline on document x
                  startY,                  // Position of codeline on document y / we can try proper values
-                 145,                // Width of codeline area
-                 10.5F,               // Height of codeline area
+                 Constants.OCR_SIZE_WIDTH, // Width of codeline area
+                 Constants.OCR_VALUE_IN_MM, // Height of codeline area
                  ref readOption,      // Read option (see ReadOption description)
                  readBack,            // Codeline return buffer
                  ref length);        // Length return buffer.
             }
 
-            if ((int)replyCode == 0 && readBack.Length > 1)
+            if (replyCode == ReplyCode.LS_OKAY && readBack.Length > 1)
             {
                 readBack = readBack.Remove(0, 1);
                 readBackCodeLine = readBack.ToString();
@@ -466,10 +461,10 @@ namespace Sellaza.Epayment.Reader.Library.LsAPIWrapper
         {
             if (front)
             {
-                return (ReplyCode)LSSaveTIFF(this.handle, this.frontImage, imagePath, 3, 0, 1);
+                return (ReplyCode)LSSaveTIFF(this.handle, this.frontImage, imagePath, Constants.FILE_TIF, Constants.SAVE_OVERWRITE, Constants.TIFF_PAGE_NUMBER);
             }
 
-            return (ReplyCode)LSSaveTIFF(this.handle, this.backImage, imagePath, 3, 0, 1);
+            return (ReplyCode)LSSaveTIFF(this.handle, this.backImage, imagePath, Constants.FILE_TIF, Constants.SAVE_OVERWRITE, Constants.TIFF_PAGE_NUMBER);
         }
 
         /// <summary>
@@ -543,11 +538,7 @@ namespace Sellaza.Epayment.Reader.Library.LsAPIWrapper
         /// <returns>The ReplyCode.</returns>
         public ReplyCode SetLEDIntensity(short intensity)
         {
-            var replyCode = ReplyCode.LS_PERIPHERAL_NOT_FOUND;
-
-            replyCode = (ReplyCode)LSSetLightIntensity(this.hConnect, this.handle, intensity);
-
-            return replyCode;
+            return (ReplyCode)LSSetLightIntensity(this.hConnect, this.handle, intensity);
         }
 
         /// <summary>
@@ -557,11 +548,7 @@ namespace Sellaza.Epayment.Reader.Library.LsAPIWrapper
         /// <returns>The ReplyCode.</returns>
         public ReplyCode StartBeep(short nrBeep)
         {
-            var replyCode = ReplyCode.LS_PERIPHERAL_NOT_FOUND;
-
-            replyCode = (ReplyCode)LSBeep(this.hConnect, this.handle, nrBeep, 255, 255);
-
-            return replyCode;
+            return (ReplyCode)LSBeep(this.hConnect, this.handle, nrBeep, 255, 255);
         }
 
         /// <summary>

@@ -250,7 +250,7 @@ namespace Sellaza.Epayment.Reader.Library.Readers.Helper
         /// This runs on every assembly load, so the LoadedAssemblies list in the context stays
         /// current. Each call rebuilds it from scratch.
         /// </summary>
-        static void MyAssemblyLoadEventHandler(object sender, AssemblyLoadEventArgs args)
+        static void OnAssemblyLoad(object sender, AssemblyLoadEventArgs args)
         {
             Log.AssignAssemblies();
         }
@@ -289,8 +289,7 @@ namespace Sellaza.Epayment.Reader.Library.Readers.Helper
             Log.logCounter = 0;
             Log.lastTimeStamp = DateTime.Now;
 
-            AppDomain executingDomain = AppDomain.CurrentDomain;
-            executingDomain.AssemblyLoad += new AssemblyLoadEventHandler(Log.MyAssemblyLoadEventHandler);
+            AppDomain.CurrentDomain.AssemblyLoad += new AssemblyLoadEventHandler(Log.OnAssemblyLoad);
 
             // At most 5000 entries per one-minute window are written. See ThrottleLogging.
             Log.MaxLogEntriesPerMinute = 5000;
@@ -310,20 +309,20 @@ namespace Sellaza.Epayment.Reader.Library.Readers.Helper
                 OperatingSystem os = Environment.OSVersion;
                 string platform = os.Platform.ToString();
                 string version = os.Version.ToString();
-                string serviceVersion = "" + os.ServicePack;
+                string servicePack = "" + os.ServicePack;
                 string versionString = "" + os.VersionString;
 
                 sbOs.Append("Version=\"" + version + "\" ");
                 sbOs.Append("Platform=\"" + platform + "\" ");
-                sbOs.Append("ServicePack=\"" + serviceVersion + "\" ");
+                sbOs.Append("ServicePack=\"" + servicePack + "\" ");
                 sbOs.Append("VersionString=\"" + versionString + "\" ");
 
-                Version version1 = os.Version;
-                sbOs.Append("MajorVersion=\"" + version1.Major + "\" ");
-                sbOs.Append("MajorRevision=\"" + version1.MajorRevision + "\" ");
-                sbOs.Append("MinorVersion=\"" + version1.Minor + "\" ");
-                sbOs.Append("MinorRevision=\"" + version1.MinorRevision + "\" ");
-                sbOs.Append("Build=\"" + version1.Build + "\" ");
+                Version osVersion = os.Version;
+                sbOs.Append("MajorVersion=\"" + osVersion.Major + "\" ");
+                sbOs.Append("MajorRevision=\"" + osVersion.MajorRevision + "\" ");
+                sbOs.Append("MinorVersion=\"" + osVersion.Minor + "\" ");
+                sbOs.Append("MinorRevision=\"" + osVersion.MinorRevision + "\" ");
+                sbOs.Append("Build=\"" + osVersion.Build + "\" ");
 
                 sbOs.Append("LogPath=\"" + Log.logPathName + "\" ");
             }
@@ -335,10 +334,10 @@ namespace Sellaza.Epayment.Reader.Library.Readers.Helper
             Log.AssignAssemblies();
 
             Assembly topAssembly = ApplicationHelper.TopMostSellazaAssembly;
-            string[] modNames = topAssembly.FullName.Split(',');
+            string[] fullNameParts = topAssembly.FullName.Split(',');
 
-            MappedDiagnosticsContext.Set("TopAssemblyVersion", modNames[1].Substring(9));
-            MappedDiagnosticsContext.Set("TopAssemblyName", modNames[0]);
+            MappedDiagnosticsContext.Set("TopAssemblyVersion", fullNameParts[1].Substring(9));
+            MappedDiagnosticsContext.Set("TopAssemblyName", fullNameParts[0]);
 
             #endregion
 
@@ -473,7 +472,7 @@ namespace Sellaza.Epayment.Reader.Library.Readers.Helper
         /// </summary>
         private static bool ProbeDirectory(string path)
         {
-            bool directoryExists = false;
+            bool directoryCreatedHere = false;
             bool functioning;
 
             try
@@ -481,7 +480,7 @@ namespace Sellaza.Epayment.Reader.Library.Readers.Helper
                 if (!Directory.Exists(path))
                 {
                     Directory.CreateDirectory(path);
-                    directoryExists = true;
+                    directoryCreatedHere = true;
                 }
 
                 string tempFileName = Path.Combine(path, "CheckDirectory_" + DateTime.Now.Ticks);
@@ -506,7 +505,7 @@ namespace Sellaza.Epayment.Reader.Library.Readers.Helper
             }
             finally
             {
-                if (directoryExists)
+                if (directoryCreatedHere)
                 {
                     try
                     {
@@ -842,17 +841,16 @@ namespace Sellaza.Epayment.Reader.Library.Readers.Helper
             lock (typeof(LogManager))
                 if (LogManager.Configuration == null)
                 {
-                    string[] rname = Assembly.GetExecutingAssembly().GetManifestResourceNames();
+                    string[] resourceNames = Assembly.GetExecutingAssembly().GetManifestResourceNames();
 
-                    foreach (string rn in rname)
+                    foreach (string resourceName in resourceNames)
                     {
-                        if (rn.EndsWith("NLog.config"))
+                        if (resourceName.EndsWith("NLog.config"))
                         {
-                            using (Stream logconfigstream = Assembly.GetExecutingAssembly().GetManifestResourceStream(rn))
-                            using (XmlReader rdr = XmlReader.Create(logconfigstream))
+                            using (Stream configStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName))
+                            using (XmlReader reader = XmlReader.Create(configStream))
                             {
-                                XmlLoggingConfiguration cfg = new XmlLoggingConfiguration(rdr, null);
-                                LogManager.Configuration = cfg;
+                                LogManager.Configuration = new XmlLoggingConfiguration(reader, null);
                             }
 
                             break;
@@ -981,10 +979,10 @@ namespace Sellaza.Epayment.Reader.Library.Readers.Helper
                     }
                 }
 
-                string[] modNames = callingAssembly.FullName.Split(',');
+                string[] fullNameParts = callingAssembly.FullName.Split(',');
 
-                MappedDiagnosticsContext.Set("AssemblyVersion", modNames[1].Substring(9));
-                MappedDiagnosticsContext.Set("AssemblyName", modNames[0]);
+                MappedDiagnosticsContext.Set("AssemblyVersion", fullNameParts[1].Substring(9));
+                MappedDiagnosticsContext.Set("AssemblyName", fullNameParts[0]);
                 // Keeps only the file name: "C:\src\Foo.cs" becomes "Foo.cs". A null path gives an
                 // empty source.
                 string source = sourceFilePath ?? "\\";
@@ -1019,10 +1017,10 @@ namespace Sellaza.Epayment.Reader.Library.Readers.Helper
                 {
                     try
                     {
-                        string source2 = MappedDiagnosticsContext.Get("Source") + ":" + MappedDiagnosticsContext.Get("Line");
+                        string sourceAndLine = MappedDiagnosticsContext.Get("Source") + ":" + MappedDiagnosticsContext.Get("Line");
                         string method = MappedDiagnosticsContext.Get("MemberName");
 
-                        Log.SendTrackerMessage(logMsg, exceptionString, messageType.ToString(), source2, method);
+                        Log.SendTrackerMessage(logMsg, exceptionString, messageType.ToString(), sourceAndLine, method);
                     }
                     catch (Exception ex)
                     {
