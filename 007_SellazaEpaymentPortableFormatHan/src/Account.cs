@@ -61,8 +61,6 @@ namespace Sellaza.Epayment.Portable.FormatHandler
 
         public static bool IsValidQrReference(string qrReference)
         {
-            var esrReference = new ESRNumber();
-
             return ESRNumber.IsValid(qrReference);
         }
 
@@ -79,7 +77,7 @@ namespace Sellaza.Epayment.Portable.FormatHandler
                 return false;
             }
 
-            if (strippedReference.Length > 25)
+            if (strippedReference.Length > QrEntities.PaymentReference.CREDITOR_REFERENCE_MAX_LENGTH)
             {
                 return false;
             }

@@ -642,8 +642,8 @@ namespace Sellaza.Epayment.Portable.FormatHandler
             result.AccountNumber = strCodeLine.Substring(strCodeLine.Length - 10).Substring(0, 9);
             result.AccountNumberRaw = result.AccountNumber;
 
-            string temp = result.AccountNumber;
-            if (!ESRFunctions.DisplayFormatTN(ref temp))
+            string displayAccount = result.AccountNumber;
+            if (!ESRFunctions.DisplayFormatTN(ref displayAccount))
             {
                 errorString = StringResources.FormatAccount;
                 return false;
@@ -655,7 +655,7 @@ namespace Sellaza.Epayment.Portable.FormatHandler
                 return false;
             }
 
-            result.AccountNumber = temp;
+            result.AccountNumber = displayAccount;
 
             if (nType == 93)
             {
@@ -716,8 +716,8 @@ namespace Sellaza.Epayment.Portable.FormatHandler
             if (result.PaymentSlipTyp == PaymentSlipTyp.ESR)
             {
                 result.AccountNumberRaw = result.AccountNumber;
-                string temp = result.AccountNumber;
-                if (!ESRFunctions.DisplayFormatTN(ref temp))
+                string displayAccount = result.AccountNumber;
+                if (!ESRFunctions.DisplayFormatTN(ref displayAccount))
                 {
                     errorString = StringResources.FormatAccount;
                     return false;
@@ -729,7 +729,7 @@ namespace Sellaza.Epayment.Portable.FormatHandler
                     return false;
                 }
 
-                result.AccountNumber = temp;
+                result.AccountNumber = displayAccount;
             }
 
             if (nType == 94)
@@ -844,7 +844,7 @@ namespace Sellaza.Epayment.Portable.FormatHandler
                 return false;
             }
 
-            var account1 = ESRFunctions.GetDisplayFormat(account).Replace("-", String.Empty);
+            var technicalAccount = ESRFunctions.GetDisplayFormat(account).Replace("-", String.Empty);
 
             // Prefix "03" gives EUR and any other prefix gives CHF.
             if (account.Substring(0, 2) == "01")
@@ -862,8 +862,8 @@ namespace Sellaza.Epayment.Portable.FormatHandler
                 return false;
             }
             
-		    var temp2 = ESRFunctions.TransferFormatRN(account1, esr);
-		    var temp3 = String.Empty;
+		    var technicalReference = ESRFunctions.TransferFormatRN(technicalAccount, esr);
+		    var amountDigits = String.Empty;
         
             // The amount must stay below 100,000,000, so that after removing the decimal point it
             // fits in 10 digits.
@@ -877,14 +877,14 @@ namespace Sellaza.Epayment.Portable.FormatHandler
             {
                 // The format "#.00#" shows a third decimal if there is one, and that is rejected.
                 // For example, 12.5 becomes "12.50" and then "0000001250".
-                temp3 = amount.ToString("#.00#", System.Globalization.CultureInfo.InvariantCulture);
-                if (((temp3.Length - 1) - temp3.IndexOf('.')) > 2)
+                amountDigits = amount.ToString("#.00#", System.Globalization.CultureInfo.InvariantCulture);
+                if (((amountDigits.Length - 1) - amountDigits.IndexOf('.')) > 2)
                 {
                     errorMessage = StringResources.FormatAmount;
                     return false;
                 }
-                temp3 = temp3.Replace(".", "");
-                temp3 = temp3.PadLeft(10, '0');
+                amountDigits = amountDigits.Replace(".", "");
+                amountDigits = amountDigits.PadLeft(10, '0');
             }
             else if (amount < 0)
 		    {
@@ -893,34 +893,34 @@ namespace Sellaza.Epayment.Portable.FormatHandler
 		    }
             // Type codes: "01" is CHF with an amount, "21" is EUR with an amount, "04" is CHF
             // without one, and "31" is EUR without one. A zero amount counts as no amount.
-            var temp = "01";
-            if (temp3 == String.Empty)
+            var voucherTypeCode = "01";
+            if (amountDigits == String.Empty)
             {
                 if (currency == "EUR")
                 {
-                    temp = "31";
+                    voucherTypeCode = "31";
                 }
                 else
                 {
-                    temp = "04";
+                    voucherTypeCode = "04";
                 }
             }
             else if (currency == "EUR")
             {
-                temp = "21";
+                voucherTypeCode = "21";
             }
             else
             {
-                temp = "01";
+                voucherTypeCode = "01";
             }
 
-            temp3 = temp + temp3;
+            amountDigits = voucherTypeCode + amountDigits;
 
-            var checkSum = ESRFunctions.CalculateCheckSum(temp3);
+            var checkSum = ESRFunctions.CalculateCheckSum(amountDigits);
 
 			// The layout is type + amount + check digit + ">" + reference + "+ " + 9-digit account
 			// + ">".
-			resultstring = temp3 + checkSum.ToString() + ">" + temp2 + "+ " + account1 + ">";
+			resultstring = amountDigits + checkSum.ToString() + ">" + technicalReference + "+ " + technicalAccount + ">";
             return true;
         }
 
@@ -934,14 +934,14 @@ namespace Sellaza.Epayment.Portable.FormatHandler
                 return false;
             }
             
-            var temp2 = ESRFunctions.TransferFormatRN(account, esr);
-            if (temp2.Length != 15)
+            var technicalReference = ESRFunctions.TransferFormatRN(account, esr);
+            if (technicalReference.Length != 15)
             {
                 errorMessage = StringResources.FormatRefNum;
                 return false;
             }
 
-            var temp3 = String.Empty;
+            var amountDigits = String.Empty;
 
             // The limit is 10,000,000, so the cents fit in 9 digits.
             if (amount >= 10000000)
@@ -952,14 +952,14 @@ namespace Sellaza.Epayment.Portable.FormatHandler
 
             if (amount > 0)
             {
-                temp3 = amount.ToString("#.00#", System.Globalization.CultureInfo.InvariantCulture);
-                if (((temp3.Length - 1) - temp3.IndexOf('.')) > 2)
+                amountDigits = amount.ToString("#.00#", System.Globalization.CultureInfo.InvariantCulture);
+                if (((amountDigits.Length - 1) - amountDigits.IndexOf('.')) > 2)
                 {
                     errorMessage = StringResources.FormatAmount;
                     return false;
                 }
-                temp3 = temp3.Replace(".", "");
-                temp3 = temp3.PadLeft(9, '0');
+                amountDigits = amountDigits.Replace(".", "");
+                amountDigits = amountDigits.PadLeft(9, '0');
             }
             else if (amount < 0)
             {
@@ -967,20 +967,20 @@ namespace Sellaza.Epayment.Portable.FormatHandler
                 return false;
             }
 
-            if (temp3 == String.Empty)
+            if (amountDigits == String.Empty)
             {
-                resultstring = temp2 + "+ " + account + ">";
+                resultstring = technicalReference + "+ " + account + ">";
             }
             else
             {
                 // The check digit covers "0001", the 9-digit amount, the 15-digit reference and
                 // the account, the same blocks that Verify51 checks. A result of 10 formats as
                 // "10".
-                var checkSum = CalculateModulo11("0001" + temp3 + temp2 + account);
+                var checkSum = CalculateModulo11("0001" + amountDigits + technicalReference + account);
 
                 // This gives "<PP0001AAAAAAAAA> RRRRRRRRRRRRRRR+ KKKKK>", which is 41 characters
                 // and matches what Verify51 parses.
-                resultstring = "<" + checkSum.ToString("00") + "0001" + temp3 + "> " + temp2 + "+ " + account + ">";
+                resultstring = "<" + checkSum.ToString("00") + "0001" + amountDigits + "> " + technicalReference + "+ " + account + ">";
             }
 
             return true;

@@ -10,7 +10,7 @@ namespace Sellaza.Epayment.Portable.FormatHandler
         /// <summary>
         /// Array used for modulo 10 recursive calculations based on the ISO 5628-specification
         /// </summary>
-        private static string[] arr = { "09468271350",
+        private static string[] recursiveModulo10Table = { "09468271350",
                                         "94682713509",
                                         "46827135098",
                                         "68271350947",
@@ -67,11 +67,11 @@ namespace Sellaza.Epayment.Portable.FormatHandler
             for (_i = 0; _i < strMod10.Length - 1; _i++)
             {
                 _chZiff = _achIN[_i];
-                _chLS = arr[_chLS - 48].ToCharArray()[_chZiff - 48];
+                _chLS = recursiveModulo10Table[_chLS - 48].ToCharArray()[_chZiff - 48];
             }
 
             // Column 10 of the final row holds the check digit for that carry state.
-            _chLS = (arr[_chLS - 48].ToCharArray())[10];
+            _chLS = (recursiveModulo10Table[_chLS - 48].ToCharArray())[10];
 
             // Compare the control sum digits to the resulting character
             return _chLS == _chControl;
@@ -609,12 +609,12 @@ namespace Sellaza.Epayment.Portable.FormatHandler
             {
                 char chDigit = anIN[i];
 
-                chLS = (arr[chLS - 48].ToCharArray())[chDigit - 48];
+                chLS = (recursiveModulo10Table[chLS - 48].ToCharArray())[chDigit - 48];
             }
 
             // The check digit comes from column 10 of the table, the same final step as in
             // Modulo10, so a number built here passes Modulo10.
-            chLS = (char)((arr[chLS - 48].ToCharArray())[10]);
+            chLS = (recursiveModulo10Table[chLS - 48].ToCharArray())[10];
 
             return Convert.ToInt32(chLS)-48;
         }

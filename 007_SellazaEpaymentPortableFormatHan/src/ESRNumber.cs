@@ -67,20 +67,20 @@ namespace Sellaza.Epayment.Portable.FormatHandler
                 return string.Empty;
             }
 
-            string esrnrString = string.Empty;
+            string paddedReference = string.Empty;
             string inputESRNumber = theESRNumber.Replace(" ", "");
 
             // Input longer than length is not cut here; DisplayFormatRN truncates to 27.
             if (inputESRNumber.Length < length)
             {
-                esrnrString = new string('0', length - inputESRNumber.Length) + inputESRNumber;
+                paddedReference = new string('0', length - inputESRNumber.Length) + inputESRNumber;
             }
             else
             {
-                esrnrString = inputESRNumber;
+                paddedReference = inputESRNumber;
             }
 
-            return ESRFunctions.DisplayFormatRN(esrnrString);
+            return ESRFunctions.DisplayFormatRN(paddedReference);
         }
     }
 }

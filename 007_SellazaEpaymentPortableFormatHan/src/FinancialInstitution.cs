@@ -64,10 +64,10 @@ namespace Sellaza.Epayment.Portable.FormatHandler
 
                 if (Regex.IsMatch(theClearingNumber, "^[0-9]+$")) // Match 0-9 chars only
                 {
-                    string postFinanceClearingNumber = theClearingNumber.Substring(0, 2);
+                    string firstTwoDigits = theClearingNumber.Substring(0, 2);
 
                     // Post Finance Bank number
-                    if ((postFinanceClearingNumber == "07") || (postFinanceClearingNumber == "08"))
+                    if ((firstTwoDigits == "07") || (firstTwoDigits == "08"))
                     {
                         // Substring(2, 5) needs at least 7 digits, so a shorter 07/08 number
                         // throws. For example "0900012" gives "12".

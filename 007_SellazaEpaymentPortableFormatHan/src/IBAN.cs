@@ -122,7 +122,7 @@ namespace Sellaza.Epayment.Portable.FormatHandler
             }
 
             // A QR-IBAN, has a BC number between 30'000 and 31'999 both inclusive.
-            if ((bcNumber < 30000) || (bcNumber > 31999))
+            if ((bcNumber < QrEntities.IBANFunc.QR_IID_MIN) || (bcNumber > QrEntities.IBANFunc.QR_IID_MAX))
             {
                 return false; // Not a QR-IBAN because the BC number does not match.
             }
@@ -298,11 +298,11 @@ namespace Sellaza.Epayment.Portable.FormatHandler
 
             // The value is right-aligned in a field of the CSV width, and the padding spaces are
             // then turned into zeros. An overlong value is not truncated.
-            string bankClearingTujde = string.Format("{0," + short.Parse(entry[BankClearingFormat]).ToString() + "}", theClearingNumber).Replace(" ", "0");
+            string bankClearingAccordingFormat = string.Format("{0," + short.Parse(entry[BankClearingFormat]).ToString() + "}", theClearingNumber).Replace(" ", "0");
             string accountNumberAccordingFormat = string.Format("{0," + short.Parse(entry[AccountNumberFormat]).ToString() + "}", theAccountNumber).Replace(" ", "0");
             // The check digits are calculated with "00" as a placeholder and the country code
             // moved to the end.
-            string ibanConstruct = bankClearingTujde + accountNumberAccordingFormat + theISOCountryCode + "00";
+            string ibanConstruct = bankClearingAccordingFormat + accountNumberAccordingFormat + theISOCountryCode + "00";
 
             StringBuilder builder = new StringBuilder();
 
@@ -322,7 +322,7 @@ namespace Sellaza.Epayment.Portable.FormatHandler
             return string.Format("{0}{1:D2}{2}{3}", 
                                  theISOCountryCode, 
                                  98 - Mod97Calc(builder.ToString()), 
-                                 bankClearingTujde, 
+                                 bankClearingAccordingFormat, 
                                  accountNumberAccordingFormat);
         }
 

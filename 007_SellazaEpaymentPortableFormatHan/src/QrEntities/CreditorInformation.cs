@@ -62,7 +62,7 @@ namespace Sellaza.Epayment.Portable.FormatHandler.QrEntities
                 singletonGroupRule = new GroupRule(GetType().Name, false);
                 singletonGroupRule.AddPropertyRule(
                     CreditorInformation.IBAN,
-                    RegexPatterns.GetAlphaNumeric(21, true),
+                    RegexPatterns.GetAlphaNumeric(IBANFunc.CH_IBAN_LENGTH, true),
                     false
                     );
             }

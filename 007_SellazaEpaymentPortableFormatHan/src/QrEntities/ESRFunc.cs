@@ -9,7 +9,7 @@ namespace Sellaza.Epayment.Portable.FormatHandler.QrEntities
         /// Each row is a rotation of one digit sequence; the row is the current carry and the
         /// column is the next digit. Column 10 of the final row is the check digit.
         /// </summary>
-        private static string[] arr = new string[] {"09468271350", "94682713509", "46827135098",
+        private static string[] recursiveModulo10Table = new string[] {"09468271350", "94682713509", "46827135098",
             "68271350947", "82713509466", "27135094685", "71350946824", "13509468273",
             "35094682712", "50946827131"};
 
@@ -34,17 +34,17 @@ namespace Sellaza.Epayment.Portable.FormatHandler.QrEntities
             // The last character is the expected check digit and is excluded from the loop.
             char prueffer = arrMod10[strMod10.Length - 1];
 
-            char u = '0';
+            char carry = '0';
             for (int i = 0; i < strMod10.Length - 1; i++)
             {
                 // The carry runs through the table, picking the row by the carry and the column by
                 // the digit, starting from row 0.
-                u = arr[u - '0'].ToCharArray()[arrMod10[i] - '0'];
+                carry = recursiveModulo10Table[carry - '0'].ToCharArray()[arrMod10[i] - '0'];
             }
 
-            u = arr[u - '0'].ToCharArray()[10];
+            carry = recursiveModulo10Table[carry - '0'].ToCharArray()[10];
 
-            if (u == prueffer)
+            if (carry == prueffer)
             {
                 return true;
             }

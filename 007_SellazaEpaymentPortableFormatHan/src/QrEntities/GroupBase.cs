@@ -126,16 +126,16 @@ namespace Sellaza.Epayment.Portable.FormatHandler.QrEntities
 
                 // Once the first property is written, a separator precedes every later one, even
                 // when earlier values were empty, so the positions of the properties stay fixed.
-                bool isFirstIteration = false;
+                bool hasWrittenProperty = false;
                 foreach (var propertyName in this.Rules.PropertyNames)
                 {
-                    if (isFirstIteration || result.Length > 0)
+                    if (hasWrittenProperty || result.Length > 0)
                     {
                         result.Append("\r\n");
                     }
 
                     result.Append(this.GetPropertyValue(propertyName));
-                    isFirstIteration = true;
+                    hasWrittenProperty = true;
                 }
 
                 return result.ToString();

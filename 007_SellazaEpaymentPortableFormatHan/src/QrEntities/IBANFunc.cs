@@ -105,12 +105,12 @@ namespace Sellaza.Epayment.Portable.FormatHandler.QrEntities
 
             // Moves the country code to the end and replaces the check digits with "00", as the
             // mod-97 check requires: "CH9300762011623852957" becomes "00762011623852957CH00".
-            string tmp = iBan.Substring(4);
-            tmp += iBan.Substring(0, 2);
-            tmp += "00";
+            string rearranged = iBan.Substring(4);
+            rearranged += iBan.Substring(0, 2);
+            rearranged += "00";
 
             // Works only on input with no spaces; IsIBAN strips them before calling this.
-            return (iBan.Substring(2, 2) == CalcPruefziffer(tmp));
+            return (iBan.Substring(2, 2) == CalcPruefziffer(rearranged));
 
         }
 

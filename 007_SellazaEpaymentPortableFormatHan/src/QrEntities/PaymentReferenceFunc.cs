@@ -52,14 +52,12 @@ namespace Sellaza.Epayment.Portable.FormatHandler.QrEntities
             }
 
             // Remove spaces
-            var formatedNumber = referenceNumber.Replace(" ", string.Empty);
+            var compactReference = referenceNumber.Replace(" ", string.Empty);
             // Groups are counted from the right, so a short group ends up first: 27 digits give
             // "12 34567 89012 ...". The Reverse call inside Select is the LINQ extension on the
             // group, whose result is discarded, so the order within each group depends on what
             // Partition yields.
-            var displayFormated = string.Join(" ", formatedNumber.ToArray().Reverse().Partition(5).Reverse().Select(r => { r.Reverse(); return new string(r.ToArray()); }));
-
-            return displayFormated;
+            return string.Join(" ", compactReference.ToArray().Reverse().Partition(5).Reverse().Select(r => { r.Reverse(); return new string(r.ToArray()); }));
         }
 
         /// <summary>
@@ -75,14 +73,14 @@ namespace Sellaza.Epayment.Portable.FormatHandler.QrEntities
             }
 
             // Remove spaces
-            var formatedNumber = referenceNumber.Replace(" ", string.Empty);
+            var compactReference = referenceNumber.Replace(" ", string.Empty);
 
             // Groups of 4 counted from the end, so any short group comes first; the same inner
             // Reverse call as in the QR format applies.
-            var partitioned = formatedNumber.ToArray().Reverse().Partition(4);
+            var partitioned = compactReference.ToArray().Reverse().Partition(4);
             var reversed = partitioned.Reverse();
-            var emm = reversed.Select(r => { r.Reverse(); return new string(r.ToArray()); });
-            return string.Join(" ", emm);
+            var groups = reversed.Select(r => { r.Reverse(); return new string(r.ToArray()); });
+            return string.Join(" ", groups);
         }
     }
 }

@@ -23,16 +23,16 @@ namespace Sellaza.Epayment.Portable.FormatHandler.QrEntities
         public const string REFERENCE_TYPE = @"^(QRR|SCOR|NON)$";
         public const string ALTERNATIV_PAYMENT_METHOD = @"^[a-zA-Z0-9]{2}[^\r\n]{1,98}$";
 
-        internal static string GetCRLF(int numberOfCLLFs)
+        internal static string GetCRLF(int numberOfCRLFs)
         {
             // One line is any number of non-CR/LF characters followed by CRLF, repeated exactly n
             // times; n=3 gives ([^\r\n]*\r\n){3}.
-            return string.Format(@"([^{0}]*{0}){{{1}}}", CR_LF_REGEX, numberOfCLLFs);
+            return string.Format(@"([^{0}]*{0}){{{1}}}", CR_LF_REGEX, numberOfCRLFs);
         }
 
-        internal static string GetCRLF(int minNumberOfCLLFs, int maxNumberOfCLLFs)
+        internal static string GetCRLF(int minNumberOfCRLFs, int maxNumberOfCRLFs)
         {
-            return string.Format(@"([^{0}]*{0}){{{1},{2}}}", CR_LF_REGEX, minNumberOfCLLFs, maxNumberOfCLLFs);
+            return string.Format(@"([^{0}]*{0}){{{1},{2}}}", CR_LF_REGEX, minNumberOfCRLFs, maxNumberOfCRLFs);
         }
 
         #region pattern generators
@@ -61,9 +61,9 @@ namespace Sellaza.Epayment.Portable.FormatHandler.QrEntities
         /// Gets the SPC string pattern for alpha numeric numberOfCharacters.
         /// </summary>
         /// <returns></returns>
-        internal static string GetAlphaNumeric(int minNumberOfCharaccters, int maxNumberOfCharacters, bool includeStartAndEnd = false)
+        internal static string GetAlphaNumeric(int minNumberOfCharacters, int maxNumberOfCharacters, bool includeStartAndEnd = false)
         {
-            return string.Format(includeStartAndEnd ? @"^{0}{{{1},{2}}}$" : @"{0}{{{1},{2}}}", ALPHA_NUMERIC, minNumberOfCharaccters, maxNumberOfCharacters);
+            return string.Format(includeStartAndEnd ? @"^{0}{{{1},{2}}}$" : @"{0}{{{1},{2}}}", ALPHA_NUMERIC, minNumberOfCharacters, maxNumberOfCharacters);
         }
 
         /// <summary>

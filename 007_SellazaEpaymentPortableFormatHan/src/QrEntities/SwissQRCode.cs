@@ -45,7 +45,7 @@ namespace Sellaza.Epayment.Portable.FormatHandler.QrEntities
 
         #endregion
         #region Private Fields
-        private static Regex reg;
+        private static Regex qrCodeRegex;
         #endregion
         #region Public Methods
         ///<summary>
@@ -78,12 +78,12 @@ namespace Sellaza.Epayment.Portable.FormatHandler.QrEntities
             // The pattern is built once and cached in a static field for all later calls; the
             // check and assignment are not locked, so two threads may each build it, and the last
             // one is kept.
-            if (reg == null)
+            if (qrCodeRegex == null)
             {
-                reg = new Regex(result.RegexPattern, RegexOptions.Compiled | RegexOptions.Singleline); // we need a regex that can run multiple times faster, and I guess the result don't change for many times, so the precompiled Regex save much time. 
+                qrCodeRegex = new Regex(result.RegexPattern, RegexOptions.Compiled | RegexOptions.Singleline); // we need a regex that can run multiple times faster, and I guess the result don't change for many times, so the precompiled Regex save much time. 
             }
 
-            Match m = reg.Match(qrCodeString);
+            Match m = qrCodeRegex.Match(qrCodeString);
 
             if (!m.Success)
             {

@@ -19,9 +19,7 @@ namespace Sellaza.Epayment.Portable.FormatHandler.QrEntities
             // The TryParse method converts a string in a specified style and culture-specific format to its double-precision floating-point number equivalent.
             // The TryParse method does not generate an exception if the conversion fails. If the s parameter is nullEmpty, or not in a valid format, the conversion fails 
             // and the method assigns zero to the retNum out paramter.
-            bool isNum = Double.TryParse(Convert.ToString(Expression), System.Globalization.NumberStyles.Any, System.Globalization.NumberFormatInfo.InvariantInfo, out retNum);
-
-            return isNum;
+            return Double.TryParse(Convert.ToString(Expression), System.Globalization.NumberStyles.Any, System.Globalization.NumberFormatInfo.InvariantInfo, out retNum);
         }
 
         /// <summary>
@@ -36,9 +34,9 @@ namespace Sellaza.Epayment.Portable.FormatHandler.QrEntities
             Byte[] bytes = StringToByteArray(theValue);
 
             // Look at each value
-            foreach (Byte myQRBC in bytes)
+            foreach (Byte characterByte in bytes)
             {
-                c = (char)myQRBC;
+                c = (char)characterByte;
 
                 if ((c < '0') || (c > '9'))
                     return false; // If non-digit found, indicate it
@@ -106,10 +104,7 @@ namespace Sellaza.Epayment.Portable.FormatHandler.QrEntities
 
         public static byte[] NewGUID()
         {
-            Guid myGuid;
-            myGuid = Guid.NewGuid();
-
-            return myGuid.ToByteArray();
+            return Guid.NewGuid().ToByteArray();
         }
     }
 }
