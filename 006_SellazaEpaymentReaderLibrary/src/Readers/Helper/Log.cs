@@ -334,10 +334,10 @@ namespace Sellaza.Epayment.Reader.Library.Readers.Helper
             Log.AssignAssemblies();
 
             Assembly topAssembly = ApplicationHelper.TopMostSellazaAssembly;
-            string[] fullNameParts = topAssembly.FullName.Split(',');
+            string[] assemblyNameParts = topAssembly.FullName.Split(',');
 
-            MappedDiagnosticsContext.Set("TopAssemblyVersion", fullNameParts[1].Substring(9));
-            MappedDiagnosticsContext.Set("TopAssemblyName", fullNameParts[0]);
+            MappedDiagnosticsContext.Set("TopAssemblyVersion", assemblyNameParts[1].Substring(9));
+            MappedDiagnosticsContext.Set("TopAssemblyName", assemblyNameParts[0]);
 
             #endregion
 
@@ -472,7 +472,7 @@ namespace Sellaza.Epayment.Reader.Library.Readers.Helper
         /// </summary>
         private static bool ProbeDirectory(string path)
         {
-            bool directoryCreatedHere = false;
+            bool createdDirectory = false;
             bool functioning;
 
             try
@@ -480,7 +480,7 @@ namespace Sellaza.Epayment.Reader.Library.Readers.Helper
                 if (!Directory.Exists(path))
                 {
                     Directory.CreateDirectory(path);
-                    directoryCreatedHere = true;
+                    createdDirectory = true;
                 }
 
                 string tempFileName = Path.Combine(path, "CheckDirectory_" + DateTime.Now.Ticks);
@@ -505,7 +505,7 @@ namespace Sellaza.Epayment.Reader.Library.Readers.Helper
             }
             finally
             {
-                if (directoryCreatedHere)
+                if (createdDirectory)
                 {
                     try
                     {
@@ -979,10 +979,10 @@ namespace Sellaza.Epayment.Reader.Library.Readers.Helper
                     }
                 }
 
-                string[] fullNameParts = callingAssembly.FullName.Split(',');
+                string[] assemblyNameParts = callingAssembly.FullName.Split(',');
 
-                MappedDiagnosticsContext.Set("AssemblyVersion", fullNameParts[1].Substring(9));
-                MappedDiagnosticsContext.Set("AssemblyName", fullNameParts[0]);
+                MappedDiagnosticsContext.Set("AssemblyVersion", assemblyNameParts[1].Substring(9));
+                MappedDiagnosticsContext.Set("AssemblyName", assemblyNameParts[0]);
                 // Keeps only the file name: "C:\src\Foo.cs" becomes "Foo.cs". A null path gives an
                 // empty source.
                 string source = sourceFilePath ?? "\\";
