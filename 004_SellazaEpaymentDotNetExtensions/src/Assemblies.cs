@@ -11,8 +11,7 @@ namespace Sellaza.Epayment.DotNetExtensions
         public static string GetNameUnrestricted(this Assembly assembly)
         {
             var fullAssemblyName = (assembly ?? Assembly.GetExecutingAssembly()).FullName;
-            var asmName = fullAssemblyName.Substring(0, fullAssemblyName.IndexOf(','));
-            return asmName;
+            return fullAssemblyName.Substring(0, fullAssemblyName.IndexOf(','));
         }
     }
 }

@@ -51,7 +51,7 @@ namespace Sellaza.Epayment.DotNetExtensions
 			int passwordKeyIndex = connectionString.IndexOf(passwordKey, StringComparison.InvariantCultureIgnoreCase);
 			if (passwordKeyIndex != -1)
 			{
-				int passwordBeginPosition = passwordKeyIndex + 10;
+				int passwordBeginPosition = passwordKeyIndex + passwordKey.Length;
 				if (passwordBeginPosition < connectionString.Length)
 				{
 					int passwordEndPosition;

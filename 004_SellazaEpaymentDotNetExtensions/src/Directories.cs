@@ -98,18 +98,18 @@ namespace Sellaza.Epayment.DotNetExtensions
       }
 
       // Iterate through all files and directories in the source directory
-      foreach (var filePath in System.IO.Directory.EnumerateFileSystemEntries(source))
+      foreach (var entryPath in System.IO.Directory.EnumerateFileSystemEntries(source))
       {
         // Check if the item in the source directory is a subdirectory
-        if (System.IO.Directory.Exists(filePath))
+        if (System.IO.Directory.Exists(entryPath))
         {
-          Directories.Copy(filePath, System.IO.Path.Combine(destination, System.IO.Path.GetFileName(filePath)), merge);
+          Directories.Copy(entryPath, System.IO.Path.Combine(destination, System.IO.Path.GetFileName(entryPath)), merge);
         }
         else
         {
           // Copy file
-          var destinationFile = System.IO.Path.Combine(destination, System.IO.Path.GetFileName(filePath));
-          System.IO.File.Copy(filePath, destinationFile, merge);
+          var destinationFile = System.IO.Path.Combine(destination, System.IO.Path.GetFileName(entryPath));
+          System.IO.File.Copy(entryPath, destinationFile, merge);
         }
       }
     }

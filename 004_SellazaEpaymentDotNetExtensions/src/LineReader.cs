@@ -216,8 +216,8 @@ namespace Sellaza.Epayment.DotNetExtensions
 
     public void WriteLog()
     {
-      string path = Path.ChangeExtension(this.path, "log");
-      File.WriteAllText(path, logText.ToString());
+      string logPath = Path.ChangeExtension(this.path, "log");
+      File.WriteAllText(logPath, logText.ToString());
     }
 
     public void Error(string message)

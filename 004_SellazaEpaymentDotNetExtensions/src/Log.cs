@@ -168,7 +168,7 @@ namespace Sellaza.Epayment.DotNetExtensions {
 		public static void Clear() {
 		}
 
-		static void MyAssemblyLoadEventHandler(object sender, AssemblyLoadEventArgs args) {
+		static void OnAssemblyLoad(object sender, AssemblyLoadEventArgs args) {
 			AssignAssemblies();
 		}
 
@@ -196,7 +196,7 @@ namespace Sellaza.Epayment.DotNetExtensions {
 			AppDomain currentDomain = AppDomain.CurrentDomain;
 			// The assembly list is rebuilt on every load, so each entry reflects the assemblies
 			// loaded so far.
-			currentDomain.AssemblyLoad += new AssemblyLoadEventHandler(MyAssemblyLoadEventHandler);
+			currentDomain.AssemblyLoad += new AssemblyLoadEventHandler(OnAssemblyLoad);
 
 			MaxLogEntriesPerMinute = 5000;
 			// The default of 5000 stays when the setting is missing.
@@ -230,9 +230,9 @@ namespace Sellaza.Epayment.DotNetExtensions {
 			AssignAssemblies();
 
 			var asm = ApplicationHelper.GetTopMostSellazaAssembly();
-			var fullAssemblyName = asm.FullName.Split(',');
-			topAssemblyVersion = fullAssemblyName[1].Substring(9);
-			topAssemblyName = fullAssemblyName[0];
+			var assemblyNameParts = asm.FullName.Split(',');
+			topAssemblyVersion = assemblyNameParts[1].Substring(9);
+			topAssemblyName = assemblyNameParts[0];
 			MappedDiagnosticsContext.Set("TopAssemblyVersion", topAssemblyVersion);
 			MappedDiagnosticsContext.Set("TopAssemblyName", topAssemblyName);
 
@@ -335,11 +335,11 @@ namespace Sellaza.Epayment.DotNetExtensions {
 		}
 
 		private static bool ProbeDirectory(string path) {
-			bool neverThere = false;
+			bool createdDirectory = false;
 			try {
 				if (!Directory.Exists(path)) {
 					Directory.CreateDirectory(path);
-					neverThere = true;
+					createdDirectory = true;
 				}
 				// The tick count in the name keeps concurrent probes from colliding, and the
 				// finally removes the probe file whether or not writing succeeded.
@@ -357,7 +357,7 @@ namespace Sellaza.Epayment.DotNetExtensions {
 			} finally {
 				// A folder that the probe itself created is removed again, so probing leaves no
 				// trace. Deletion fails quietly if the folder is not empty.
-				if (neverThere) {
+				if (createdDirectory) {
 					try {
 						Directory.Delete(path);
 					} catch { } // may still contain files. who cares?!
@@ -568,10 +568,10 @@ namespace Sellaza.Epayment.DotNetExtensions {
 			// "NLog.config" is used.
 			lock (typeof(LogManager)) {
 				if (LogManager.Configuration == null) {
-					var logConfigFilename = Assembly.GetExecutingAssembly().GetManifestResourceNames();
-					foreach (var fn in logConfigFilename) {
-						if (fn.EndsWith("NLog.config")) {
-							using (var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(fn))
+					var resourceNames = Assembly.GetExecutingAssembly().GetManifestResourceNames();
+					foreach (var resourceName in resourceNames) {
+						if (resourceName.EndsWith("NLog.config")) {
+							using (var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName))
 							using (var reader = XmlReader.Create(stream)) {
 								var config = new XmlLoggingConfiguration(reader, null);
 								LogManager.Configuration = config;
@@ -618,14 +618,14 @@ namespace Sellaza.Epayment.DotNetExtensions {
 		}
 
 		private static Logger GetLoggerByType(Type typeOfCaller) {
-			var logger = typeOfCaller ?? typeof(Log);
-			Logger logging = null;
-			if (!loggers.TryGetValue(logger, out logging)) {
+			var loggerType = typeOfCaller ?? typeof(Log);
+			Logger logger = null;
+			if (!loggers.TryGetValue(loggerType, out logger)) {
 				// GetOrAdd keeps one Logger per type even when several threads miss at once. A
 				// losing thread's GetLogger result is discarded.
-				logging = loggers.GetOrAdd(logger, LogManager.GetLogger(logger.FullName));
+				logger = loggers.GetOrAdd(loggerType, LogManager.GetLogger(loggerType.FullName));
 			}
-			return logging;
+			return logger;
 		}
 		private static void LogMessage(MessageType messageType,
 			string messageToLog,
@@ -678,9 +678,9 @@ namespace Sellaza.Epayment.DotNetExtensions {
 					if (topMostAssembly != assembly)
 						break;
 				}
-				var fullAssemblyName = topMostAssembly.FullName.Split(',');
-				MappedDiagnosticsContext.Set("AssemblyVersion", fullAssemblyName[1].Substring(9));
-				MappedDiagnosticsContext.Set("AssemblyName", fullAssemblyName[0]);
+				var assemblyNameParts = topMostAssembly.FullName.Split(',');
+				MappedDiagnosticsContext.Set("AssemblyVersion", assemblyNameParts[1].Substring(9));
+				MappedDiagnosticsContext.Set("AssemblyName", assemblyNameParts[0]);
 
 				var path = sourceFilePath ?? @"\";
 				// Only the part after the last backslash is kept. A null path becomes "\", which

@@ -121,8 +121,7 @@ namespace Sellaza.Epayment.DotNetExtensions
 
         public void AddRecipient(string recipient, string recipientDisplayName, Mail.RecipientType recipientType = Mail.RecipientType.To)
         {
-            string sRecipient = GetAddress(recipient, recipientDisplayName);
-            AddRecipient(sRecipient, recipientType);
+            AddRecipient(GetAddress(recipient, recipientDisplayName), recipientType);
         }
 
         public void AddRecipient(string recipient, Mail.RecipientType recipientType = Mail.RecipientType.To)
@@ -161,8 +160,7 @@ namespace Sellaza.Epayment.DotNetExtensions
 
         public static string GetAddress(string email, string displayName)
         {
-            string s = string.Format("{0} <{1}>", displayName, email);
-            return s;
+            return string.Format("{0} <{1}>", displayName, email);
         }
     }
 }

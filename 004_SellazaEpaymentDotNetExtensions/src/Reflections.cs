@@ -85,19 +85,18 @@ namespace Sellaza.Epayment.DotNetExtensions
             if ( items.Count == 2 ) {
                 int index;
                 if ( int.TryParse( items[1], out index ) ) {
-                    object array = GetNonIndexedPropertyValue( obj, items[0] );
+                    object indexedValue = GetNonIndexedPropertyValue( obj, items[0] );
 
                     // An IList is indexed directly; an index out of range throws from the list
                     // itself.
-                    if ( array is IList ) {
-                        var arr = (IList)array;
-                        return arr[index];
+                    if ( indexedValue is IList ) {
+                        return ((IList)indexedValue)[index];
                     }
 
                     // Falls back to any public property named "Item". If several "Item" overloads
                     // exist, GetProperty throws AmbiguousMatchException.
-                    if ( array != null && array.GetType().GetProperty( "Item" ) != null ) {
-                        return array.GetType().GetProperty( "Item" ).GetValue( array, new object[]{ index } );
+                    if ( indexedValue != null && indexedValue.GetType().GetProperty( "Item" ) != null ) {
+                        return indexedValue.GetType().GetProperty( "Item" ).GetValue( indexedValue, new object[]{ index } );
                     }
 
                     throw new InvalidArgumentException( "property", propertyName, "Indexer applied the non-list type " + type.Name.Apostrophize(), new Argument( "obj", obj ), new Argument( "type", type ) );
@@ -119,7 +118,7 @@ namespace Sellaza.Epayment.DotNetExtensions
         {
             Assertions.CheckObject( "obj", obj );
             var parser = new TextParser( propertyPath, null );
-            object currentObject = (object)obj;
+            object currentObject = obj;
             while ( currentObject != null ) {
                 if ( parser.CheckSymbol( "(" ) ) // Type dependent expression
                 {
@@ -342,8 +341,7 @@ namespace Sellaza.Epayment.DotNetExtensions
             string[] items = expression.Split( new[] {'.'} );
             Type contextType = type;
             foreach ( string item in items ) {
-                Type propType = GetPropertyType( contextType, item );
-                contextType = propType;
+                contextType = GetPropertyType( contextType, item );
             }
         }
 

@@ -86,9 +86,9 @@ namespace Sellaza.Epayment.DotNetExtensions
             while ( i < Count ) {
                 var str = this[i];
                 bool found = false;
-                foreach ( var jtem in enumerable ) {
-                    string str2 = string.Format( itemFormat, jtem );
-                    if ( str2 == str ) {
+                foreach ( var otherItem in enumerable ) {
+                    string otherStr = string.Format( itemFormat, otherItem );
+                    if ( otherStr == str ) {
                         found = true;
                         break;
                     }

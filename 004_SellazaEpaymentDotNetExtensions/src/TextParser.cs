@@ -186,15 +186,15 @@ namespace Sellaza.Epayment.DotNetExtensions
             }
 
             this.Passage("\"");
-            int llineNumber = this.lineNumber;
-            int lColumn = this.pos - this.linePos;
+            int startLine = this.lineNumber;
+            int startColumn = this.pos - this.linePos;
             this.temp.Length = 0;
             char ch;
             while (true)
             {
                 if (this.pos >= this.length)
                 {
-                    this.Exception("String starting at line " + llineNumber + " column " + lColumn + " not closed");
+                    this.Exception("String starting at line " + startLine + " column " + startColumn + " not closed");
                 }
 
                 ch = this.text[this.pos];
@@ -247,15 +247,15 @@ namespace Sellaza.Epayment.DotNetExtensions
             }
 
             this.Passage("\"");
-            int llineNumber = this.lineNumber;
-            int lColumn = this.pos - this.linePos;
+            int startLine = this.lineNumber;
+            int startColumn = this.pos - this.linePos;
             this.temp.Length = 0;
             char ch;
             while (true)
             {
                 if (this.pos >= this.length)
                 {
-                    this.Exception("Unescaped string starting at line " + llineNumber + " column " + lColumn + " not closed");
+                    this.Exception("Unescaped string starting at line " + startLine + " column " + startColumn + " not closed");
                 }
 
                 ch = this.text[this.pos];
@@ -292,15 +292,15 @@ namespace Sellaza.Epayment.DotNetExtensions
             if (this.Check("\""))
             {
                 this.pos++;
-                int entryLineNumber = this.lineNumber;
-                int lColumn = this.pos - this.linePos;
+                int startLine = this.lineNumber;
+                int startColumn = this.pos - this.linePos;
                 this.temp.Length = 0;
                 char ch;
                 while (true)
                 {
                     if (this.pos >= this.length)
                     {
-                        this.Exception("CSV string starting at line " + entryLineNumber + " column " + lColumn + " not closed");
+                        this.Exception("CSV string starting at line " + startLine + " column " + startColumn + " not closed");
                     }
 
                     ch = this.text[this.pos];
@@ -372,15 +372,15 @@ namespace Sellaza.Epayment.DotNetExtensions
         {
             this.SkipWhiteSpace();
             this.Passage("'");
-            int llineNumber = this.lineNumber;
-            int lColumn = this.pos - this.linePos;
+            int startLine = this.lineNumber;
+            int startColumn = this.pos - this.linePos;
             this.temp.Length = 0;
             char ch;
             while (true)
             {
                 if (this.pos >= this.length)
                 {
-                    this.Exception("SQL string starting at line " + llineNumber + " column " + lColumn + " not closed");
+                    this.Exception("SQL string starting at line " + startLine + " column " + startColumn + " not closed");
                 }
 
                 ch = this.text[this.pos];
@@ -460,8 +460,8 @@ namespace Sellaza.Epayment.DotNetExtensions
         public int Int()
         {
             this.SkipWhiteSpace();
-            int llineNumber = this.lineNumber;
-            int lColumn = this.pos - this.linePos;
+            int startLine = this.lineNumber;
+            int startColumn = this.pos - this.linePos;
             this.temp.Length = 0;
             char ch;
             bool isInt;
@@ -471,7 +471,7 @@ namespace Sellaza.Epayment.DotNetExtensions
                 {
                     if (this.temp.Length == 0)
                     {
-                        this.Exception("Invalid 'int' starting at line " + llineNumber + " column " + lColumn);
+                        this.Exception("Invalid 'int' starting at line " + startLine + " column " + startColumn);
                     }
 
                     break;
@@ -511,7 +511,7 @@ namespace Sellaza.Epayment.DotNetExtensions
             int num;
             if (!int.TryParse(this.temp.ToString(), out num))
             {
-                this.Exception("Valid 'int' expected at line " + llineNumber + " column " + lColumn);
+                this.Exception("Valid 'int' expected at line " + startLine + " column " + startColumn);
             }
 
             return num;
@@ -520,25 +520,25 @@ namespace Sellaza.Epayment.DotNetExtensions
         public decimal Decimal()
         {
             this.SkipWhiteSpace();
-            int llineNumber = this.lineNumber;
-            int lColumn = this.pos - this.linePos;
+            int startLine = this.lineNumber;
+            int startColumn = this.pos - this.linePos;
             this.temp.Length = 0;
             char ch;
-            bool isInt;
+            bool isNumberChar;
             while (true)
             {
                 if (this.pos >= this.length)
                 {
                     if (this.temp.Length == 0)
                     {
-                        this.Exception("Invalid 'decimal' starting at line " + llineNumber + " column " + lColumn);
+                        this.Exception("Invalid 'decimal' starting at line " + startLine + " column " + startColumn);
                     }
 
                     break;
                 }
 
                 ch = this.text[this.pos];
-                isInt = true;
+                isNumberChar = true;
                 switch (ch)
                 {
                     case '0':
@@ -556,11 +556,11 @@ namespace Sellaza.Epayment.DotNetExtensions
                     case '.':
                         break;
                     default:
-                        isInt = false;
+                        isNumberChar = false;
                         break;
                 }
 
-                if (!isInt)
+                if (!isNumberChar)
                 {
                     break;
                 }
@@ -572,7 +572,7 @@ namespace Sellaza.Epayment.DotNetExtensions
             decimal num;
             if (!decimal.TryParse(this.temp.ToString(), NumberStyles.Number, CultureInfo.InvariantCulture, out num))
             {
-                this.Exception("Valid 'decimal' expected at line " + llineNumber + " column " + lColumn);
+                this.Exception("Valid 'decimal' expected at line " + startLine + " column " + startColumn);
             }
 
             return num;

@@ -58,37 +58,37 @@ namespace Sellaza.Epayment.DotNetExtensions
             }
         }
 
-        public static bool operator ==(TimeClass time, TimeClass compareDate)
+        public static bool operator ==(TimeClass time, TimeClass compareTime)
         {
-            bool result = (Compare(time, compareDate) == 0);
+            bool result = (Compare(time, compareTime) == 0);
  
             return result;
         }
 
-        public static bool operator !=(TimeClass time, TimeClass compareDate)
+        public static bool operator !=(TimeClass time, TimeClass compareTime)
         {
-            return !(time == compareDate);
+            return !(time == compareTime);
         }
 
-        public static bool operator <(TimeClass time, TimeClass compareDate)
+        public static bool operator <(TimeClass time, TimeClass compareTime)
         {
-            return Compare(time, compareDate) == -1;
+            return Compare(time, compareTime) == -1;
         }
 
-        public static bool operator >(TimeClass time, TimeClass compareDate)
+        public static bool operator >(TimeClass time, TimeClass compareTime)
         {
-            bool result = (Compare(time, compareDate) == 1);
+            bool result = (Compare(time, compareTime) == 1);
             return result;
         }
 
-        public static bool operator <=(TimeClass time, TimeClass compareDate)
+        public static bool operator <=(TimeClass time, TimeClass compareTime)
         {
-            return (time < compareDate) || (time == compareDate);
+            return (time < compareTime) || (time == compareTime);
         }
 
-        public static bool operator >=(TimeClass time, TimeClass compareDate)
+        public static bool operator >=(TimeClass time, TimeClass compareTime)
         {
-            bool result = (time > compareDate) || (time == compareDate);
+            bool result = (time > compareTime) || (time == compareTime);
             return result;
         }
 

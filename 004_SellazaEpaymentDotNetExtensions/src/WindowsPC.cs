@@ -26,9 +26,7 @@ namespace Sellaza.Epayment.DotNetExtensions
 		{
 			using (ManagementClass mc = new ManagementClass(wmiClass))
 			{
-				ManagementObjectCollection moc = mc.GetInstances();
-
-				return moc;
+				return mc.GetInstances();
 			}
 		}
 		

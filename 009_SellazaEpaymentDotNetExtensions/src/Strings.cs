@@ -532,10 +532,10 @@ namespace Sellaza.Epayment.DotNetExtensions
         {
             // A missing substring gives Length instead of -1, so Mid or Substring from a start to
             // this value takes the remainder.
-            int x = str.IndexOf(subString, startIndex);
-            if (x == -1) // no substring found return the length so pos spans the remainder of the string
-                x = str.Length;
-            return x;
+            int index = str.IndexOf(subString, startIndex);
+            if (index == -1) // no substring found return the length so pos spans the remainder of the string
+                index = str.Length;
+            return index;
         }
 
         /// <summary>

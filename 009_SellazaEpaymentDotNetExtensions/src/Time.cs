@@ -34,28 +34,28 @@ namespace Sellaza.Epayment.DotNetExtensions
             return DateTime.Compare(((Time)left).dateTime, ((Time)right).dateTime);
         }
 
-        public static bool operator ==(Time time, Time compareDate) {
-            return Compare(time, compareDate) == 0;
+        public static bool operator ==(Time time, Time compareTime) {
+            return Compare(time, compareTime) == 0;
         }
 
-        public static bool operator !=(Time time, Time compareDate) {
-            return !(time == compareDate);
+        public static bool operator !=(Time time, Time compareTime) {
+            return !(time == compareTime);
         }
 
-        public static bool operator <(Time time, Time compareDate) {
-            return Compare(time, compareDate) == -1;
+        public static bool operator <(Time time, Time compareTime) {
+            return Compare(time, compareTime) == -1;
         }
 
-        public static bool operator >(Time time, Time compareDate) {
-            return Compare(time, compareDate) == 1;
+        public static bool operator >(Time time, Time compareTime) {
+            return Compare(time, compareTime) == 1;
         }
 
-        public static bool operator <=(Time time, Time compareDate) {
-            return time < compareDate || time == compareDate;
+        public static bool operator <=(Time time, Time compareTime) {
+            return time < compareTime || time == compareTime;
         }
 
-        public static bool operator >=(Time time, Time compareDate) {
-            return time > compareDate || time == compareDate;
+        public static bool operator >=(Time time, Time compareTime) {
+            return time > compareTime || time == compareTime;
         }
 
         /// <summary>

@@ -42,31 +42,31 @@ namespace Sellaza.Epayment.DotNetExtensions
             return DateTime.Compare(((TimeClass)left).dateTime, ((TimeClass)right).dateTime);
         }
 
-        public static bool operator ==(TimeClass time, TimeClass compareDate) {
-            return Compare(time, compareDate) == 0;
+        public static bool operator ==(TimeClass time, TimeClass compareTime) {
+            return Compare(time, compareTime) == 0;
         }
 
-        public static bool operator !=(TimeClass time, TimeClass compareDate) {
-            return !(time == compareDate);
+        public static bool operator !=(TimeClass time, TimeClass compareTime) {
+            return !(time == compareTime);
         }
 
         /// <summary>
         /// Relies on DateTime.Compare returning exactly -1 or 1 for unequal values.
         /// </summary>
-        public static bool operator <(TimeClass time, TimeClass compareDate) {
-            return Compare(time, compareDate) == -1;
+        public static bool operator <(TimeClass time, TimeClass compareTime) {
+            return Compare(time, compareTime) == -1;
         }
 
-        public static bool operator >(TimeClass time, TimeClass compareDate) {
-            return Compare(time, compareDate) == 1;
+        public static bool operator >(TimeClass time, TimeClass compareTime) {
+            return Compare(time, compareTime) == 1;
         }
 
-        public static bool operator <=(TimeClass time, TimeClass compareDate) {
-            return time < compareDate || time == compareDate;
+        public static bool operator <=(TimeClass time, TimeClass compareTime) {
+            return time < compareTime || time == compareTime;
         }
 
-        public static bool operator >=(TimeClass time, TimeClass compareDate) {
-            return time > compareDate || time == compareDate;
+        public static bool operator >=(TimeClass time, TimeClass compareTime) {
+            return time > compareTime || time == compareTime;
         }
 
         /// <summary>

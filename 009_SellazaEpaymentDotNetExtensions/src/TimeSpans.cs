@@ -43,45 +43,45 @@ namespace Sellaza.Epayment.DotNetExtensions
             Int32 seconds = 0;
             Int32 milliseconds = 0;
             var hs = str.Split('.');
-            string hoDays = null;
-            string hoTimeSpan;
-            string hoTime = null;
+            string dayText = null;
+            string timeText;
+            string millisecondText = null;
             switch (hs.Length) {
                 case 1:
-                    hoTimeSpan = hs[0];
+                    timeText = hs[0];
                     break;
                 case 2 when hs[1].Contains(':'):
-                    hoDays = hs[0];
-                    hoTimeSpan = hs[1];
+                    dayText = hs[0];
+                    timeText = hs[1];
                     break;
                 case 2:
-                    hoTimeSpan = hs[0];
-                    hoTime = hs[1];
+                    timeText = hs[0];
+                    millisecondText = hs[1];
                     break;
                 case 3:
-                    hoDays = hs[0];
-                    hoTimeSpan = hs[1];
-                    hoTime = hs[2];
+                    dayText = hs[0];
+                    timeText = hs[1];
+                    millisecondText = hs[2];
                     break;
                 default:
                     return false;
             }
 
-            if (hoTime != null) {
-                hoTime = hoTime.PadRight(3, '0');
+            if (millisecondText != null) {
+                millisecondText = millisecondText.PadRight(3, '0');
                 // Digits beyond milliseconds are dropped.
-                for (var i = 3; i < hoTime.Length; i += 1)
-                    if (hoTime[i] < '0' || hoTime[i] > '9')
+                for (var i = 3; i < millisecondText.Length; i += 1)
+                    if (millisecondText[i] < '0' || millisecondText[i] > '9')
                         return false;
-                hoTime = hoTime.Substring(0, 3);
+                millisecondText = millisecondText.Substring(0, 3);
                 // Preset to -1 so the range check rejects the fraction if Ints.TryParse does not
                 // write a value.
                 milliseconds = -1;
-                Ints.TryParse(hoTime, ref milliseconds);
+                Ints.TryParse(millisecondText, ref milliseconds);
             }
 
-            if (hoTimeSpan != null) {
-                hs = hoTimeSpan.Split(':');
+            if (timeText != null) {
+                hs = timeText.Split(':');
                 switch (hs.Length) {
                     case 1:
                         seconds = TryParse(hs[0]);
@@ -100,9 +100,9 @@ namespace Sellaza.Epayment.DotNetExtensions
                 }
             }
 
-            if (hoDays != null) {
+            if (dayText != null) {
                 days = -1;
-                Ints.TryParse(hoDays, ref days);
+                Ints.TryParse(dayText, ref days);
             }
 
             // Carries overflow upward. "90" gives 1 min 30 s, and 25 h gives 1 d 1 h.

@@ -15,8 +15,8 @@ namespace Sellaza.Epayment.DotNetExtensions
         public static bool TryParse(string text, ref UInt32 value) {
             // Leading sign and surrounding white space are allowed, so "-0" parses as 0 but other
             // negatives fail. On failure value is left unchanged.
-            if (UInt32.TryParse(text, NumberStyles.AllowLeadingSign | NumberStyles.AllowLeadingWhite | NumberStyles.AllowThousands | NumberStyles.AllowTrailingWhite, NumberFormatInfo.CurrentInfo, out var by)) {
-                value = by;
+            if (UInt32.TryParse(text, NumberStyles.AllowLeadingSign | NumberStyles.AllowLeadingWhite | NumberStyles.AllowThousands | NumberStyles.AllowTrailingWhite, NumberFormatInfo.CurrentInfo, out var parsed)) {
+                value = parsed;
                 return true;
             }
             return false;
@@ -57,9 +57,9 @@ namespace Sellaza.Epayment.DotNetExtensions
                 value = null;
                 return true;
             }
-            var intValue = 0U;
-            if (TryParse(text, ref intValue)) {
-                value = intValue;
+            var parsedValue = 0U;
+            if (TryParse(text, ref parsedValue)) {
+                value = parsedValue;
                 return true;
             }
             return false;

@@ -54,15 +54,15 @@ namespace Sellaza.Epayment.DotNetExtensions {
             if (omitXmlNamespaces)
                 xmlSerializerNamespaces.Add(string.Empty, string.Empty);
 
-            var xxx = new List<string>();
-            foreach (var x in toSerialize)
+            var results = new List<string>();
+            foreach (var item in toSerialize)
                 using (XmlWriter xmlWriter = XmlWriter.Create(sb, xmlWriterSettings)) {
-                    serializer.Serialize(xmlWriter, x, xmlSerializerNamespaces);
-                    xxx.Add(sb.ToString());
+                    serializer.Serialize(xmlWriter, item, xmlSerializerNamespaces);
+                    results.Add(sb.ToString());
                     // Clears the shared buffer so the next item starts empty.
                     sb.Length = 0;
                 }
-            return xxx;
+            return results;
         }
 
         public static string SerializeObject(object toSerialize, bool omitXmlDeclaration, bool omitXmlNamespaces) {
@@ -116,9 +116,9 @@ namespace Sellaza.Epayment.DotNetExtensions {
 
         public static List<T> DeSerializeObjects<T>(IEnumerable<string> textList, Type[] knownTypes = null) {
             var serializer = GetSerializer(typeof(T), knownTypes);
-            var l = new List<T>();
-            foreach (var x in textList)
-                using (var sr = new StringReader(x))
+            var results = new List<T>();
+            foreach (var xml in textList)
+                using (var sr = new StringReader(xml))
                 using (var xmlReader = XmlReader.Create(sr)) {
                     var returnObject = default(T);
                     if (knownTypes != null) {
@@ -139,9 +139,9 @@ namespace Sellaza.Epayment.DotNetExtensions {
                         returnObject = (T)serializer.Deserialize(xmlReader);
                     // Null results are dropped, so the list can be shorter than textList.
                     if (returnObject != null)
-                        l.Add(returnObject);
+                        results.Add(returnObject);
                 }
-            return l;
+            return results;
         }
 
         public static string ConvertForBody(string str) {

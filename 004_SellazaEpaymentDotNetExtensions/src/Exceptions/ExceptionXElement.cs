@@ -38,28 +38,27 @@ namespace Sellaza.Epayment.DotNetExtensions.Exceptions
             {
                 // Only a Message element directly under this level is considered; deeper levels
                 // are handled by the recursion.
-                XElement element1 = (from el in top.Elements("Message")
+                XElement messageElement = (from el in top.Elements("Message")
                                      select el).FirstOrDefault();
-                if (element1 != null)
+                if (messageElement != null)
                 {
-                    XName xn = XName.Get("encrypt", "");
-                    XAttribute attributesMessage = element1.Attributes(xn).FirstOrDefault();
+                    XAttribute encryptAttribute = messageElement.Attributes(XName.Get("encrypt", "")).FirstOrDefault();
                     // The attribute must equal the text of true.ToString(), which is "True"; any
                     // other casing or value leaves the message as it is.
-                    if (attributesMessage != null && attributesMessage.Value == true.ToString())
+                    if (encryptAttribute != null && encryptAttribute.Value == true.ToString())
                     {
-                        string encrpytedMsg = element1.Value;
+                        string encryptedMsg = messageElement.Value;
                         // The decrypted text replaces the element value, but the encrypt attribute
                         // stays on the element.
-                        string decryptedMsg = localCryptographer.Value.Decrypt(encrpytedMsg);
-                        element1.SetValue(decryptedMsg);
+                        string decryptedMsg = localCryptographer.Value.Decrypt(encryptedMsg);
+                        messageElement.SetValue(decryptedMsg);
                     }    
                 }
 
                 // The next level is the first child element not named Message, StackTrace or Data;
                 // text and other non-element nodes are passed over.
-                XElement sibling = (from a in
-                                        (from el in top.Nodes().Cast<XNode>()
+                XElement innerExceptionElement = (from a in
+                                        (from el in top.Nodes()
                                          select new
                                          {
                                              el,
@@ -75,7 +74,7 @@ namespace Sellaza.Epayment.DotNetExtensions.Exceptions
 
                 // Recursion ends when no such child exists, because the null argument does
                 // nothing.
-                DecryptMessageContent(sibling);
+                DecryptMessageContent(innerExceptionElement);
             }
         }
 

@@ -14,10 +14,7 @@ namespace Sellaza.Epayment.DotNetExtensions.Exceptions
 			if (exception == null)
 				return string.Empty;
 
-			var x = new ExceptionXElement(exception, false, crypt);
-			var s = x.ToString();
-
-			return s;
+			return new ExceptionXElement(exception, false, crypt).ToString();
 		}
 
 		public static string ToText(this ExceptionDetail exception, bool showStackTrace = true)
@@ -56,8 +53,8 @@ namespace Sellaza.Epayment.DotNetExtensions.Exceptions
 			}
 
 			messages.AppendLine("Type" + ": " + exception.Type);
-			var list = Reflections.DumpObject(exception, excludedProperties);
-			messages.AppendLine(list.ChangeIndentation(2, 4));
+			var exceptionText = Reflections.DumpObject(exception, excludedProperties);
+			messages.AppendLine(exceptionText.ChangeIndentation(2, 4));
 
 			if (showStackTrace)
 			{

@@ -62,9 +62,9 @@ namespace Sellaza.Epayment.DotNetExtensions.Exceptions
                 {
                     if (ef != null)
                     {
-                        StackData[] sf = ef.BuildStackTrace(exception);
+                        StackData[] stackFrames = ef.BuildStackTrace(exception);
                         top.Add(new XElement("StackTrace",
-                            from x in (from stackElement in sf
+                            from x in (from stackElement in stackFrames
                                        select new
                                        {
                                            stackElement,
@@ -179,8 +179,8 @@ namespace Sellaza.Epayment.DotNetExtensions.Exceptions
             XElement messageElement = (from el in top.Elements("Message") select el).FirstOrDefault();
             if (messageElement != null)
             {
-                XName TestName = XName.Get("encrypt", "");
-                XAttribute attr = (from a in messageElement.Attributes(TestName) select a).FirstOrDefault();
+                XName encryptAttributeName = XName.Get("encrypt", "");
+                XAttribute attr = (from a in messageElement.Attributes(encryptAttributeName) select a).FirstOrDefault();
                 if (attr != null)
                 {
                     if ((bool)attr)
@@ -194,11 +194,11 @@ namespace Sellaza.Epayment.DotNetExtensions.Exceptions
 
             // The nested exception is the first child element that is not Message, StackTrace or
             // Data. XName.ToString gives the plain local name when there is no namespace.
-            XElement subtop = (from node in (from el in top.Nodes().Cast<XNode>() select new { el, xname = el as XElement == null ? null : ((XElement)el).Name })
+            XElement innerExceptionElement = (from node in (from el in top.Nodes() select new { el, xname = el as XElement == null ? null : ((XElement)el).Name })
                                let name = node.xname == null ? null : node.xname.ToString()
                                where name != null && name != "Message" && name != "StackTrace" && name != "Data"
                                select node.el).FirstOrDefault() as XElement;
-            DecryptMessageContent(subtop, crypt);
+            DecryptMessageContent(innerExceptionElement, crypt);
         }
     }
 }

@@ -110,8 +110,8 @@ namespace Sellaza.Epayment.DotNetExtensions.Exceptions
                 messages.AppendLine("-------------------------------------------------------------------------------------------------------------------------");
             }
             messages.AppendLine($"Type: {exception.GetType().Name}");
-            string exd = Reflections.DumpObject(exception, excludedProperties);
-            messages.AppendLine(exd.ChangeIndentation(2, 4));
+            string exceptionText = Reflections.DumpObject(exception, excludedProperties);
+            messages.AppendLine(exceptionText.ChangeIndentation(2, 4));
             if (showData)
             {
                 if (exception.Data.Count > 0)
@@ -144,36 +144,36 @@ namespace Sellaza.Epayment.DotNetExtensions.Exceptions
                 {
                     messages.AppendLine();
                     messages.AppendLine("WebException Data:");
-                    WebResponse wr = webException.Response;
+                    WebResponse response = webException.Response;
                     // Headers are left out of the object dump and listed one per line below
                     // instead.
-                    string response = Reflections.DumpObject(wr, new StringList("Headers"));
-                    messages.AppendLine(response.ChangeIndentation(2, 4));
+                    string responseText = Reflections.DumpObject(response, new StringList("Headers"));
+                    messages.AppendLine(responseText.ChangeIndentation(2, 4));
                     try
                     {
                         // Header access can fail on some response types. Any exception is caught
                         // and written, so the content section still runs.
-                        if (wr.SupportsHeaders &&
-                            wr.Headers != null &&
-                            wr.Headers.AllKeys.Length != 0)
+                        if (response.SupportsHeaders &&
+                            response.Headers != null &&
+                            response.Headers.AllKeys.Length != 0)
                         {
-                            foreach (string key in wr.Headers.AllKeys)
+                            foreach (string key in response.Headers.AllKeys)
                             {
-                                string value = wr.Headers[key];
+                                string value = response.Headers[key];
                                 messages.AppendLine("  " + key + " = " + value.ToSymbolString());
                             }
                             messages.AppendLine();
                         }
                     }
-                    catch (Exception hex)
+                    catch (Exception headerException)
                     {
-                        messages.AppendLine("  *** Exception getting the headers: " + hex);
+                        messages.AppendLine("  *** Exception getting the headers: " + headerException);
                     }
                     try
                     {
                         // Only text content with a positive length is read. A ContentLength of -1
                         // (unknown) skips the body.
-                        if (wr.ContentLength > 0 && wr.ContentType.StartsWith("text/"))
+                        if (response.ContentLength > 0 && response.ContentType.StartsWith("text/"))
                         {
                             Stream stream = webException.Response.GetResponseStream();
                             if (stream != null)
@@ -238,9 +238,9 @@ namespace Sellaza.Epayment.DotNetExtensions.Exceptions
                             }
                         }
                     }
-                    catch (Exception cex)
+                    catch (Exception contentException)
                     {
-                        messages.AppendLine("  *** Exception getting the content: " + cex);
+                        messages.AppendLine("  *** Exception getting the content: " + contentException);
                     }
                 }
 
@@ -305,11 +305,11 @@ namespace Sellaza.Epayment.DotNetExtensions.Exceptions
         {
             if (ef != null)
             {
-                StackData[] sf = ef.BuildStackTrace(exception);
+                StackData[] stackFrames = ef.BuildStackTrace(exception);
                 StringBuilder sb = new StringBuilder();
-                if (sf != null)
+                if (stackFrames != null)
                 {
-                    foreach (StackData stackElement in sf)
+                    foreach (StackData stackElement in stackFrames)
                     {
                         sb.Append(stackElement.StackLine);
                         sb.Append(" +");
