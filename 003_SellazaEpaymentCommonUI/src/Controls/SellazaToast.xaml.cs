@@ -54,15 +54,11 @@ namespace Sellaza.Epayment.Common.UI.Controls
 																							{
 																								SellazaToast toast = target as SellazaToast;
 																								SellazaToastControlModel oldModel = e.OldValue as SellazaToastControlModel;
-																								if (oldModel != null && toast.modelChangedHandler != null)
-																									oldModel.PropertyChanged -= toast.modelChangedHandler;
-																								toast.modelChangedHandler = null;
+																								if (oldModel != null)
+																									oldModel.PropertyChanged -= toast.ControlModel_PropertyChanged;
 																								SellazaToastControlModel newModel = e.NewValue as SellazaToastControlModel;
 																								if (newModel != null)
-																								{
-																									toast.modelChangedHandler = (sender, args) => toast.SellazaToast_PropertyChanged(toast, args);
-																									newModel.PropertyChanged += toast.modelChangedHandler;
-																								}
+																									newModel.PropertyChanged += toast.ControlModel_PropertyChanged;
 																							},
 																							null);
 		public SellazaToastControlModel ControlModel
@@ -77,7 +73,10 @@ namespace Sellaza.Epayment.Common.UI.Controls
 			}
 		}
 
-		private PropertyChangedEventHandler modelChangedHandler;
+		private void ControlModel_PropertyChanged(object sender, PropertyChangedEventArgs args)
+		{
+			SellazaToast_PropertyChanged(this, args);
+		}
 
 		private StoryboardManager showToastAndStayStoryboardManager = new StoryboardManager();
 
