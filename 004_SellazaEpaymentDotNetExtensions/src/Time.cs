@@ -114,7 +114,7 @@ namespace Sellaza.Epayment.DotNetExtensions
         private static bool TryParse(string text, out DateTime dateTime)
         {
             bool success = DateTime.TryParse(text, DateTimeFormatInfo.CurrentInfo, DateTimeStyles.None, out dateTime);
-            if (!success)
+            if (!success && text != null)
                 success = TryParseSpecial(text, out dateTime);
             return success;
         }
@@ -134,12 +134,6 @@ namespace Sellaza.Epayment.DotNetExtensions
             int minute = -1;
             int second = -1;
             int millisecond = -1;
-
-            if (text == null)
-            {
-                dateTime = DateTime.MinValue;
-                return false;
-            }
 
             string[] dotParts = text.Split('.');
             if (dotParts.Length == 2)

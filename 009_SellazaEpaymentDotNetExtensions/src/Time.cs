@@ -91,7 +91,7 @@ namespace Sellaza.Epayment.DotNetExtensions
         /// </summary>
         private static bool TryParse(string text, out DateTime dateTime) {
             var success = DateTime.TryParse(text, DateTimeFormatInfo.CurrentInfo, DateTimeStyles.None, out dateTime);
-            if (!success)
+            if (!success && text != null)
                 success = TryParseSpecial(text, out dateTime);
             return success;
         }
@@ -115,11 +115,6 @@ namespace Sellaza.Epayment.DotNetExtensions
         private static bool TryParseSpecial(string text, out DateTime dateTime) {
             int hour = -1, minute = -1, second = -1;
             int millisecond;
-
-            if (text == null) {
-                dateTime = DateTime.MinValue;
-                return false;
-            }
 
             var str = text.Split('.');
             if (str.Length == 2) {
