@@ -338,13 +338,13 @@ namespace Sellaza.Epayment.DotNetExtensions
             }
             else // Can write the file?
             {
-              // Create file...
+              // Open the file for writing...
               try
               {
-                File.Delete(pathName);                  // delete the user's file
-                FileStream fs = File.Create(pathName);  // create a new to see, if it works
+                bool existed = File.Exists(pathName);   // the user's file is kept
+                FileStream fs = new FileStream(pathName, FileMode.OpenOrCreate, FileAccess.Write);  // to see, if it works
                 fs.Dispose();
-                File.Delete(pathName);                  // delete it immediately
+                if (!existed) File.Delete(pathName);    // delete a new one immediately
               }
               catch (Exception ex) // exception not allowed (but may be occur)
               {
