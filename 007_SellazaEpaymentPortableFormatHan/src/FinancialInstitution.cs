@@ -62,23 +62,22 @@ namespace Sellaza.Epayment.Portable.FormatHandler
             {
                 theClearingNumber = theClearingNumber.Trim();
 
-                if (Regex.IsMatch(theClearingNumber, "^[0-9]+$")) // Match 0-9 chars only
+                if (Regex.IsMatch(theClearingNumber, "^[0-9]{5,}$")) // Match at least five 0-9 chars only
                 {
                     string firstTwoDigits = theClearingNumber.Substring(0, 2);
 
                     // Post Finance Bank number
                     if ((firstTwoDigits == "07") || (firstTwoDigits == "08"))
                     {
-                        // Substring(2, 5) needs at least 7 digits, so a shorter 07/08 number
-                        // throws. For example "0900012" gives "12".
-                        return theClearingNumber.Substring(2, 5).TrimStart(new char[] { '0' });
+                        // Substring(2, 5) needs at least 7 digits, a shorter 07/08 number is not
+                        // valid. For example "0800012" gives "12".
+                        return theClearingNumber.Length >= 7 ? theClearingNumber.Substring(2, 5).TrimStart(new char[] { '0' }) : null;
                     }
 
                     // All clearing numbers number is on this general form: SXXXXX, where S is number of significant digits.
                     if (theClearingNumber.Length >= 5)
                     {
-                        // Only the first five digits are considered; a shorter number keeps its
-                        // length and may cause the index tests below to throw.
+                        // Only the first five digits are considered.
                         theClearingNumber = theClearingNumber.Substring(0,5);
                     }
 

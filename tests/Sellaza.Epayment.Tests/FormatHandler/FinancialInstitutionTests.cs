@@ -20,6 +20,8 @@ namespace Sellaza.Epayment.Tests
         [InlineData("48350", "4835")]
         [InlineData("0800012", "12")]
         [InlineData("12A45", null)]
+        [InlineData("080012", null)]
+        [InlineData("512", null)]
         public void ClearingNumberIsShortened(string clearing, string expected)
         {
             Assert.Equal(expected, FinancialInstitution.ParseClearingNumber(clearing));
