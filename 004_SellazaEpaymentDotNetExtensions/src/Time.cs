@@ -113,9 +113,8 @@ namespace Sellaza.Epayment.DotNetExtensions
 
         private static bool TryParse(string text, out DateTime dateTime)
         {
-            bool success = DateTime.TryParse(text, DateTimeFormatInfo.CurrentInfo, DateTimeStyles.None, out dateTime);
-            if (!success && text != null)
-                success = TryParseSpecial(text, out dateTime);
+            bool success = (text != null && TryParseSpecial(text, out dateTime))
+                || DateTime.TryParse(text, DateTimeFormatInfo.CurrentInfo, DateTimeStyles.None, out dateTime);
             return success;
         }
 

@@ -122,9 +122,8 @@ namespace Sellaza.Epayment.DotNetExtensions
 
         private static bool TryParse(string text, out DateTime dateTime)
         {
-            bool success = DateTime.TryParse(text, DateTimeFormatInfo.CurrentInfo, DateTimeStyles.None, out dateTime);
-            if (!success && text != null)
-                success = TryParseSpecial(text, out dateTime);
+            bool success = (text != null && TryParseSpecial(text, out dateTime))
+                || DateTime.TryParse(text, DateTimeFormatInfo.CurrentInfo, DateTimeStyles.None, out dateTime);
             return success;
         }
 
@@ -274,12 +273,12 @@ namespace Sellaza.Epayment.DotNetExtensions
 
         public int CompareTo(object obj)
         {
-            return TimeClass.Compare(this, obj);
+            return obj == null ? 1 : TimeClass.Compare(this, obj);
         }
 
         public int CompareTo(TimeClass other)
         {
-            return TimeClass.Compare(this, other);
+            return this.CompareTo((object)other);
         }
 
         public override bool Equals(object obj)

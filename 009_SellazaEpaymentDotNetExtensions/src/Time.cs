@@ -86,13 +86,12 @@ namespace Sellaza.Epayment.DotNetExtensions
         }
 
         /// <summary>
-        /// Current-culture DateTime parsing is tried first. The compact forms below are tried only
-        /// if it fails.
+        /// The compact forms below are tried first. Current-culture DateTime parsing is tried only
+        /// if they fail, so "7.5" is not read as a date.
         /// </summary>
         private static bool TryParse(string text, out DateTime dateTime) {
-            var success = DateTime.TryParse(text, DateTimeFormatInfo.CurrentInfo, DateTimeStyles.None, out dateTime);
-            if (!success && text != null)
-                success = TryParseSpecial(text, out dateTime);
+            var success = (text != null && TryParseSpecial(text, out dateTime))
+                || DateTime.TryParse(text, DateTimeFormatInfo.CurrentInfo, DateTimeStyles.None, out dateTime);
             return success;
         }
 

@@ -96,12 +96,11 @@ namespace Sellaza.Epayment.DotNetExtensions
         }
 
         /// <summary>
-        /// Current-culture parsing first, then the compact forms.
+        /// The compact forms first, then current-culture parsing.
         /// </summary>
         private static bool TryParse(string text, out DateTime dateTime) {
-            var success = DateTime.TryParse(text, DateTimeFormatInfo.CurrentInfo, DateTimeStyles.None, out dateTime);
-            if (!success && text != null)
-                success = TryParseSpecial(text, out dateTime);
+            var success = (text != null && TryParseSpecial(text, out dateTime))
+                || DateTime.TryParse(text, DateTimeFormatInfo.CurrentInfo, DateTimeStyles.None, out dateTime);
             return success;
         }
 
@@ -265,7 +264,7 @@ namespace Sellaza.Epayment.DotNetExtensions
         }
 
         public int CompareTo(TimeClass other) {
-            return Compare(this, other);
+            return CompareTo((object)other);
         }
 
         public override bool Equals(object obj) {

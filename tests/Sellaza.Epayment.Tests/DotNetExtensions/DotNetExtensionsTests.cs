@@ -155,5 +155,15 @@ namespace Sellaza.Epayment.Tests
             Assert.False(TimeSpans.TryParse("1:x", ref unchanged));
             Assert.Equal(TimeSpan.FromSeconds(9), unchanged);
         }
+
+        [Fact]
+        public void TimeReadsItsCompactFormsAndOrdersNullFirst()
+        {
+            Assert.True(Time.TryParse("7.5", out Time time));
+            Assert.Equal(new Time(7, 0, 0, 500), time);
+            Assert.True(Time.TryParse("12:30", out time));
+            Assert.Equal(new Time(12, 30), time);
+            Assert.Equal(1, new TimeClass(8, 0, 0, 0).CompareTo((TimeClass)null));
+        }
     }
 }
