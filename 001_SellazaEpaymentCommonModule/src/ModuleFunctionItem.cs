@@ -333,8 +333,6 @@ namespace Sellaza.Epayment.Common.Module
             // A command exists even with no action or task. Executing it then does nothing.
             Command = new DelegateCommand<ModuleFunctionItem>(Execute, CheckCanExecute);
             this.isEnabled = true;
-            // Only this constructor places the item in the bottom bar. The titled one leaves
-            // Placement at the enum default.
             Placement = ModuleFunctionItemPlacementEnum.RegionBottomBar;
         }
 
@@ -346,6 +344,7 @@ namespace Sellaza.Epayment.Common.Module
             this.Task = t;
             this.icon = icon;
             this.isEnabled = true;
+            Placement = ModuleFunctionItemPlacementEnum.RegionBottomBar;
         }
 
         /// <summary>

@@ -29,9 +29,7 @@ namespace Sellaza.Epayment.Common.UI
         public static Point GetPosition(UIElement element)
         {
             UIElement root = GetParentUserControl(element);
-            // The element must be a Button; for any other UIElement the cast yields null and
-            // TransformToVisual throws.
-            GeneralTransform relativePosition = (element as Button).TransformToVisual(root);
+            GeneralTransform relativePosition = element.TransformToVisual(root);
             return relativePosition.Transform(new Point(0, 0));
         }
 

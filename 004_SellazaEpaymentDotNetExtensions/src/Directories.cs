@@ -117,7 +117,7 @@ namespace Sellaza.Epayment.DotNetExtensions
     public static void SetFullAccessForEverybody(string path)
     {
       IdentityReference identity = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
-      FileSystemAccessRule fsRule = new FileSystemAccessRule(identity, FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.None, AccessControlType.Allow);
+      FileSystemAccessRule fsRule = new FileSystemAccessRule(identity, FileSystemRights.Modify, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.None, AccessControlType.Allow);
 
       DirectorySecurity sec = System.IO.Directory.GetAccessControl(path);
 

@@ -155,6 +155,7 @@ namespace Sellaza.Epayment.DotNetExtensions
             smtp.Timeout = Timeout;
 
             smtp.Send(mail);
+            mail.Dispose();
         }
 
 

@@ -18,7 +18,7 @@ namespace Sellaza.Epayment.Common.UI.Extensions
 
         private void Check()
         {
-            if (binding.Path.Path == "Dummy")
+            if (binding.Path == null || binding.Path.Path == "Dummy")
             {
                 return;
             }

@@ -18,7 +18,7 @@ namespace Sellaza.Epayment.Portable.FormatHandler.QrEntities
         public const string CR_LF = "\r\n";
         public const string LATIN_CHARACTERS = @"[\x20-\x7F\u00C0-\u00D6\u00D8-\u00f6\u00f8-\u00ff\s]";
         public const string COUNTRY_CODE = @"^[A-Z]{2}$";
-        public const string DATE = @"^\d{4}-(0\d|11|12)-([0-2]\d|30|31)$";
+        public const string DATE = @"^\d{4}-(0\d|10|11|12)-([0-2]\d|30|31)$";
         public const string CURRENCY_CODE = @"^[A-Z]{3}$";
         public const string REFERENCE_TYPE = @"^(QRR|SCOR|NON)$";
         public const string ALTERNATIV_PAYMENT_METHOD = @"^[a-zA-Z0-9]{2}[^\r\n]{1,98}$";
