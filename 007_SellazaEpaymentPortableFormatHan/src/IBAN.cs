@@ -94,7 +94,8 @@ namespace Sellaza.Epayment.Portable.FormatHandler
                 return false;
             }
 
-            if (!CountrySpecifics.Any(entry_ => entry_[ISO3166] == theIban.RemoveWhitespace().ToUpper().Substring(0, 2)))
+            string country = theIban.RemoveWhitespace().ToUpper().Substring(0, 2);
+            if (!CountrySpecifics.Any(entry_ => entry_[ISO3166] == country))
             {
                 return false;
             }
