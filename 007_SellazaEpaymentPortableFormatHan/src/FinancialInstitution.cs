@@ -75,11 +75,8 @@ namespace Sellaza.Epayment.Portable.FormatHandler
                     }
 
                     // All clearing numbers number is on this general form: SXXXXX, where S is number of significant digits.
-                    if (theClearingNumber.Length >= 5)
-                    {
-                        // Only the first five digits are considered.
-                        theClearingNumber = theClearingNumber.Substring(0,5);
-                    }
+                    // Only the first five digits are considered.
+                    theClearingNumber = theClearingNumber.Substring(0,5);
 
                     char firstDigit="0"[0];
                     if (theClearingNumber.Length >= 1)
