@@ -74,9 +74,10 @@ namespace Sellaza.Epayment.Common.Module
 
             // AssemblyVersion wins over AssemblyFileVersion. With neither present the version is
             // empty.
-            if (entryAssembly.GetName().Version != null && entryAssembly.GetName().Version != new global::System.Version(0, 0, 0, 0))
+            global::System.Version assemblyVersion = entryAssembly.GetName().Version;
+            if (assemblyVersion != null && assemblyVersion != new global::System.Version(0, 0, 0, 0))
             {
-                Version = entryAssembly.GetName().Version.ToString();
+                Version = assemblyVersion.ToString();
             }
             else if (fileVersionAttributes.Length >= 1)
             {
