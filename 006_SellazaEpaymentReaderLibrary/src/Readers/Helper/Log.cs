@@ -73,9 +73,9 @@ namespace Sellaza.Epayment.Reader.Library.Readers.Helper
         /// <summary>
         /// Throttle window state. It is reset by ThrottleLogging under throttleLock.
         /// </summary>
-        private static readonly object throttleLock = new object();
         private static long logCounter;
         private static DateTime lastTimeStamp;
+        private static readonly object throttleLock = new object();
 
         /// <summary>
         /// Each thread gets its own Cryptographer, so Encrypt is never shared across threads.
