@@ -102,7 +102,6 @@ namespace Sellaza.Epayment.DotNetExtensions
                 if (this.title == null)
                 {
 					using (ManagementObjectCollection moc = GetMoc("Win32_ComputerSystem"))
-
 					this.title = Strings.Join(" ", new object[] { GetValue(moc, "Manufacturer"), GetValue(moc, "Model") });
                 }
 
@@ -120,8 +119,6 @@ namespace Sellaza.Epayment.DotNetExtensions
                 if (this.biosId == null)
                 {
 					using (ManagementObjectCollection moc = GetMoc("Win32_BIOS"))
-
-
 					this.biosId =	GetValue(moc, "Manufacturer") +			// Usually the bios manufacturer
 									GetValue(moc, "SMBIOSBIOSVersion") +
 									GetValue(moc, "IdentificationCode") +		// Usually empty
@@ -144,7 +141,6 @@ namespace Sellaza.Epayment.DotNetExtensions
                 if (this.diskId == null)
                 {
 					using (ManagementObjectCollection moc = GetMoc("Win32_DiskDrive"))
-
                     this.diskId =
 						GetValue(moc, "Model") +
 						GetValue(moc, "Manufacturer") +
@@ -166,7 +162,6 @@ namespace Sellaza.Epayment.DotNetExtensions
                 if (this.motherboardId == null)
                 {
 					using (ManagementObjectCollection moc = GetMoc("Win32_BaseBoard"))
-
                     this.motherboardId =
 						GetValue(moc, "Model") +			// No value on some VMs
 						GetValue(moc, "Manufacturer") +		// Dell on new hardware                       
@@ -188,7 +183,6 @@ namespace Sellaza.Epayment.DotNetExtensions
                 if (this.videoControllerId == null)
                 {
 					using (ManagementObjectCollection moc = GetMoc("Win32_VideoController"))
-
 					this.videoControllerId = GetValue(moc, "Name");
                 }
 
@@ -207,7 +201,6 @@ namespace Sellaza.Epayment.DotNetExtensions
                 if (this.videoControllerIdOld == null)
                 {
                     using (ManagementObjectCollection moc = GetMoc("Win32_VideoController"))
-
                     this.videoControllerIdOld = GetValue(moc, "DriverVersion") + GetValue(moc, "Name");
                 }
 
@@ -226,7 +219,6 @@ namespace Sellaza.Epayment.DotNetExtensions
                 if (this.networkCardId == null)
                 {
                     using (ManagementObjectCollection moc = GetMoc("Win32_NetworkAdapterConfiguration"))
-
 					this.networkCardId = GetValue(moc, "MACAddress", "IPEnabled");
                 }
 
